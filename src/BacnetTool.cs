@@ -3,7 +3,6 @@ namespace Product_Configuration_Tool
     using Product_Configuration_Tool.ClassesRessouces;
     using Product_Configuration_Tool.ClassesRessouces.Helpers;
     using Product_Configuration_Tool.Windows;
-    using ManagedError = Product_Configuration_Tool.ClassesRessouces.Helpers.ManagedError;
     using GalaSoft.MvvmLight.Messaging;
     using System;
     using System.Collections.Generic;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Linq;
-using ManagedError;
+using static Product_Configuration_Tool.ManagedError;
 using Product_Configuration_Tool.DataAccess;
 using Application = System.Windows.Forms.Application;
 

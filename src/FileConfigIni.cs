@@ -1,6 +1,3 @@
-using BACnet;
-using BACnet.Extension;
-using BACnet.Ip.Extension;
 using Microsoft.Win32;
 using System;
 using System.IO;

@@ -1,10 +1,8 @@
-using AProject;
-using Product_Configuration_Tool.ClassesRessouces.Constants;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
-using Product_Configuration_Tool.ClassesRessouces.Json.TranslatorManager;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.DataAccess;
-using Product_Configuration_Tool.ManagedError;
+using static Product_Configuration_Tool.ManagedError;
 using Product_Configuration_Tool.Windows.Configuration;
 using System;
 using System.Collections.Generic;

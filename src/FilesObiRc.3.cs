@@ -1,6 +1,5 @@
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.DataAccess;
-using Product_Configuration_Tool.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

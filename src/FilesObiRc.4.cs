@@ -1,10 +1,9 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Data.SQLite;
-using BuildingFile;
 
 namespace Product_Configuration_Tool
 {

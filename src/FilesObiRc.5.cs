@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using System.Data.SQLite;
 using System.Runtime.CompilerServices;
 
-using Product_Configuration_Tool.Files;
 
 namespace Product_Configuration_Tool
 {

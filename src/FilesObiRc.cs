@@ -69,7 +69,6 @@ namespace Product_Configuration_Tool
         private int nbInstanceObjetThermostatInterfaceScs;
         private int nbInstanceObjetArithmetic;
         private List<AProject.ObjectSCS> listObject;
-        private int nbInstanceObjetSpecialShutter;
 
         /// <summary>
         /// Resets the per-type running counts that give each new object a unique identifier.

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool
 {

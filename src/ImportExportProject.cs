@@ -6,10 +6,9 @@ using System.Windows.Controls;
 using System.Windows;
 using System.ComponentModel;
 using Microsoft.Win32;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using System.Reflection;
 using Product_Configuration_Tool.DataModel;
-using static Product_Configuration_Tool.Log;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.DataAccess;
 

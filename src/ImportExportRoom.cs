@@ -1,8 +1,5 @@
-using Device_Object;
-using DistPortal;
+using static Product_Configuration_Tool.Device_Object;
 using ICSharpCode.SharpZipLib.Zip;
-using MXPFWDLG_PCT;
-using PCT.Windows;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.DataModel;
@@ -19,7 +16,7 @@ using System.Xml;
 
 namespace Product_Configuration_Tool
 {
-    using static AProject;
+    using static Product_Configuration_Tool.AProject;
 
     /// <summary>
     /// Saves the room held in MainWindow.listRoomController to a .CR XML file and reads such a file
@@ -386,7 +383,7 @@ namespace Product_Configuration_Tool
                     el_Peripheral.SetAttribute("Ref", pReference);
                     el_Peripheral.SetAttribute("IsInput", p.InputOrOutput.ToString());
                     el_Peripheral.SetAttribute("OffsetUnit", p.periphUnits.unitOffset.ToString());
-                    el_Peripheral.SetAttribute("NbUnit", ((PeripheralUnits)p.periphUnits).nbOfUnits.ToString());
+                    el_Peripheral.SetAttribute("NbUnit", ((PeripheralUnit)p.periphUnits).nbOfUnits.ToString());
 
                     // Null IP address and version are written as empty attributes, so the
                     // attributes always exist; the import reads Version without checking for it.

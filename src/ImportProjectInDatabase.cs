@@ -1,5 +1,4 @@
-using AProject;
-using DistPortal;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.DataModel;
 using System.Collections.ObjectModel;

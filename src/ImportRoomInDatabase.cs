@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using System.Linq;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 
 using Product_Configuration_Tool.DataModel;
 
 using System.ComponentModel;
 using System.Reflection;
-using Device_Object;
+using static Product_Configuration_Tool.Device_Object;
 
 
 namespace Product_Configuration_Tool

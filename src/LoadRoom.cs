@@ -1,5 +1,5 @@
-using AProject;
-using ManagedError;
+using static Product_Configuration_Tool.AProject;
+using static Product_Configuration_Tool.ManagedError;
 using Product_Configuration_Tool.ClassesRessouces.Parameters;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.DataModel;

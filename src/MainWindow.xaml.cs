@@ -17,8 +17,8 @@ using System.ComponentModel;
 using Product_Configuration_Tool.UC.Configuration;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.UC.Tools;
-using AProject;
-using BacnetTool;
+using static Product_Configuration_Tool.AProject;
+using static Product_Configuration_Tool.BacnetTool;
 
 namespace Product_Configuration_Tool
 {

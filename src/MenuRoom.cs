@@ -4,8 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
 using System.ComponentModel;
-using Device_Object;
-using BACnetTest;
+using static Product_Configuration_Tool.Device_Object;
 using System.Windows.Threading;
 using System.Windows.Interop;
 
@@ -19,7 +18,7 @@ namespace Product_Configuration_Tool
         private ImportExportRoom importExportRoom;
 
         public Product_Configuration_Tool.ClassesRessouces.Tools.DiagnosticTools diagnostic = new Product_Configuration_Tool.ClassesRessouces.Tools.DiagnosticTools();
-        public Product_Configuration_Tool.ClassesRessouces.Tools.TelNetEvents TelNetEvent = new Product_Configuration_Tool.ClassesRessouces.Tools.TelNetEvents();
+        public Product_Configuration_Tool.Classes.TelNetEvents TelNetEvent = new Product_Configuration_Tool.Classes.TelNetEvents();
         public Product_Configuration_Tool.AProject projet = new Product_Configuration_Tool.AProject();
         public Product_Configuration_Tool.UC.List.UC_ListGeneric uc_PrepheralsListGeneric = new Product_Configuration_Tool.UC.List.UC_ListGeneric();
         public Product_Configuration_Tool.UC.Configuration.UC_Wiring theUserControlWiring = new Product_Configuration_Tool.UC.Configuration.UC_Wiring();

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Product_Configuration_Tool;
-using Product_Configuration_Tool.utils;
 
 namespace Product_Configuration_Tool
 {

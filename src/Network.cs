@@ -5,7 +5,6 @@ using System.IO;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Windows;
 using System.Net.Sockets;
-using Product_Configuration_Tool.Windows.WD_UpdateTreeControllers;
 
 namespace Product_Configuration_Tool
 {

@@ -6,7 +6,7 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.UC.List;

@@ -1,10 +1,7 @@
 using Product_Configuration_Tool.DataAccess;
-using Product_Configuration_Tool.Model.SerialCommands;
-using Product_Configuration_Tool.Model.ProjectData;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
-using static Product_Configuration_Tool.Model.ProjectData.PeripheralsManagement.Peripheral;
 
 namespace Product_Configuration_Tool
 {

@@ -1,5 +1,4 @@
-using AProject;
-using Product_Configuration_Tool.Model;
+using static Product_Configuration_Tool.AProject;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;

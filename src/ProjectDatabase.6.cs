@@ -1,12 +1,9 @@
-using AProject;
-using Device_Object;
-using DistONE_Communication;
-using Logging;
+using static Product_Configuration_Tool.AProject;
+using static Product_Configuration_Tool.Device_Object;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using TRANSLATIONSERVERLib;
 namespace Product_Configuration_Tool
 {
     public partial class ProjectDatabase:GenericDatabase

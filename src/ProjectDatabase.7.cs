@@ -1,4 +1,4 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,4 +1,3 @@
-using Product_Configuration_Tool.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -7,7 +6,6 @@ using System.Diagnostics.Eventing.Reader;
 using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
-using AProject = Product_Configuration_Tool.MainController.AProjectParser.AProject;
 
 namespace Product_Configuration_Tool
 {

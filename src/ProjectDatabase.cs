@@ -6,11 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using Product_Configuration_Tool.DataModel;
-using Product_Configuration_Tool.Database.Exports;
-using static Product_Configuration_Tool.Repeater;
-using Product_Configuration_Tool.BacnetSequence;
 using System.Reflection;
-using Product_Configuration_Tool.Logging;
 
 namespace Product_Configuration_Tool
 {

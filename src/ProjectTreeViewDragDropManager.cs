@@ -9,10 +9,9 @@ using Product_Configuration_Tool.DataModel;
 using System.Collections.ObjectModel;
 using System.Windows.Media;
 using System.Collections.Generic;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Microsoft.Win32;
 using System.Collections;
-using BACnet;
 using System.Timers;
 using GalaSoft.MvvmLight;
 using System.Data.SQLite;
@@ -803,12 +802,12 @@ namespace Product_Configuration_Tool
                                     AProject.Peripheral aProjRc = new AProject.Peripheral();
                                     aProjRc.id = roomControllerDrop.Identifier;
                                     aProjRc.ipAddress = roomControllerDrop.IpAddress;
-                                    aProjRc.type = Peripheral.PeripheralType.RoomController;
+                                    aProjRc.type = PeripheralType.RoomController;
                                     aProjRc.version = roomControllerDrop.Version; //firmwareversion
                                     aProjRc.info = roomControllerDrop.Name;
                                     aProjRc.reference = roomControllerDrop.Reference;
-                                    aProjRc.InputOrOutput = AProject.TypeInOut.InOut;
-                                    aProjRc.media = AProject.MediaType.ROOMCONTROLLER;
+                                    aProjRc.InputOrOutput = TypeInOut.InOut;
+                                    aProjRc.media = MediaType.ROOMCONTROLLER;
 
                                     // Single quotes in the reference are doubled so the text stays
                                     // inside the SQL string literal. A null reference is matched

@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Collections.ObjectModel;
 using Product_Configuration_Tool.UC.ItemsList.ItemsListCheckBox;
 using Product_Configuration_Tool.UC.List;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using GalaSoft.MvvmLight.Command;

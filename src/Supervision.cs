@@ -1,10 +1,8 @@
-using Device_Object;
+using static Product_Configuration_Tool.Device_Object;
 using GalaSoft.MvvmLight.Messaging;
-using ManagedError;
+using static Product_Configuration_Tool.ManagedError;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
-using Product_Configuration_Tool.ClassesRessouces.UtilitiesClass;
-using Product_Configuration_Tool.InternalBatterie;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,4 +1,3 @@
-using NodeConfiguratorTool;
 
 namespace Product_Configuration_Tool
 {

@@ -1,6 +1,6 @@
 using System;
-using AProject;
-using ManagedError;
+using static Product_Configuration_Tool.AProject;
+using static Product_Configuration_Tool.ManagedError;
 using Product_Configuration_Tool;
 using Product_Configuration_Tool.DataAccess;
 using System.Collections.Generic;

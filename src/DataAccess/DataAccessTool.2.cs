@@ -1,4 +1,4 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.Database.Class;
 using Product_Configuration_Tool.DataModel;
@@ -8,7 +8,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using System.Linq;
 using System.Windows;
-using TranslationManagerClass;
 
 namespace Product_Configuration_Tool.DataAccess
 {

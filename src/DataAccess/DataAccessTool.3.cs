@@ -1,10 +1,6 @@
-using AProject;
-using Product_Configuration_Tool.ClassesRessouces.Resolution;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.Database.Class;
-using Product_Configuration_Tool.Database.Event;
-using Product_Configuration_Tool.DataParameter;
-using Product_Configuration_Tool.Resources.Layout;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -2,18 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
-using AProject;
-using DistPortal;
-using Product_Configuration_Tool.DataAccess.PInsControl.CodeConvertors;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.Database;
 using Product_Configuration_Tool.Database.Class;
-using Product_Configuration_Tool.Database.DataDBManagement;
-using Product_Configuration_Tool.Database.DataDBManagement.Interface;
-using Product_Configuration_Tool.Database.Services.ApiProductServ;
-using Product_Configuration_Tool.Pages.Project;
 using Product_Configuration_Tool.UC.List;
-using Product_Configuration_Tool.UC.Sequence.StopPriorities;
-using Product_Configuration_Tool.Utilities;
 
 
 namespace Product_Configuration_Tool.DataAccess

@@ -1,4 +1,4 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.DataModel;
 using System;
 using System.Data;

@@ -1,19 +1,10 @@
 using System.ComponentModel;
 using System.Windows;
 using System.Data.SQLite;
-using PA.HRC.Helper;
 using GalaSoft.MvvmLight.Command;
 using System.Windows.Controls;
-using Product_Configuration_Tool.ClassesRessouces.Tools.ProjectsManager;
 using Product_Configuration_Tool.ClassesRessouces.Tools.LanguagesCompare;
-using Product_Configuration_Tool.ClassesRessouces.Tools.ScenariosManager;
-using Product_Configuration_Tool.ViewsModel;
-using Product_Configuration_Tool.ClassesRessouces.Tools.Sql;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
-using Product_Configuration_Tool.ClassesRessouces.Tools.HrcToNb.Module;
-using Product_Configuration_Tool.ClassesRessouces.Tools.HrcToNb;
-using Product_Configuration_Tool.ClassesRessouces.Tools.ReferentialElement;
-using Product_Configuration_Tool.ClassesRessouces.Tools.Xml;
 
 namespace Product_Configuration_Tool.DataModel
 {

@@ -1,10 +1,8 @@
-using Product_Configuration_Tool.UC.Menu;
 using Product_Configuration_Tool.Windows;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using WS_Update_Service;
 
 namespace Product_Configuration_Tool.UC
 {

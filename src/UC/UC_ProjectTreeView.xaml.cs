@@ -1,4 +1,3 @@
-using BACnet;
 using GalaSoft.MvvmLight;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.DataModel;

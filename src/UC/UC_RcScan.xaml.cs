@@ -14,7 +14,6 @@ using Product_Configuration_Tool.ClassesRessouces.Connection.Bacnet;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.DataModel;
-using Product_Configuration_Tool.DataModel.Template;
 using Product_Configuration_Tool.UC.List;
 using Product_Configuration_Tool.UC.Menus;
 using Product_Configuration_Tool.UC.Tools.Settings;

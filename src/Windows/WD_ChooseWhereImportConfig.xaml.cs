@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.IO;
-using BacnetTool;
+using static Product_Configuration_Tool.BacnetTool;
 using ICSharpCode.SharpZipLib.Zip;
 
 namespace Product_Configuration_Tool.Windows

@@ -7,10 +7,10 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Input;
 using System.Windows.Media;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.DataModel;
 using Product_Configuration_Tool.DataAccess;
-using static AProject.AProject;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.Windows
 {

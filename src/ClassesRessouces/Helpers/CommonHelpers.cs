@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using System;
 using System.Linq;
 

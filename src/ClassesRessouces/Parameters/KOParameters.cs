@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.DataAccess;

@@ -5,7 +5,7 @@ using System.Net;
 using System.Threading;
 using System.IO;
 using System.Text.RegularExpressions;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.ClassesRessouces.Tools
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SemVer;
-using Version = SemVer.Version;
+using Version = SemanticVersioning.Version;
 
 namespace Product_Configuration_Tool.ClassesRessouces.Tools
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
 using System.Linq;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.Database.Class
 {

@@ -1,8 +1,7 @@
 using System.Data.SQLite;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.Database.Class;
 using Product_Configuration_Tool.Database.Enums;
-using Product_Configuration_Tool.Database.Project.Interface;
 
 namespace Product_Configuration_Tool.Database.Project
 {

@@ -1,6 +1,5 @@
 using System.Data.SQLite;
 using Product_Configuration_Tool.Database.Class;
-using Product_Configuration_Tool.Database.Project.Interface;
 
 namespace Product_Configuration_Tool.Database.Project
 {

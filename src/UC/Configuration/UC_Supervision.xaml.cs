@@ -1,9 +1,5 @@
-using AProject;
-using ClassesRessouces;
+using static Product_Configuration_Tool.AProject;
 using Microsoft.Win32;
-using Product_Configuration_Tool.ClassesRessouces.Enums;
-using Product_Configuration_Tool.ClassesRessouces.JsonObject;
-using Product_Configuration_Tool.ClassesRessouces.Messages;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.UC.Menus;

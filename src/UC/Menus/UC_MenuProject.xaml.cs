@@ -2,14 +2,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
-using Product_Configuration_Tool.UC.PeripheralConfiguration.DigitaIOModule;
 using Product_Configuration_Tool.DataAccess;
-using AProject;
-using Product_Configuration_Tool.UC.Element;
-using Product_Configuration_Tool.UC.ObjectProperty;
-using Interop.TRANSLATIONSERVERLib;
-using Product_Configuration_Tool.UC.BACnetNetwork;
-using Product_Configuration_Tool.UC.PeripheralConfiguration;
+using static Product_Configuration_Tool.AProject;
 using System.Data.SQLite;
 
 namespace Product_Configuration_Tool.UC.Menus

@@ -5,12 +5,10 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using Product_Configuration_Tool.UC;
-using Product_Configuration_Tool.UC.I_O.Main;
 using Product_Configuration_Tool.UC.ItemsList.ItemsListCheckBox;
-using Product_Configuration_Tool.UC.Scenarios.Basic;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using static Product_Configuration_Tool.MainWindow;
 
 namespace Product_Configuration_Tool.Windows.Configuration

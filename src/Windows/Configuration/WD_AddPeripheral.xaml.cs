@@ -12,7 +12,6 @@ using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.ClassesRessouces.Parameters;
 
-using AProject = Product_Configuration_Tool.Datas.JsonObjects.Project;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

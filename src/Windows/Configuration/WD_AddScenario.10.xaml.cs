@@ -1,21 +1,14 @@
-using AProject;
-using ManagedError;
-using Product_Configuration_Tool.ClassesRessouces.Ergo;
+using static Product_Configuration_Tool.AProject;
+using static Product_Configuration_Tool.ManagedError;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
-using Product_Configuration_Tool.ClassesRessouces.Modals;
-using Product_Configuration_Tool.ClassesRessouces.SceneObjects;
 using Product_Configuration_Tool.Properties;
-using Product_Configuration_Tool.Translate;
 using Product_Configuration_Tool.UC.Tools.Configuration;
-using Product_Configuration_Tool.Windows.Base;
-using Product_Configuration_Tool.Windows.Configuration.Panel;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using static Product_Configuration_Tool.Windows.Configuration.WD_BacnetPanelConfiguration;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

@@ -1,20 +1,14 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using GalaSoft.MvvmLight.Messaging;
 using ICSharpCode.SharpZipLib.Zip;
-using DistPortal;
-using Product_Configuration_Tool.ClassesRessouces.CustomTaskBar;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
-using Product_Configuration_Tool.Models;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using Product_Configuration_Tool.Windows.Configuration;
-using Product_Configuration_Tool.Windows.MessageBox;
-using SemVer;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using static DistPortal.DistPortalAdo;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

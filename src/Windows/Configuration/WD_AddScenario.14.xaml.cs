@@ -3,8 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows;
 using Product_Configuration_Tool.UC.Tools.Configuration;
-using Product_Configuration_Tool.ClassesRessouces.DataBase;
-using Product_Configuration_Tool.ClassesRessouces.Ergonomy;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {
@@ -14,10 +12,6 @@ namespace Product_Configuration_Tool.Windows.Configuration
     public partial class WD_AddScenario : Window
     {
         #region MEMBERS
-        public UC_ListBoxLocationScenario itemSelected;
-        private string ergonomie;
-        public string reference;
-        public string selectedPosition;
         #endregion
 
         #region METHODS

@@ -4,21 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
 using System.Windows.Input;
-using Product_Configuration_Tool.ClassesRessouces.Import;
-using Product_Configuration_Tool.ClassesRessouces.Types;
-using Product_Configuration_Tool.ClassesRessouces.Allocation;
-using Product_Configuration_Tool.Komodo.Import;
-using Product_Configuration_Tool.XML.Import;
-using AKomodoProject;
 using System.Windows.Controls.Primitives;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using System.ComponentModel;
-using Product_Configuration_Tool.ClassesRessouces.Constants;
-using Product_Configuration_Tool.Komodo.Helpers;
-using AudibleProject;
-using Product_Configuration_Tool.Windows.DeconnexionRac;
-using ProductConfigurationTool.Komodo.EditCommands;
-using Product_Configuration_Tool.ClassesRessouces.Helpers.ConfigurationAPI;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

@@ -2,13 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Markup;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC.ItemsList.ItemsListCheckBox;
 using System.Data.Common;
 using System.Data.SQLite;
 using System.Windows;
 using System.Windows.Controls;
-using Data;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 
 namespace Product_Configuration_Tool.Windows.Configuration

@@ -1,4 +1,3 @@
-using Product_Configuration_Tool.Models;
 using System;
 using System.Windows;
 namespace Product_Configuration_Tool.Windows.Configuration

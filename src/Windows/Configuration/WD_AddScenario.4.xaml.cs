@@ -7,20 +7,12 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using AControl = Product_Configuration_Tool.AControl;
 using AProject = Product_Configuration_Tool.AProject;
-using Product_Configuration_Tool.ClassesRessouces.Log;
-using Product_Configuration_Tool.ClassesRessouces.ProjectReader;
-using Product_Configuration_Tool.ConstantNumber;
-using Product_Configuration_Tool.UserControls.Device;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.DataAccess;
-using Product_Configuration_Tool.Network;
-using Product_Configuration_Tool.Resources;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using System.Windows.Controls;
 using ICSharpCode.SharpZipLib.Zip;
-using ThreeDTouchDB;
 using System.Windows.Documents;
-using PTCKeyEnum;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

@@ -1,6 +1,5 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.DataAccess;
-using Product_Configuration_Tool.Windows.Tools.AddVirtualKeycard;
 using System;
 using System.Collections.Generic;
 using System.Windows;

@@ -4,13 +4,11 @@ using System.Data.SQLite;
 using System.Windows;
 using System.Windows.Controls;
 using Product_Configuration_Tool.Windows.Configuration;
-using Product_Configuration_Tool.ClassesRessouces.Managers;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.UC;
 using System.Linq;
 using System.Xml.XPath;
-using AProject;
-using Product_Configuration_Tool.ClassesRessouces.Datas;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using Microsoft.Win32;
 

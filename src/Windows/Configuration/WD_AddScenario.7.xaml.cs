@@ -1,9 +1,7 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using GalaSoft.MvvmLight.Helpers;
-using Product_Configuration_Tool.ClassesRessouces.Enumeration;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.UC.Tools.Configuration;
-using SMSupportTool;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,3 @@
-using ManagedWindow;
-using ManagedWindow.PageTools;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Data.SqlClient;
@@ -7,7 +5,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Product_Configuration_Tool;
-using static AProject.Instance;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using ICSharpCode.SharpZipLib.Zip;

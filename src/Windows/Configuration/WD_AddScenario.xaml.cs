@@ -7,7 +7,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using Product_Configuration_Tool.UC.ItemsList.ItemsListCheckBox;
 

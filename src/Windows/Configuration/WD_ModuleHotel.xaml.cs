@@ -1,4 +1,4 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using GalaSoft.MvvmLight;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.UC.Tools;

@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using AProject;
-using Product_Configuration_Tool.Log;
-using Product_Configuration_Tool.MVVM.ViewModel;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using Product_Configuration_Tool.UC.Tools.Settings;
 

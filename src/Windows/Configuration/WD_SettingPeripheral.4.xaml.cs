@@ -1,21 +1,14 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Microsoft.VisualBasic;
-using MvvmLight.Connection;
 using Product_Configuration_Tool.UC;
 using Product_Configuration_Tool.UC.Tools;
 using Product_Configuration_Tool.UC.Tools.Configuration;
-using Product_Configuration_Tool.UC.Tools.Home;
-using Product_Configuration_Tool.UC.Tools.List_Room;
-using Products_MainComponent.View;
-using Products_MainComponent.View.Gestion_Entete_Pied_de_page.Home.Bouton_Peripherique.Ajout_Peripherique;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using AddObjetsScs;
-using Gestion_RoomController;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

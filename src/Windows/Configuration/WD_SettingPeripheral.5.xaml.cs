@@ -1,5 +1,5 @@
 #region Using Directives
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.UC.Tools.Configuration;

@@ -1,7 +1,6 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC;
 using Product_Configuration_Tool.DataAccess;
-using Product_Configuration_Tool.Language;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using System;
 using System.Collections.Generic;

@@ -5,15 +5,12 @@
 
     using System.Data.SQLite;
     using Product_Configuration_Tool.UC.Tools.Configuration;
-    using ManagedError;
+    using static Product_Configuration_Tool.ManagedError;
     using Product_Configuration_Tool.DataAccess;
-    using static AProject.Peripheral;
-    using AProject;
+    using static Product_Configuration_Tool.AProject;
+    using static Product_Configuration_Tool.AProject;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
-    using Product_Configuration_Tool.Use_Case;
-    using Product_Configuration_Tool.Tools;
-    using Product_Configuration_Tool.Windows.MdlProducts;
 
     namespace Product_Configuration_Tool.Windows.Configuration
     {
@@ -23,14 +20,6 @@
         public partial class WD_SettingPeripheral : Window
         {
 
-            private Peripheral peripheral;
-            private ObjectSCS objectTemp;
-            private List<Property> listTempProperties;
-            private string actuatorScsRecallEnable;
-            private string shutterScsRecallEnable;
-            private List<Property> listPropertiesToDelete;
-            private string nameType;
-            private string name;
 
             #region PrivateMethods
 

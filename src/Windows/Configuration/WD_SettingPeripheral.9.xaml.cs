@@ -1,9 +1,5 @@
-using AddOnObjectLibrary;
-using AddOnPropertyLibrary;
-using AProject;
-using AProject.InformationPeripheral;
-using DistPortal;
-using DistPortal.Models;
+using static Product_Configuration_Tool.AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.DataAccess;
 using System;
 using System.ComponentModel;
@@ -11,7 +7,7 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static AProject.Module;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

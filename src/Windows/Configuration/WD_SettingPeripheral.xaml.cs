@@ -1,14 +1,9 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using ICSharpCode.SharpZipLib.Zip;
-using Product_Configuration_Tool.ClassesRessouces.Extensions;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
-using Product_Configuration_Tool.Languages.Helpers;
 using Product_Configuration_Tool.UC;
 using Product_Configuration_Tool.UC.Tools.Configuration;
-using Product_Configuration_Tool.UC.Tools.Installation;
 using Product_Configuration_Tool.UC.Tools.Settings;
-using Product_Configuration_Tool.Windows.Common;
-using Product_Configuration_Tool.Windows.SelectionLanguage;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -19,7 +14,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Xml.Serialization;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
-using Product_Configuration_Tool.ClassesRessouces.Import;
 using Product_Configuration_Tool.DataAccess;
 
 namespace Product_Configuration_Tool.Windows.Configuration

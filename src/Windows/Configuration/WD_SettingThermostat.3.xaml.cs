@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

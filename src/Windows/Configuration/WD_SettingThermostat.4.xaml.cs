@@ -6,7 +6,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
     using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
-    using AProject;
+    using static Product_Configuration_Tool.AProject;
 
     /// <summary>
     /// Logique d'interaction pour WD_SettingThermostat.xaml

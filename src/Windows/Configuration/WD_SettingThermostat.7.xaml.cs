@@ -1,4 +1,4 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC.Tools.Settings;
 using System;
 using System.Collections.Generic;

@@ -9,24 +9,11 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 
-using DistPortal;
 
 using Microsoft.Win32;
 
-using Product_Configuration_Tool.Data.Variables;
-using Product_Configuration_Tool.Data.Tools;
 using Product_Configuration_Tool.UC.Tools.Settings;
-using Product_Configuration_Tool.Windows.Discover;
-using Product_Configuration_Tool.Windows.Main;
-using Product_Configuration_Tool.Windows.Tools.Popup;
-using Product_Configuration_Tool.Windows.Update;
-using Project;
-using Project.Networks;
-using Project.Networks.IP;
-using Database;
-using Converts;
 
-using MessageBox = Product_Configuration_Tool.Data.Tools.MessageBox;
 using Product_Configuration_Tool.UC.Tools;
 
 #endregion

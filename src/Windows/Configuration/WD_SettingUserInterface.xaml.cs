@@ -1,4 +1,4 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using GalaSoft.MvvmLight.Messaging;
 using Product_Configuration_Tool.Windows.Configuration.Messages;
 using Product_Configuration_Tool.Windows.Configuration.ViewModels;

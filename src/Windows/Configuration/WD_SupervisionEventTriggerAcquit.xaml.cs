@@ -7,9 +7,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC.Tools.Configuration;
-using SupervisionStruct;
+using static Product_Configuration_Tool.SupervisionStruct;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

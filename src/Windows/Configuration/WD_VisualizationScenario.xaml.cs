@@ -4,11 +4,10 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.Properties;
 using Product_Configuration_Tool.UC.Tools.Configuration;
-using Table_GPA.Language;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

@@ -1,10 +1,9 @@
-using BacnetTool;
+using static Product_Configuration_Tool.BacnetTool;
 using Product_Configuration_Tool.DataAccess;
 using System;
 using System.Net;
 using System.Windows;
 using System.Windows.Media;
-using Peripheral = AProject.Peripheral;
 
 namespace Product_Configuration_Tool.Windows.Firmware
 {

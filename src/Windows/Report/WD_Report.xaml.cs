@@ -1,7 +1,4 @@
-using ModBus;
-using Product_Configuration_Tool.ClassesRessouces.Constants;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
-using Product_Configuration_Tool.ClassesRessouces.XmlGestion;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

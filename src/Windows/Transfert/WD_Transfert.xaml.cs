@@ -10,8 +10,7 @@ namespace Product_Configuration_Tool.Windows.Transfert
     using System.Windows.Input;
     using System.Windows.Media;
     using System.Windows.Threading;
-    using AProject;
-    using Firmware;
+    using static Product_Configuration_Tool.AProject;
     using Product_Configuration_Tool.ClassesRessouces.Connection.Bacnet;
     using ICSharpCode.SharpZipLib.Zip;
     using GalaSoft.MvvmLight.Messaging;
@@ -357,7 +356,7 @@ namespace Product_Configuration_Tool.Windows.Transfert
                 // Timeouts are read from the Bacnet section of the ini file. A missing or
                 // non-integer value falls back to 60000 ms overall and 3000 ms between two I-Am
                 // replies.
-                var configIni = new Product_Configuration_Tool.ClassesRessouces.Tools.ConfigIniParser(ApplicationSettings.ConfigIniFilePath);
+                var configIni = new ConfigIniParser(ApplicationSettings.ConfigIniFilePath);
                 string tmpGlobalTimeOut = configIni.GetKey("Bacnet", "TimeOutGlobal");
                 int globalTimeOut = 0;
                 if (!Int32.TryParse(tmpGlobalTimeOut, out globalTimeOut))

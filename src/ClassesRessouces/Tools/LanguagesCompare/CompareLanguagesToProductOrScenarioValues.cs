@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Product_Configuration_Tool.DataAccess;
 using Product_Configuration_Tool.DataModel;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.ClassesRessouces.Tools.LanguagesCompare
 {

@@ -10,7 +10,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Controls;
-using static Device_Object;
+using static Product_Configuration_Tool.Device_Object;
 
 namespace Product_Configuration_Tool.UC.Configuration.Avanced
 {

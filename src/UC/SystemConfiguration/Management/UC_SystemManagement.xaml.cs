@@ -6,8 +6,7 @@ using System.Windows.Documents;
 using System.Globalization;
 using System.Windows.Media.Animation;
 using Product_Configuration_Tool.DataAccess;
-using AProject;
-using Interop.TRANSLATIONSERVERLib;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.UC.SystemConfiguration.Management
 {

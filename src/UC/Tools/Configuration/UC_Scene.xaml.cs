@@ -2,7 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Collections.Generic;
-using AProject;
+using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC.ItemsList.ItemsListCheckBox;
 using System.Linq;
 using Product_Configuration_Tool.Windows.Configuration;

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Product_Configuration_Tool.DataModel;
+using Product_Configuration_Tool.Classes;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.UC;
 using Product_Configuration_Tool.Windows;

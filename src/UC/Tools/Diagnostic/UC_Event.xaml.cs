@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using System.Windows.Threading;
 using Product_Configuration_Tool.ClassesRessouces.Tools;
 using Product_Configuration_Tool.DataModel;
+using Product_Configuration_Tool.Classes;
 
 namespace Product_Configuration_Tool.UC.Tools.Diagnostic
 {

@@ -1,4 +1,4 @@
-using AProject;
+using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.Windows.Configuration.Messages
 {

@@ -1,5 +1,4 @@
-using AProject;
-using DistPortal;
+using static Product_Configuration_Tool.AProject;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;

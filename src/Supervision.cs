@@ -281,7 +281,7 @@ namespace Product_Configuration_Tool
                 int indexRoomPeripheral = -1;
                 int indexSupervision = -1;
                 GetIndexSupervion(MainWindow.translatorManager.translatorManagerLabels.supervisionPresence, supervisionData, out indexSupervision);
-                if (supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.ReturnStatutSupervision.ok)
+                if (supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.SupervisableMode.supervisableOk)
                 {
                     GetIndexPeripheralByName(supervisionData[indexSupervision].ResultPeriphName, out indexRoomPeripheral);
                 }
@@ -292,7 +292,7 @@ namespace Product_Configuration_Tool
                 // The same variable is reused for each module. It is looked up again each time, so
                 // a module is never gated on the result of the presence lookup.
                 GetIndexPeripheral(PeripheralType.RoomController, out indexRoomPeripheral);
-                if (indexRoomPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.ReturnStatutSupervision.ok)
+                if (indexRoomPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.SupervisableMode.supervisableOk)
                 {
                     // The choice of variant reads the reference of peripheral 0, not that of the
                     // room controller found above. Both are assumed to be the same device.
@@ -309,7 +309,7 @@ namespace Product_Configuration_Tool
                 indexSupervision = -1;
                 GetIndexSupervion(MainWindow.translatorManager.translatorManagerLabels.supervisionLightingCircuit, supervisionData, out indexSupervision);
                 GetIndexPeripheral(PeripheralType.RoomController, out indexRoomPeripheral);
-                if (indexRoomPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.ReturnStatutSupervision.ok)
+                if (indexRoomPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.SupervisableMode.supervisableOk)
                 {
                     if (MainWindow.listRoomController.room.peripherals[0].reference == EnumClass.GetEnumDescription(RoomControllerReference.RCIP_12))
                     {
@@ -324,7 +324,7 @@ namespace Product_Configuration_Tool
                 indexSupervision = -1;
                 GetIndexSupervion(MainWindow.translatorManager.translatorManagerLabels.supervisionShutter, supervisionData, out indexSupervision);
                 GetIndexPeripheral(PeripheralType.RoomController, out indexRoomPeripheral);
-                if (indexRoomPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.ReturnStatutSupervision.ok)
+                if (indexRoomPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.SupervisableMode.supervisableOk)
                 {
                     var listOutput = MainWindow.listRoomController.room.peripherals[indexRoomPeripheral].listOutput;
                     // Both output 0 and output 1 must be in shutter mode to get two shutter
@@ -653,7 +653,7 @@ namespace Product_Configuration_Tool
                 GetIndexPeripheral(PeripheralType.RoomController, out indexPeripheral);
                 // indexSupervision is used without a check. If the consumption label is missing,
                 // this throws and the green-sensitive and reset steps below are skipped.
-                if (indexPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.ReturnStatutSupervision.ok)
+                if (indexPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.SupervisableMode.supervisableOk)
                 {
                     if (MainWindow.listRoomController.room.peripherals[0].reference == EnumClass.GetEnumDescription(RoomControllerReference.RCIP_12))
                     {
@@ -689,7 +689,7 @@ namespace Product_Configuration_Tool
                 indexSupervision = -1;
                 GetIndexSupervion(MainWindow.translatorManager.translatorManagerLabels.supervisionRazConso, supervisionData, out indexSupervision);
                 GetIndexPeripheral(PeripheralType.RoomController, out indexPeripheral);
-                if (indexPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.ReturnStatutSupervision.ok)
+                if (indexPeripheral != -1 && supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.SupervisableMode.supervisableOk)
                 {
                     if (MainWindow.listRoomController.room.peripherals[0].reference == EnumClass.GetEnumDescription(RoomControllerReference.RCIP_12))
                     {
@@ -1252,7 +1252,7 @@ namespace Product_Configuration_Tool
                 int indexSupervision = -1;
                 int instance = -1;
                 GetIndexSupervion(MainWindow.translatorManager.translatorManagerLabels.supervisionMRDND, supervisionData, out indexSupervision);
-                if (supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.ReturnStatutSupervision.ok)
+                if (supervisionData[indexSupervision].ResultSupervisable == SupervisionStruct.SupervisableMode.supervisableOk)
                 {
                     string nameOutput = supervisionData[indexSupervision].ResultPeriphName;
 

@@ -78,7 +78,11 @@ namespace Product_Configuration_Tool
             rcDndMrScs,
             cmdDndMrRc,
             indDndMrRc,
-            rcDndMrRc
+            rcDndMrRc,
+            // Compared with a peripheral index: values that no index takes.
+            badPeriph = -2,
+            multiDetecNoused = -3,
+            communicationDisable = -4
         }
 
         public enum SupervisableMode

@@ -4,6 +4,7 @@ using System;
 using System.Net;
 using System.Windows;
 using System.Windows.Media;
+using Peripheral = Product_Configuration_Tool.AProject.Peripheral;
 
 namespace Product_Configuration_Tool.Windows.Firmware
 {

@@ -11,6 +11,7 @@ namespace Product_Configuration_Tool.Windows.Transfert
     using System.Windows.Media;
     using System.Windows.Threading;
     using static Product_Configuration_Tool.AProject;
+    using Firmware;
     using Product_Configuration_Tool.ClassesRessouces.Connection.Bacnet;
     using ICSharpCode.SharpZipLib.Zip;
     using GalaSoft.MvvmLight.Messaging;

@@ -127,7 +127,6 @@ namespace Product_Configuration_Tool
                 return;
             }
             _contentLoaded = true;
-            this.StartupUri = new System.Uri("MainWindow.xaml", System.UriKind.Relative);
             System.Uri resourceLocater = new System.Uri("/Product_Configuration_Tool;component/app.xaml", System.UriKind.Relative);
             System.Windows.Application.LoadComponent(this, resourceLocater);
 		}

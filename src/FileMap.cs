@@ -2435,7 +2435,7 @@ namespace Product_Configuration_Tool
                     // Index 0 or a radio peripheral is handled as the room controller or an RF
                     // output. The peripheral is found by its info, and if it has no outputs, one
                     // output of the first peripheral is borrowed by offset.
-                    if (scene.indexPeripheral == 0 || MainWindow.listRoomController.room.peripherals[scene.indexPeripheral].media == Peripheral_Media.Radio_Frequency) //Mechanical or RF
+                    if (scene.indexPeripheral == 0 || MainWindow.listRoomController.room.peripherals[scene.indexPeripheral].media == MediaType.SCS) //Mechanical or RF
                     {
                         peripheralTemp = MainWindow.listRoomController.room.peripherals.Find((o) => o.info == MainWindow.listRoomController.room.peripherals[scene.indexPeripheral].info);
 
@@ -2956,7 +2956,7 @@ namespace Product_Configuration_Tool
                         this.input = new Device_Object.INPUT_OBJECT_PROPERTY_REFERENCE();
                         this.input.objectIdentifier = tempProp;
                             
-                        if (peripheral.media == Peripheral_Media.Radio_Frequency)
+                        if (peripheral.media == MediaType.SCS)
                         {
                             // On an RF peripheral, positions 1 or 2 with an A/B instance use that
                             // named instance for every row. Otherwise, when two instances are

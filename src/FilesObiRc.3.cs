@@ -355,7 +355,7 @@ namespace Product_Configuration_Tool
                                             }
                                             else if (properties["propriete_Nom"].ToString().Contains("OBJECT_IDENTIFIER"))
                                             {
-                                                if (p.InputOrOutput == InputOrOutput.INPUT)
+                                                if (p.InputOrOutput == TypeInOut.In)
                                                 {
                                                     // Inputs are matched to channels by name: instance 0
                                                     // uses 1A/1B, instance 1 uses 2A/2B, and instance 2

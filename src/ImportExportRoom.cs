@@ -1763,15 +1763,15 @@ namespace Product_Configuration_Tool
                     newPeripheral.nameModule = module;
                     
                 }
-                else if (peripheral.Attributes.GetNamedItem("Ref").Value == RoomControllerReference.RCIP_12.GetEnumDescription())
+                else if (peripheral.Attributes.GetNamedItem("Ref").Value == EnumClass.GetEnumDescription(RoomControllerReference.RCIP_12))
                 {
                     // RCIP_12 and RCIP_8 are recognised by an exact match of their enum
                     // descriptions.
-                    newPeripheral.reference = RoomControllerReference.RCIP_12.GetEnumDescription();
+                    newPeripheral.reference = EnumClass.GetEnumDescription(RoomControllerReference.RCIP_12);
                 }
-                else if (peripheral.Attributes.GetNamedItem("Ref").Value == RoomControllerReference.RCIP_8.GetEnumDescription())
+                else if (peripheral.Attributes.GetNamedItem("Ref").Value == EnumClass.GetEnumDescription(RoomControllerReference.RCIP_8))
                 {
-                    newPeripheral.reference = RoomControllerReference.RCIP_8.GetEnumDescription();
+                    newPeripheral.reference = EnumClass.GetEnumDescription(RoomControllerReference.RCIP_8);
                 }
                 else
                 {

@@ -79,7 +79,7 @@ namespace Product_Configuration_Tool
 
 							else
 							{
-								if (peripheral.InputOrOutput == MediaType.INPUT)
+								if (peripheral.InputOrOutput == TypeInOut.In)
 								{
 									foreach (AProject.Instance listeInstance in peripheral.listinput)
 									{

@@ -1183,7 +1183,7 @@ namespace Product_Configuration_Tool
                     // run makes sure a mechanical device with no position in a scenario adds the
                     // scenario to the new list only once, not once per position.
                     run = true;
-                    if (periph.InputOrOutput == InputOrOutput.Input)
+                    if (periph.InputOrOutput == TypeInOut.In)
                     {
                         if (periph.media == MediaType.BUS)
                         {

@@ -161,10 +161,10 @@ namespace Product_Configuration_Tool
             using (SQLiteConnection myConnection = new SQLiteConnection(GetConnectionStringBuilder().ToString()))
             {
                 SQLiteCommand mycommand;
-                // Under the bulk policy this method opens its own connection and wraps every
+                // Under OneTransactionForEachWrite this method opens its own connection and wraps every
                 // insert in one explicit begin/end pair, so the whole list is written as a single
                 // transaction. It does not call the shared setup and close helpers.
-                if (TransactionPolicy == TransactionPolicyE.BulkTransactionPolicy)
+                if (TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
                 {
                     myConnection.Open();
                     mycommand = new SQLiteCommand("begin", myConnection);
@@ -204,7 +204,7 @@ namespace Product_Configuration_Tool
 
                 // The commit happens only when the bulk policy opened the transaction above. Under
                 // the other policy, whoever owns cmdOnce decides when its work ends.
-                if (TransactionPolicy == TransactionPolicyE.BulkTransactionPolicy)
+                if (TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
                 {
                     // If an insert throws, this line is never reached. The using block then
                     // disposes the connection with the transaction still open.

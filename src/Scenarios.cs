@@ -331,7 +331,7 @@ namespace Product_Configuration_Tool
                     // Input peripherals, and InOut ones other than InputAlimented, become trigger
                     // commands. UserInterface and ReferenceFolder are left out and fall through to
                     // the filters.
-                    if (p.InputOrOutput == TypeInOut.Input || (p.InputOrOutput == TypeInOut.InOut && p.type != PeripheralType.InputAlimented))
+                    if (p.InputOrOutput == TypeInOut.In || (p.InputOrOutput == TypeInOut.InOut && p.type != PeripheralType.InputAlimented))
                     {
                         if (p.type != PeripheralType.UserInterface && p.type != PeripheralType.ReferenceFolder)
                         {
@@ -1019,7 +1019,7 @@ namespace Product_Configuration_Tool
                 string selectedItems = "";
                 foreach (Peripheral p in MainWindow.listRoomController.room.peripherals)
                 {
-                    if (p.InputOrOutput == TypeInOut.Input || (p.InputOrOutput == TypeInOut.InOut && p.type != PeripheralType.InputAlimented))
+                    if (p.InputOrOutput == TypeInOut.In || (p.InputOrOutput == TypeInOut.InOut && p.type != PeripheralType.InputAlimented))
                     {
                         if (p.type != PeripheralType.UserInterface && p.type != PeripheralType.ReferenceFolder)
                         {

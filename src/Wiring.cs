@@ -81,7 +81,7 @@ namespace Product_Configuration_Tool
                         // An SCX peripheral takes one row labelled with its media. Any other input
                         // takes one row per position it holds on the controller, and none if it
                         // holds no position.
-                        if (p.media == AProject.InOutput.Media.SCX)
+                        if (p.media == MediaType.SCS)
                         {
                             AProject.InOutput intemp = new AProject.InOutput();
                             intemp.media = p.media.ToString();

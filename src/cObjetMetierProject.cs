@@ -141,12 +141,12 @@ namespace Product_Configuration_Tool
             var sqlCommand = "INSERT INTO DayMonth(IsChecked , IsDay , Scheduler_Id) " +
                 " VALUES (@IsChecked , @IsDay , @Scheduler_Id)";
 
-            // Under CreateTransactionOnce this opens a new connection and transaction just for
+            // Under OneTransactionForEachWrite this opens a new connection and transaction just for
             // this batch; under any other policy it reuses the caller's prepared command, and the
             // caller keeps ownership of that connection and transaction.
             var cmd = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(sqlCommand);
 
-            // With an empty list no row is written, but under CreateTransactionOnce the
+            // With an empty list no row is written, but under OneTransactionForEachWrite the
             // transaction is still opened and committed.
             for (int i = 0; i < daysMonths.Count(); i++)
             {
@@ -154,11 +154,11 @@ namespace Product_Configuration_Tool
                 cmd.Parameters.AddWithValue("@IsDay", daysMonths[i].IsDay);
                 cmd.Parameters.AddWithValue("@Scheduler_Id", daysMonths[i].schedulerId);
                 // If a row fails, the exception leaves the method before the commit below, so
-                // under CreateTransactionOnce none of this batch's rows are committed.
+                // under OneTransactionForEachWrite none of this batch's rows are committed.
                 cmd.ExecuteNonQuery();
             }
             
-            // Must run after the loop. Under CreateTransactionOnce it commits every insert at
+            // Must run after the loop. Under OneTransactionForEachWrite it commits every insert at
             // once; otherwise it does nothing and the caller commits later.
             this.CloseTransactionAndConnectionAccordingToPolicy(cmd);
         }
@@ -175,7 +175,7 @@ namespace Product_Configuration_Tool
             // Each call under this policy replaces connectionOnce and transactionOnce. Nested or
             // overlapping bulk calls would therefore overwrite the fields the matching close call
             // relies on.
-            if (TransactionPolicy == Policy.CreateTransactionOnce)
+            if (TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
             {
                 var connectionStringBuilder = GetConnectionStringBuilder();
                 connectionOnce = new SQLiteConnection(connectionStringBuilder.ToString());
@@ -200,12 +200,12 @@ namespace Product_Configuration_Tool
 
         /// <summary>
         /// Releases only what SetupConnectionAndGetCommandBasedOnTransactionPolicy created under
-        /// CreateTransactionOnce. Under other policies the shared command, connection and
+        /// OneTransactionForEachWrite. Under other policies the shared command, connection and
         /// transaction stay open for their owner.
         /// </summary>
         public void CloseTransactionAndConnectionAccordingToPolicy(SQLiteCommand cmd)
         {
-            if (TransactionPolicy == Policy.CreateTransactionOnce)
+            if (TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
             {
                 // The commit comes before the connection is closed, so the batch is kept rather
                 // than discarded with the connection.
@@ -248,7 +248,7 @@ namespace Product_Configuration_Tool
                 cmd.ExecuteNonQuery();
             }
 
-            // Commits the updates under CreateTransactionOnce; otherwise the caller commits.
+            // Commits the updates under OneTransactionForEachWrite; otherwise the caller commits.
             this.CloseTransactionAndConnectionAccordingToPolicy(cmd);
         }
 

@@ -1245,7 +1245,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                     periph = MainWindow.listRoomController.room.peripherals[0];
                 }
 
-                if (periph.media == MediaType.scs)
+                if (periph.media == MediaType.SCS)
                 {
                     modeTemp = SupervisionStruct.ModuleSupervision.mrDndScs;
                 }

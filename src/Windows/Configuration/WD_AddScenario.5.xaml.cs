@@ -659,7 +659,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         // The command list is rebuilt with the same filter as on first load: input
                         // peripherals, plus in/out peripherals other than relay control boxes,
                         // excluding user interfaces and reference folders.
-                        if (peripheral.InputOrOutput == TypeInOut.Input || (peripheral.InputOrOutput == TypeInOut.InOut && peripheral.type != PeripheralType.RelayControlBox))
+                        if (peripheral.InputOrOutput == TypeInOut.In || (peripheral.InputOrOutput == TypeInOut.InOut && peripheral.type != PeripheralType.RelayControlBox))
                             if (peripheral.type != PeripheralType.UserInterface && peripheral.type != PeripheralType.ReferenceFolder)
                             {
                                 UC.Tools.UC_RadioBoxCommand radioButtoncommand = new UC.Tools.UC_RadioBoxCommand();

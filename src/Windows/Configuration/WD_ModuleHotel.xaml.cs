@@ -937,7 +937,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
             bool result = false;
             try
             {
-                if (sensor.media == Peripheral.Media.Lon)
+                if (sensor.media == MediaType.SCS)
                 {
                     ObjectSCS sensorObject = sensor.listObjectObi[0];
                     int index = 0;

@@ -41,7 +41,7 @@
                         // Scenes are filtered only when the peripheral at index i is an input. For
                         // any other peripheral, every scenario fails this test and none is copied,
                         // so the list written back below is empty.
-                        if ((int)p.InputOrOutput == (int)TypePeripheral.INPUT)
+                        if ((int)p.InputOrOutput == (int)TypeInOut.In)
                         {
                             List<ScenarioScene> listScenarioScenes = new List<ScenarioScene>();
                             if (scenario1.scenarioScenes.Count != 0)
@@ -347,7 +347,7 @@
 
                     bool isBroadcast = false;
 
-                    if ((int)output.type == (int)TypePeripheral.OUTPUT)
+                    if ((int)output.type == (int)PeripheralType.RoomController)
                     {
                         UpdateObiRoomController(output, i, listItem, out listTempObjectSCS, out isBroadcast);
 

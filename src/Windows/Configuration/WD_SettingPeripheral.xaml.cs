@@ -176,10 +176,10 @@ namespace Product_Configuration_Tool.Windows.Configuration
                   uc_setting.LA_Apply.Visibility = Visibility.Hidden;
                   uc_setting.LA_Type.Margin = new Thickness(0, -35, 0, 0);
                   uc_setting.CB_Type.Margin = new Thickness(0, -35, 0, 0);
-                  // The database type_Id minus 7 is cast to InstanceType, so ids 7 and 8 map to
-                  // enum values 0 and 1; the index found here is then used for both inputs and the
+                  // The database type_Id minus 7 gives the index, so ids 7 and 8 map to
+                  // 0 and 1; the index found here is then used for both inputs and the
                   // keycard object list, which assumes both lists share the same order.
-                  int index = inputs.FindIndex(o => o.type == (InstanceType)((int.Parse(reader["type_Id"].ToString())) - 7));
+                  int index = (int.Parse(reader["type_Id"].ToString())) - 7;
                   uc_setting.CB_Type.SelectedIndex = index;
                   uc_setting.CB_Type.Height = 28;
                   uc_setting.CB_Type.VerticalAlignment = VerticalAlignment.Top;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
+using System.IO.BACnet;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -679,7 +680,7 @@ namespace Product_Configuration_Tool.Windows.Report
                         // A wired input takes one row labelled with its media. Any other input
                         // takes one row per position it occupies on the controller, labelled with
                         // the position name.
-                        if (peripheral.media == Media.Wired)
+                        if (peripheral.media == MediaType.SCS)
                         {
                             AProject.InOutput input = new AProject.InOutput();
                             input.media = peripheral.media.ToString();

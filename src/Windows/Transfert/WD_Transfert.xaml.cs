@@ -1159,7 +1159,7 @@ namespace Product_Configuration_Tool.Windows.Transfert
                 List<string> listRefScs = new List<string>();
                 foreach (Peripheral infos in MainWindow.listRoomController.room.peripherals)
                 {
-                    if (infos.media is MediaCommunication.Usb)
+                    if (infos.media == MediaType.SCS)
                     {
                         listRefScs.Add(infos.id.ToLower());
                     }

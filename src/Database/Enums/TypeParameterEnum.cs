@@ -1,0 +1,7 @@
+namespace Product_Configuration_Tool.Database.Enums
+{
+    public enum TypeParameterEnum
+    {
+        String, Boolean, Number, NumberLimited
+    }
+}

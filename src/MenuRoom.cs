@@ -65,7 +65,7 @@ namespace Product_Configuration_Tool
             try
             {
                 MainWindow.listRoomController.menu.userControlIdRoom.RT_Note.Text = MainWindow.listRoomController.room.Note;
-                Device_Object.Data data = new Device_Object.Data();
+                Data data = new Data();
                 // The room name shown in basic settings comes from the first peripheral's info.
                 data.TheNameRoom = MainWindow.listRoomController.room.peripherals[0].info;
                 MainWindow.listRoomController.menu.userControlIdRoom.DataContext = data;
@@ -507,6 +507,7 @@ namespace Product_Configuration_Tool
                 menuRoom.LA_LibBtnManagement.Text = MainWindow.translatorManager.translatorManagerLabels.labelNameBtnSystemManagement;
                 menuRoom.LA_LibBtnTransfert.Text = MainWindow.translatorManager.translatorManagerLabels.labelNameBtnTransfert;
                 menuRoom.LA_LibBtnReport.Text = MainWindow.translatorManager.translatorManagerLabels.labelNameBtnRapport;
+                menuRoom.LA_LibBtnFirmware.Text = MainWindow.translatorManager.translatorManagerLabels.labelNameFirmware;
                 menuRoom.LA_Access.Content = MainWindow.translatorManager.translatorManagerLabels.labelNameAccess;
                 menuRoom.LA_Assistance.Content = MainWindow.translatorManager.translatorManagerLabels.labelNameAssistance;
                 menuRoom.LA_System.Content = MainWindow.translatorManager.translatorManagerLabels.labelNameSystem;
@@ -577,6 +578,7 @@ namespace Product_Configuration_Tool
                 }
                 menuRoom.BT_Transfert.Click += new RoutedEventHandler(this.Transfer);
                 menuRoom.BT_Rapport.Click += new RoutedEventHandler(this.Rapport);
+                menuRoom.BT_UpdateFirmware.Click += new RoutedEventHandler(this.UpdateFirmware);
             }
             catch (Exception ex)
             {

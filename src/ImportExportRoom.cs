@@ -1783,7 +1783,7 @@ namespace Product_Configuration_Tool
                 // A reference that is an RoomControllerReference description marks the current
                 // room controller. That peripheral takes its peripheralId and version from the
                 // current controller and has its media forced to ROOMCONTROLLER.
-                isCommercialRcf = newPeripheral.reference.IsValidDescription<RoomControllerReference>();
+                isCommercialRcf = EnumClass.IsValidDescription<RoomControllerReference>(newPeripheral.reference);
 
                 if (!isCommercialRcf)
                 {

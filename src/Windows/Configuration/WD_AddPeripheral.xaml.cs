@@ -2194,6 +2194,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
         #endregion
     }
     #region ValidationRules
+#if false // A second Data: it hid the root Data, which holds these three properties and the rest; kept out of the build.
     /// <summary>
     /// The binding source for the three fields; it is replaced each time the form is reset.
     /// </summary>
@@ -2203,5 +2204,6 @@ namespace Product_Configuration_Tool.Windows.Configuration
         public string TheInformation { get; set; }
         public string TheRef { get; set; }
     }
+#endif
     #endregion
 }

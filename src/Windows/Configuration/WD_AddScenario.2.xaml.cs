@@ -414,7 +414,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 // Keycard, scheduler, PMS, external and custom Flex scenario triggers, and
                 // peripherals of type IndicatorMrDndRfid, only support the advanced tab. For these
                 // the basic tab is disabled and the advanced tab is selected.
-                if ((periph != null && periph.type == PeripheralType.IndicatorMrDndRfid) || reference == MainWindow.translatorManager.translatorManagerVariables.virtualKeycard.name || reference ==
+                if ((periph.info != null && periph.type == PeripheralType.IndicatorMrDndRfid) || reference == MainWindow.translatorManager.translatorManagerVariables.virtualKeycard.name || reference ==
                      MainWindow.translatorManager.translatorManagerVariables.scheduler.name || reference ==
                      MainWindow.translatorManager.translatorManagerVariables.pms.name || reference ==
                      MainWindow.translatorManager.translatorManagerVariables.externalScenario.name || CommonHelpers.IsACustomScenario4Flex(periph))

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Media;
-using AControl = Product_Configuration_Tool.AControl;
 using AProject = Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.DataAccess;

@@ -35,9 +35,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
         private System.Data.SQLite.SQLiteDataReader readerErgonomieOutput;
         private System.Data.SQLite.SQLiteDataReader readerErgonomieInput;
 
-        private Scenario link = null;
+        private Scenario link;
 
-        private Instance newInstance = null;
+        private Instance newInstance;
 
         private string ergoSelected = "";
         private List<string> listErgonomieOutput = new List<string>();

@@ -581,7 +581,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
             {
 
               // on verifie si l'output est paire, auquel cas il s'agit d'un shutter
-              if ((Convert.ToInt32(itemTab.Header.ToString().Replace("S", ""))).IsEven())
+              if (IntegerTools.IsEven(Convert.ToInt32(itemTab.Header.ToString().Replace("S", ""))))
               {
                 if (uc_setting.CB_Type.Items.Count != 0)
                 {

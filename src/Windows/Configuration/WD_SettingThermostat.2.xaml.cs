@@ -600,6 +600,32 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, ex);
             }
         }
+
+        /// <summary>
+        /// Reverse of TranslateErgonomie: the ko description whose translation is ergonomieTranslate, or "" when none has it.
+        /// </summary>
+        public void TranslateErgoThermo(string ergonomieTranslate, out string ergonomie)
+        {
+            ergonomie = "";
+            try
+            {
+                System.Data.SQLite.SQLiteDataReader reader = MainWindow.bddProducts.Command("Select description From ko");
+                while (reader.Read())
+                {
+                    string translate;
+                    TranslateErgonomie(reader["description"].ToString(), out translate);
+                    if (translate == ergonomieTranslate)
+                    {
+                        ergonomie = reader["description"].ToString();
+                        break;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, ex);
+            }
+        }
         #endregion
         
         #region METHOD - USER CONTROL - DATABASE
@@ -745,6 +771,18 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 nouvelleProp.value = "0";
                 nouvelleProp.objectObiId = idObj;
                 listeProperties.Add(nouvelleProp);
+            }
+        }
+
+        /// <summary>
+        /// Hides the backlight stand-by settings for the thermostat references that have none.
+        /// </summary>
+        private void AllowOrNotTheBacklightParameter()
+        {
+            if (!new ClassesRessouces.Helpers.ReferenceProductWithoutBacklightLuminosityInThermostatAdvancedParameters().AllowChangeBacklightLuminosityInAdvancedParameters(thePeripheralSelect.reference))
+            {
+                LA_BacklightSetting.Visibility = LA_BacklightStandByLevelDisplay.Visibility = Visibility.Collapsed;
+                RB_BacklightStandByLevelEnable.Visibility = RB_BacklightStandByLevelDisable.Visibility = SP_BackLightStandByLevel.Visibility = Visibility.Collapsed;
             }
         }
 

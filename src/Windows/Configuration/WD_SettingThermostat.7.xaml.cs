@@ -665,6 +665,39 @@ namespace Product_Configuration_Tool.Windows.Configuration
             CB_NumberOfOutputOnActuator.Items.Add("2");
             CB_NumberOfOutputOnActuator.SelectedIndex = 0;
         }
+
+        private void FindIfHaveEnoughOutputDispo(int nbDispo, int nbOutputUse, int i, int indexInfo, int indexResultRoomPeripheral, string function, UC_SettingPropertyThermo row, out ActuatorPumpSetting newActuate)
+        {
+            newActuate = TakeOutputsOrResetFunction(thePeripheralSelect.infoThermo.listActuatorSetting[i - 1], nbDispo, nbOutputUse, indexInfo, indexResultRoomPeripheral, function, row, CB_Actuator_SelectionChanged);
+        }
+
+        private void FindIfHaveEnoughOutputDispoPump(int nbDispo, int nbOutputUse, int i, int indexInfo, int indexResultRoomPeripheral, string function, UC_SettingPropertyThermo row, out ActuatorPumpSetting newActuate)
+        {
+            newActuate = TakeOutputsOrResetFunction(thePeripheralSelect.infoThermo.listPumpSetting[i - 1], nbDispo, nbOutputUse, indexInfo, indexResultRoomPeripheral, function, row, CB_Pump_SelectionChanged);
+        }
+
+        /// <summary>
+        /// The row takes nbOutputUse free outputs of its actuator; when fewer are free, its function goes back to the placeholder and the row stays unset.
+        /// </summary>
+        private ActuatorPumpSetting TakeOutputsOrResetFunction(ActuatorPumpSetting setting, int nbDispo, int nbOutputUse, int indexInfo, int indexResultRoomPeripheral, string function, UC_SettingPropertyThermo row, SelectionChangedEventHandler handler)
+        {
+            if (nbDispo >= nbOutputUse)
+            {
+                InfoActuatorThermo info = listInfoActuatorThermo[indexInfo];
+                info.nbOccuped += nbOutputUse;
+                info.nbDispo -= nbOutputUse;
+                listInfoActuatorThermo[indexInfo] = info;
+                setting.actuatorId = MainWindow.listRoomController.room.peripherals[indexResultRoomPeripheral].peripheralId;
+                setting.nameFunction = function;
+                return setting;
+            }
+            row.CB_Function.SelectionChanged -= handler;
+            row.CB_Function.SelectedIndex = 0;
+            row.CB_Function.SelectionChanged += handler;
+            setting.actuatorId = -1;
+            setting.nameFunction = "";
+            return setting;
+        }
         #endregion Function define !
     }
 }

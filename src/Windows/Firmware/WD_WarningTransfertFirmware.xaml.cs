@@ -56,7 +56,7 @@ namespace Product_Configuration_Tool.Windows.Firmware
             }
             catch (Exception ex)
             {
-                var mess = App.managedError.Erreur(ManagedError.Priority_error.Priority_Normal, ManagedError.Code_error.CodeErreurGenerale, ex, null);
+                App.managedError.Erreur(ManagedError.Priority_error.Priority_Normal, ManagedError.Code_error.CodeErreurGenerale, ex, null);
             }
         }
 
@@ -72,7 +72,7 @@ namespace Product_Configuration_Tool.Windows.Firmware
             }
             catch (Exception ex)
             {
-                var mess = App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, ex, null);
+                App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, ex, null);
             }
         }
            

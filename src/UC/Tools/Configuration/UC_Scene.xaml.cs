@@ -83,9 +83,9 @@ namespace Product_Configuration_Tool.UC.Tools.Configuration
                 // Vidage de la liste des items
                 scene.RowsContainer.Items.Clear();
                 // variable entière qui correspondant au nombre de sortie
-                int numberOutput = MainWindow.listRoomController.room.peripherals[0] == null ? 0 : MainWindow.listRoomController.room.peripherals[0].listOutput.Count;
+                int numberOutput = MainWindow.listRoomController.room.peripherals[0].listOutput == null ? 0 : MainWindow.listRoomController.room.peripherals[0].listOutput.Count;
                 // variable entière qui correspondant au nombre d'input
-                int numberInput = MainWindow.listRoomController.room.peripherals[0] == null ? 0 : MainWindow.listRoomController.room.peripherals[0].listinput.Count;
+                int numberInput = MainWindow.listRoomController.room.peripherals[0].listinput == null ? 0 : MainWindow.listRoomController.room.peripherals[0].listinput.Count;
 
                 //Parcours des items de la linster listePeriphériqueItem
                 foreach (Peripheral p in MainWindow.listRoomController.room.peripherals)

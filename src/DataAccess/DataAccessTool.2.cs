@@ -119,7 +119,7 @@ namespace Product_Configuration_Tool.DataAccess
                             newPeripheral.listParameters = GetParameterList4ItemId(peripheral.peripheralId);
                         }
                     }
-                    DuplicatePeripheral(newPeripheral, newFlowControllerId, isWCNToDuplicate: false);
+                    DuplicatePeripheral(newPeripheral, newFlowControllerId, import: false);
                 }
 
                 // Re-read after copying so the new ids are known. Position i here must be the copy

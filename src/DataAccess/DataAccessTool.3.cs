@@ -1157,7 +1157,7 @@ namespace Product_Configuration_Tool.DataAccess
         /// <summary>
         /// Returns the new output row id, or -1 if the insert threw.
         /// </summary>
-        public static int CreateOutputInstance(string outputName, string outputNumber, string outputModeOfUse, int peripheralId, string name, bool isOccupied, string numInstance, bool isOccupiedShort, bool isOccupiedLong, bool isOccupiedRelease, bool isToggle1, bool isToggle2)
+        public static int CreateOutputInstance(string outputName, string outputNumber, string outputModeOfUse, int peripheralId, string name, bool isOccupied, string numInstance, bool isOccupiedShort = false, bool isOccupiedLong = false, bool isOccupiedRelease = false, bool isToggle1 = false, bool isToggle2 = false)
         {
             try
             {

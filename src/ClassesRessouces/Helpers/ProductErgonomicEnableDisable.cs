@@ -1,7 +1,7 @@
 namespace Product_Configuration_Tool.ClassesRessouces.Helpers
 {
     /// <summary>
-    /// Holds the products database, but the shown check never reads it.
+    /// Whether the catalogue gives the reference the enable/disable ergonomic.
     /// </summary>
     public class ProductErgonomicEnableDisable
     {
@@ -13,7 +13,8 @@ namespace Product_Configuration_Tool.ClassesRessouces.Helpers
 
         public bool HasEnableDisableErgonomic(string reference)
         {
-            return false;
+            int referenceId = _productsDatabase.GetProductIdByReference(reference);
+            return referenceId != -1 && _productsDatabase.ReferenceHasEnableDisableErgonomic(referenceId);
         }
     }
 }

@@ -1,0 +1,102 @@
+-- Product catalogue shipped as Database/Pct_Bdd.db (read only, through BddProducts).
+-- Plainest working form: the tables and columns the code reads, and only the rows the code names
+-- (objects read at start-up, ids written in the code, room controller, mechanical, virtual and
+-- thermostat actuator references, the types and media of the enums). Instance and unit counts are assumed.
+-- Build: sqlite3 Pct_Bdd.db < Pct_Bdd.sql
+BEGIN TRANSACTION;
+
+CREATE TABLE objet (objet_Id INTEGER PRIMARY KEY, objet_Nom VARCHAR, objet_TypeId INTEGER, objet_NbInstance INTEGER NOT NULL);
+CREATE TABLE propriete (propriete_Id INTEGER PRIMARY KEY, objet_Id INTEGER, propriete_Nom VARCHAR, propriete_Num INTEGER, propriete_Obi INTEGER, propriete_Libelle VARCHAR, propriete_DefaultValue VARCHAR);
+CREATE TABLE reference (reference_Id INTEGER PRIMARY KEY, reference_Ref VARCHAR, reference_description VARCHAR, reference_Nb INTEGER, reference_Visible INTEGER, product_scs_Id INTEGER, ko_no_config_Id INTEGER);
+CREATE TABLE objet_has_reference (object_Id INTEGER, reference_Id INTEGER, ko_Id INTEGER, objet_NbInstance INTEGER);
+CREATE TABLE type (type_Id INTEGER PRIMARY KEY, type_Descriptor VARCHAR, type_In VARCHAR, media_Id INTEGER);
+CREATE TABLE type_has_reference (type_Id INTEGER, reference_Id INTEGER);
+CREATE TABLE media (media_Id INTEGER PRIMARY KEY, media_Descriptor VARCHAR);
+CREATE TABLE instance (instance_Id INTEGER PRIMARY KEY, instance_Nom VARCHAR);
+CREATE TABLE reference_has_instance (reference_Id INTEGER, instance_Id INTEGER);
+CREATE TABLE ergonomie_fonctionnelle (ergonomie_Id INTEGER PRIMARY KEY, ergonomie_Nom VARCHAR, ergonomie_TypeOf VARCHAR);
+CREATE TABLE reference_has_ergonomie (reference_has_ergonomie_id INTEGER PRIMARY KEY, reference_Id INTEGER, ergonomie_Id INTEGER);
+CREATE TABLE ergonomie_has_propriete (ergonomie_Id INTEGER, reference_Id INTEGER, propriete_Id INTEGER, troc_Id INTEGER, ergonomie_has_propriete_DefaultValue INTEGER);
+CREATE TABLE troc (troc_Id INTEGER PRIMARY KEY, troc_Nom VARCHAR, troc_Value INTEGER);
+CREATE TABLE ko (ko_Id INTEGER PRIMARY KEY, ko_Value VARCHAR, description VARCHAR, NbUnite INTEGER);
+CREATE TABLE ko_no_config (ko_no_config_Id INTEGER PRIMARY KEY, ko_no_config_Value VARCHAR);
+CREATE TABLE ko_has_ko_no_config (ko_Id INTEGER, ko_no_config_Id INTEGER);
+CREATE TABLE product_scs (product_scs_Id INTEGER PRIMARY KEY, product_scs_DeviceModel VARCHAR, product_scs_NbUnit INTEGER);
+CREATE TABLE objetOrKo_has_parametre (objet_has_parametre_Id INTEGER PRIMARY KEY, objet_Id INTEGER, ko_Id INTEGER, parametre_Id INTEGER);
+CREATE TABLE parametre (parametre_Id INTEGER PRIMARY KEY, parametre_Index INTEGER, parametre_Descriptor VARCHAR, parametre_DefaultValue VARCHAR, parametre_SetValue TEXT NOT NULL DEFAULT '', parametre_MinValue VARCHAR, parametre_MaxValue VARCHAR, IsModified BOOL NOT NULL DEFAULT 0);
+CREATE TABLE supervision (nameFonction VARCHAR, objetInput_Id INTEGER, objetOutput_Id INTEGER, proprieteInput_Id INTEGER, proprieteOutput_Id INTEGER, troc_Id INTEGER, trocValue INTEGER);
+
+-- objet_TypeId: codes of FilesObiRc.ObjectType; ids 8, 10, 26, 35, 38, 39, 40 are written in the code
+INSERT INTO objet VALUES
+ (1,'OBJECT_ROOT',22,1),(2,'OBJECT_DEVICE',12,1),(3,'OBJECT_AUX_INPUT',0,16),(4,'OBJECT_RELAY',1,12),
+ (5,'OBJECT_ENERGY',2,1),(6,'OBJECT_LOGIC_GATE',3,10),(7,'OBJECT_INPUT_CENTRALIZATION_SCS',5,10),
+ (8,'OBJECT_OUTPUT_ACTUATOR_SCS',6,10),(9,'OBJECT_OUTPUT_DIMMER_SCS',7,10),(10,'OBJECT_OUTPUT_SHUTTER_SCS',8,10),
+ (11,'OBJECT_COMPARATOR',4,10),(12,'OBJECT_BINARY_INPUT',9,10),(13,'OBJECT_ANALOG_INPUT',10,10),
+ (14,'OBJECT_BINARY_OUTPUT',11,10),(15,'OBJECT_KEYCARD_SCS',13,1),(16,'OBJECT_INPUT_DETECTION_SCS',14,10),
+ (17,'OBJECT_FSM',15,10),(18,'OBJECT_SPECIAL_SHUTTER',16,10),(19,'OBJECT_OUTPUT_DIMMER_DALI',17,10),
+ (20,'OBJECT_FAN',19,2),(21,'OBJECT_INPUT_TEMP_PROBE_SCS',20,10),(22,'OBJECT_ANALOG_OUTPUT',21,10),
+ (23,'OBJECT_ANALOG_VALUE',24,10),(24,'OBJECT_BINARY_VALUE',25,10),(25,'OBJECT_MULTISTATE_INPUT',26,10),
+ (26,'OBJECT_SCHEDULER',23,5),(27,'OBJECT_MULTISTATE_OUTPUT',27,10),(28,'OBJECT_MULTISTATE_VALUE',28,10),
+ (29,'OBJECT_CALIBRATION_ENERGY',34,1),(30,'OBJECT_CALIBRATION_RELAY',35,12),(31,'OBJECT_DND_MUR_CDE_SCS',30,10),
+ (32,'OBJECT_DND_MUR_IND_SCS',31,10),(33,'OBJECT_THERMOSTAT_SLAVE_INTERFACE_SCS',37,10),
+ (35,'OBJECT_INPUT_LUMINOSITY_SCS',29,10),(36,'OBJECT_THERMOSTAT_INTERFACE_SCS',32,10),(38,'OBJECT_THERMOSTAT',18,2),
+ (39,'OBJECT_ARITHMETIC',33,10),(40,'OBJECT_CLOCK',36,1);
+
+-- propriete_Id 9: aux input property
+INSERT INTO propriete VALUES (9,3,'PROP_PRESENT_VALUE',85,1,'Present value','0');
+
+INSERT INTO media VALUES (1,'MECHANICAL'),(2,'ROOMCONTROLLER'),(3,'SCS'),(4,'BUS'),(5,'PERIPHERIQUE'),(6,'BOUTON'),(7,'MMI');
+
+-- type_Descriptor: PeripheralType names; type_In: TypeInOut names; 7 and 8 shutters, 15 the second sensor type
+INSERT INTO type VALUES
+ (1,'Command','In',3),(2,'Sensor','In',3),(3,'Keycard','In',3),(4,'Actuator','Out',3),(5,'Dimmer','Out',3),
+ (6,'IndicatorMrDnd','Out',3),(7,'Shutter','Out',3),(8,'Shutter','Out',3),(9,'Thermostat','InOut',3),
+ (10,'ActuatorThermostat','Out',3),(11,'ThermostatSlave','InOut',3),(12,'UserInterface','InOut',3),
+ (13,'IndicatorMrDndRfid','Out',3),(14,'RoomController','InOut',2),(15,'Sensor','In',3),(16,'Poussoir','In',1),
+ (17,'Interrupteur','In',1),(18,'ReferenceFolder','In',5),(19,'InputAlimented','In',5),(20,'RelayControlBox','Out',5);
+
+-- 048412/048408: RoomControllerReference RCIP_12/RCIP_8; Push/Switch: TranslatorManager mechanical constants;
+-- Scheduler, Virtual keycard, ExternalScenario, PMS: virtual references; 168: output side of the information ergonomics;
+-- 003579 ... F430V10: thermostat actuators
+INSERT INTO reference VALUES
+ (1,'048412','RC IP 12 modules',12,1,NULL,NULL),(2,'048408','RC IP 8 modules',8,1,NULL,NULL),
+ (3,'Push1','Push button 1',1,1,NULL,NULL),(4,'Push2','Push button 2',2,1,NULL,NULL),
+ (5,'Switch1','Switch 1',1,1,NULL,NULL),(6,'Switch2','Switch 2',2,1,NULL,NULL),
+ (7,'Scheduler','Scheduler',1,0,NULL,NULL),(8,'Virtual keycard','Virtual keycard',1,0,NULL,NULL),
+ (9,'ExternalScenario','External scenario',1,0,NULL,NULL),(10,'PMS','PMS',1,0,NULL,NULL),
+ (11,'003579','Thermostat actuator 2 relays',2,1,1,NULL),(12,'F430/2','Thermostat actuator 2 relays',2,1,1,NULL),
+ (13,'003580','Thermostat actuator 4 relays',4,1,2,NULL),(14,'F430/4','Thermostat actuator 4 relays',4,1,2,NULL),
+ (15,'F430R8','Thermostat actuator 8 relays',8,1,3,NULL),(16,'F430R3V10','Thermostat actuator 3 relays 0-10V',5,1,4,NULL),
+ (17,'F430V10','Thermostat actuator 0-10V',2,1,5,NULL),(168,'RC information','Room controller information',1,0,NULL,NULL);
+
+INSERT INTO product_scs VALUES (1,'F430/2',2),(2,'F430/4',4),(3,'F430R8',8),(4,'F430R3V10',5),(5,'F430V10',2);
+
+INSERT INTO type_has_reference VALUES (14,1),(14,2),(16,3),(16,4),(17,5),(17,6),
+ (10,11),(10,12),(10,13),(10,14),(10,15),(10,16),(10,17);
+
+-- Room controller objects and their instance counts (OBJECT_AUX_INPUT: aux inputs of the controller)
+INSERT INTO objet_has_reference VALUES (3,1,NULL,16),(4,1,NULL,12),(3,2,NULL,8),(4,2,NULL,8),
+ (8,11,1,2),(8,12,1,2),(8,13,2,4),(8,14,2,4),(8,15,2,8),(8,16,2,3),(8,17,12,2);
+
+-- Thermostat actuator functions (WD_SettingThermostat); 14 is the pump, left out of heating and cooling lists
+INSERT INTO ko VALUES
+ (1,'1','Thermo On/Off actuator',1),(2,'2','Thermo Open Close actuator',2),
+ (3,'3','2 pipes fan coil actuator with ON-OFF valve',4),(14,'14','Thermo pump actuator',1),
+ (4,'4','Thermo 3 points valve actuator',2),(5,'5','Temperature Control 2 pipes fan coil actuator with 3 points valve',5),
+ (6,'6','Temperature Control 4 pipes fan coil actuator with ON/OFF valves',5),
+ (7,'7','Temperature Control 4 pipes fan coil actuator with 3 points valve',7),
+ (8,'8','Temperature Control 2 pipes fan coil actuator with 0-10V valve',4),
+ (9,'9','Temperature Control 2 pipes fan coil actuator with 0-10V speed',2),
+ (10,'10','Temperature Control 4 pipes fan coil actuator with 0-10V valves',5),
+ (11,'11','Temperature Control 4 pipes fan coil actuator with 0-10V speed',3),
+ (12,'12','Thermo 0-10V Valve Actuator',1),
+ (29,'29','Thermostat slave',1),(30,'30','User interface',1);
+INSERT INTO objet_has_reference VALUES (8,11,14,2),(8,12,14,2),(8,11,2,2),(8,12,2,2),(8,11,4,2),(8,12,4,2),
+ (8,13,14,4),(8,14,14,4),(8,13,3,4),(8,14,3,4),(8,13,6,4),(8,14,6,4),(8,15,14,8),(8,15,5,8),(8,15,7,8),
+ (8,16,8,3),(8,16,9,3),(8,16,10,3),(8,16,11,3);
+
+-- 51/52: enable/disable (BddProducts), 71/72: information ergonomics of reference 168
+INSERT INTO ergonomie_fonctionnelle VALUES (51,'Enable','Command'),(52,'Disable','Command'),(71,'Information input','Information'),(72,'Information output','Information');
+INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
+
+COMMIT;

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using Product_Configuration_Tool.DataModel;
 using Product_Configuration_Tool.DataAccess;
 using static Product_Configuration_Tool.AProject;
-using static Product_Configuration_Tool.AProject;
 using static Product_Configuration_Tool.BacnetTool;
 using System.Data.SqlClient;
 using System.Data.SQLite;

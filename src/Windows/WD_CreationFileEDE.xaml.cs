@@ -10,7 +10,6 @@ using System.Windows.Media;
 using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.DataModel;
 using Product_Configuration_Tool.DataAccess;
-using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.Windows
 {

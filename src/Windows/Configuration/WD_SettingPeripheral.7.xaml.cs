@@ -8,7 +8,6 @@
     using static Product_Configuration_Tool.ManagedError;
     using Product_Configuration_Tool.DataAccess;
     using static Product_Configuration_Tool.AProject;
-    using static Product_Configuration_Tool.AProject;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
 

@@ -1,5 +1,4 @@
 using static Product_Configuration_Tool.AProject;
-using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.DataAccess;
 using System;
 using System.ComponentModel;
@@ -7,7 +6,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.Windows.Configuration
 {

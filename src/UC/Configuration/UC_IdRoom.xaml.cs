@@ -174,7 +174,8 @@ namespace Product_Configuration_Tool.UC.Configuration
                 // inserted; any other value means it already exists and is updated.
                 if (MainWindow.listRoomController.systemManagement.flowControllerId == 0)
                 {
-                    DataAccessTool.CreateSystemManagement(MainWindow.listRoomController.systemManagement);
+                    MainWindow.listRoomController.systemManagement.flowControllerId = MainWindow.listRoomController.room.ElementId;
+                    MainWindow.listRoomController.systemManagement.systemManagementId = DataAccessTool.CreateSystemManagement(MainWindow.listRoomController.systemManagement);
                 }
                 else
                 {

@@ -484,7 +484,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                 // On envoie la timezone qui est associée à cette pièce, si elle n'existe pas, envoie la timezone du logiciel.
                 if (MainWindow.listRoomController.room.TimeZone != "" && MainWindow.listRoomController.room.TimeZone != null)
                 {
-                    MainWindow.listRoomController.menu.userControlIdRoom.CB_TimeZone.SelectedItem = MainWindow.listRoomController.room.TimeZone;
+                    MainWindow.listRoomController.menu.userControlIdRoom.CB_TimeZone.Text = MainWindow.listRoomController.room.TimeZone;
                 }
                 else
                 {

@@ -424,6 +424,10 @@ namespace Product_Configuration_Tool.Windows.Transfert
                     this.bacnetDevice.ConnectionStatus = connectionStatus;
                     Dispatcher.BeginInvoke((Action)(() => { this.AfterTestConnexion(connectionStatus); }));
                 }
+                else
+                {
+                    Dispatcher.BeginInvoke((Action)(() => { this.AfterTestConnexion(false); }));
+                }
             }
             else
             {

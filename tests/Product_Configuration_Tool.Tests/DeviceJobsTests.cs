@@ -1,0 +1,30 @@
+using System;
+using Product_Configuration_Tool.ClassesRessouces.Tools;
+using Xunit;
+
+namespace Product_Configuration_Tool.Tests
+{
+    /// <summary>
+    /// Room export/import (.CR): the version gates ImportExportRoom.ImportRoom applies to the
+    /// SoftVersion that ExportRoomNode writes (the rest of the device jobs names WPF types).
+    /// </summary>
+    public class DeviceJobsTests
+    {
+        [Fact]
+        public void RoomFileOfANewerMajorVersionIsRefusedAndOfTheSameMajorAccepted()
+        {
+            VersionApp version = new VersionApp();
+            int major = version.GetMajorBranch();
+            Assert.True(version.IsMajorBuildGreaterThanCurrent((major + 1) + ".0.0.0"));
+            Assert.False(version.IsMajorBuildGreaterThanCurrent(major + ".9.9.9"));
+        }
+
+        [Fact]
+        public void RoomFileThisVersionExportsPassesTheOldFileFloorOfTheImport()
+        {
+            // ExportRoomNode writes the assembly version; ImportRoom refuses its digits below 1210 ("Fail old").
+            string softVersion = typeof(VersionApp).Assembly.GetName().Version.ToString();
+            Assert.True(Convert.ToInt64(softVersion.Replace(".", "")) >= 1210, softVersion);
+        }
+    }
+}

@@ -636,9 +636,9 @@ namespace Product_Configuration_Tool
             {
                 FrameworkElement framework = e.OriginalSource as FrameworkElement;
                 HrcElement elementSelected = framework.DataContext as HrcElement;
-                // Only flow controller nodes report Move as the effect; every other element
-                // reports None.
-                if (elementSelected != null && ((HrcElement)elementSelected).ElementType == ElementType.FlowController)
+                // Tree elements report Move, so rooms receive room controllers and rooms and
+                // floors can be moved; flow controller nodes report None.
+                if (elementSelected != null && ((HrcElement)elementSelected).ElementType != ElementType.FlowController)
                     e.Effects = DragDropEffects.Move;
                 else
                     e.Effects = DragDropEffects.None;

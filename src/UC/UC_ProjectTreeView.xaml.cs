@@ -84,6 +84,9 @@ namespace Product_Configuration_Tool.UC
             TV_TreeProject.DragEnter += new DragEventHandler(treeView_DragEnter);
             TV_TreeProject.Drop += new System.Windows.DragEventHandler(treeView_Drop);
             TV_TreeProject.MouseMove += new MouseEventHandler(treeView_MouseMove);
+            TV_TreeProject.PreviewMouseDown += new MouseButtonEventHandler(treeView_MouseDown);
+            // Le bouton de sauvegarde passe par MainWindow.BT_ProjectSave
+            BT_ProjectSave.Click += (s, e) => SaveNeeded?.Invoke(s, e);
             dragTreeViewMgr.UnlinkRoom += new RoutedEventHandler(UnlinkRoom);
         }
 
@@ -697,6 +700,18 @@ namespace Product_Configuration_Tool.UC
         private void TreeView_EditableTextBlockLostFocus()
         {
             isEditableTextBlockInEditMode = false;
+        }
+
+        // Raccorde le nom modifiable d'un élément de l'arbre (Loaded revient à chaque affichage)
+        private void ElementPanel_Loaded(object sender, RoutedEventArgs e)
+        {
+            Tools.UC_EditableTextBlock textblock = ((Panel)sender).Children.OfType<Tools.UC_EditableTextBlock>().First();
+            textblock.IsKeyboardFocusWithinChanged -= UC_IsKeyboardFocusWithinChanged;
+            textblock.IsKeyboardFocusWithinChanged += UC_IsKeyboardFocusWithinChanged;
+            textblock.CheckIfAlreadyExisting -= TreeView_CheckIfAlreadyExisting;
+            textblock.CheckIfAlreadyExisting += TreeView_CheckIfAlreadyExisting;
+            textblock.EditableTextBlockLostFocus -= TreeView_EditableTextBlockLostFocus;
+            textblock.EditableTextBlockLostFocus += TreeView_EditableTextBlockLostFocus;
         }
 
         /// <summary>

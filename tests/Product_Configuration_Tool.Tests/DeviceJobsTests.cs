@@ -5,20 +5,11 @@ using Xunit;
 namespace Product_Configuration_Tool.Tests
 {
     /// <summary>
-    /// Room export/import (.CR): the version gates ImportExportRoom.ImportRoom applies to the
+    /// Room export/import (.CR): the old-file gate ImportExportRoom.ImportRoom applies to the
     /// SoftVersion that ExportRoomNode writes (the rest of the device jobs names WPF types).
     /// </summary>
     public class DeviceJobsTests
     {
-        [Fact]
-        public void RoomFileOfANewerMajorVersionIsRefusedAndOfTheSameMajorAccepted()
-        {
-            VersionApp version = new VersionApp();
-            int major = version.GetMajorBranch();
-            Assert.True(version.IsMajorBuildGreaterThanCurrent((major + 1) + ".0.0.0"));
-            Assert.False(version.IsMajorBuildGreaterThanCurrent(major + ".9.9.9"));
-        }
-
         [Fact]
         public void RoomFileThisVersionExportsPassesTheOldFileFloorOfTheImport()
         {

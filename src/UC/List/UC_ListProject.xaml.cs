@@ -777,8 +777,7 @@ namespace Product_Configuration_Tool.UC.List
                 if (oldAscDesc == "ASC")
                 {
                     ascDescName = "DESC";
-                    // Setting SortDirection on a column only changes the header's arrow. It does
-                    // not reorder the items, and user sorting is off in the grid.
+                    // The arrow shown is the order SortList applies to the items.
                     DG_Name.SortDirection = System.ComponentModel.ListSortDirection.Ascending;
                     // Change the imag to white
                     IM_UpName.Source = image.ReturnBuildingImages("icons/arrowWhiteClosed.png", IM_UpName.Source);
@@ -792,6 +791,7 @@ namespace Product_Configuration_Tool.UC.List
                     IM_DownName.Source = image.ReturnBuildingImages("icons/arrowWhiteOpen.png", IM_DownName.Source);
 
                 }
+                SortList(DG_Name);
             }
             catch(Exception ex)
             {
@@ -826,6 +826,7 @@ namespace Product_Configuration_Tool.UC.List
                     IM_DownCreationDate.Source = image.ReturnBuildingImages("icons/arrowWhiteOpen.png", IM_DownCreationDate.Source);
 
                 }
+                SortList(DG_CreationDate);
             }
             catch (Exception ex)
             {
@@ -859,6 +860,7 @@ namespace Product_Configuration_Tool.UC.List
                     IM_DownUpdateDate.Source = image.ReturnBuildingImages("icons/arrowWhiteOpen.png", IM_DownUpdateDate.Source);
 
                 }
+                SortList(DG_UpdateDate);
             }
             catch (Exception ex)
             {
@@ -868,6 +870,14 @@ namespace Product_Configuration_Tool.UC.List
         #endregion
 
         #region Methodes
+        // Trie la liste selon la colonne et le sens montrés par son en-tête
+        private void SortList(DataGridColumn column)
+        {
+            ListSortDirection direction = column.SortDirection.Value;
+            ProjectListView.Items.SortDescriptions.Clear();
+            ProjectListView.Items.SortDescriptions.Add(new SortDescription(column.SortMemberPath, direction));
+        }
+
         /// <summary>
         /// Cette methode replace les images pour les colonnes en gris quand elle sont non selectionnee
         /// </summary>

@@ -439,8 +439,9 @@ namespace Product_Configuration_Tool
                 sqlCommand.Parameters.AddWithValue("@OutputName", advancedLinks[i].mapOutput.instance);
                 // The member name deviceIndentifier is spelled this way on MAP_DATA_LINE and maps
                 // to the OutputDeviceIdentifier column.
-                sqlCommand.Parameters.AddWithValue("@OutputDeviceIdentifier", advancedLinks[i].mapOutput.deviceIndentifier);
-                sqlCommand.Parameters.AddWithValue("@OutputTrocValue", advancedLinks[i].mapOutput.trocValue);
+                // Packed uints go in as long: bound as uint they come back negative and GetAdvancedLinks fails.
+                sqlCommand.Parameters.AddWithValue("@OutputDeviceIdentifier", (long)advancedLinks[i].mapOutput.deviceIndentifier);
+                sqlCommand.Parameters.AddWithValue("@OutputTrocValue", (long)advancedLinks[i].mapOutput.trocValue);
                 sqlCommand.Parameters.AddWithValue("@OutputObjectName", advancedLinks[i].mapOutput.objectIdentifier.objectName);
                 sqlCommand.Parameters.AddWithValue("@OutputObjectValue", advancedLinks[i].mapOutput.objectIdentifier.objectValue);
                 sqlCommand.Parameters.AddWithValue("@OutputPropertyName", advancedLinks[i].mapOutput.propertyIdentifier.objectName);
@@ -480,8 +481,8 @@ namespace Product_Configuration_Tool
                 sqlCommand.Parameters.AddWithValue("@InputPropertyName", advancedLinks[i].mapInput.propertyIdentifier.objectName);
                 sqlCommand.Parameters.AddWithValue("@InputPropertyValue", advancedLinks[i].mapInput.propertyIdentifier.objectValue);
                 sqlCommand.Parameters.AddWithValue("@OutputName", advancedLinks[i].mapOutput.instance);
-                sqlCommand.Parameters.AddWithValue("@OutputDeviceIdentifier", advancedLinks[i].mapOutput.deviceIndentifier);
-                sqlCommand.Parameters.AddWithValue("@OutputTrocValue", advancedLinks[i].mapOutput.trocValue);
+                sqlCommand.Parameters.AddWithValue("@OutputDeviceIdentifier", (long)advancedLinks[i].mapOutput.deviceIndentifier);
+                sqlCommand.Parameters.AddWithValue("@OutputTrocValue", (long)advancedLinks[i].mapOutput.trocValue);
                 sqlCommand.Parameters.AddWithValue("@OutputObjectName", advancedLinks[i].mapOutput.objectIdentifier.objectName);
                 sqlCommand.Parameters.AddWithValue("@OutputObjectValue", advancedLinks[i].mapOutput.objectIdentifier.objectValue);
                 sqlCommand.Parameters.AddWithValue("@OutputPropertyName", advancedLinks[i].mapOutput.propertyIdentifier.objectName);

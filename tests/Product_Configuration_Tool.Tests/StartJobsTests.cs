@@ -14,6 +14,5 @@ namespace Product_Configuration_Tool.Tests
             var firmwareCompatibility = new FirmwareCompatibility(new VersionApp().GetMajorBranch());
             Assert.True(firmwareCompatibility.Check("2.1.0"));
         }
-
     }
 }

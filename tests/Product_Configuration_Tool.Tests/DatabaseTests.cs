@@ -80,6 +80,29 @@ namespace Product_Configuration_Tool.Tests
             }
         }
 
+        // The advanced screen reads a MAP file back through the catalogue (number to name): every
+        // object and property FileMap writes by name and number must resolve to that name.
+        [Fact]
+        public void CatalogueResolvesEveryObjectAndPropertyFileMapWrites()
+        {
+            string code = File.ReadAllText(Path.Combine(SrcDir(), "FileMap.cs"));
+            MatchCollection pairs = Regex.Matches(code, "([\\w.]+)(object|property)Identifier\\.objectName = \"((?:OBJECT|PROP)_\\w+)\";\\s*\\1\\2Identifier\\.objectValue = (?:\\(uint\\))?(\\d+);");
+            Assert.NotEmpty(pairs);
+            using (SQLiteConnection connection = OpenCopy("Pct_Bdd.db"))
+            using (SQLiteCommand command = new SQLiteCommand(connection))
+            {
+                foreach (Match m in pairs)
+                {
+                    command.CommandText = m.Groups[2].Value == "object"
+                        ? "SELECT objet_Nom FROM objet WHERE objet_TypeId = @n ORDER BY objet_Id LIMIT 1"
+                        : "SELECT propriete_Nom FROM propriete WHERE propriete_Num = @n ORDER BY propriete_Id LIMIT 1";
+                    command.Parameters.Clear();
+                    command.Parameters.AddWithValue("@n", int.Parse(m.Groups[4].Value));
+                    Assert.Equal(m.Groups[3].Value, command.ExecuteScalar());
+                }
+            }
+        }
+
         // Catalogue descriptors are parsed into the program's enums when a peripheral is added.
         [Fact]
         public void CatalogueTypesAndMediaParseAsTheProgramEnums()

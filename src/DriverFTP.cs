@@ -101,7 +101,8 @@ namespace Product_Configuration_Tool
             local_stream = File.OpenRead(localPath);
             file_size = local_stream.Length;
             bytes_total = 0;
-            remote_stream = client.OpenWrite(remoteName);
+            try { remote_stream = client.OpenWrite(remoteName); }
+            catch { CloseStreams(); throw; }
         }
 
         /// <summary>
@@ -117,7 +118,8 @@ namespace Product_Configuration_Tool
             file_size = client.GetFileSize(remoteName);
             remote_stream = client.OpenRead(remoteName);
             bytes_total = 0;
-            local_stream = File.Create(localPath);
+            try { local_stream = File.Create(localPath); }
+            catch { CloseStreams(); throw; }
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using Product_Configuration_Tool.DataModel;
 using Product_Configuration_Tool.DataAccess;
-using static Product_Configuration_Tool.AProject;
 using static Product_Configuration_Tool.BacnetTool;
 using System.Data.SqlClient;
 using System.Data.SQLite;

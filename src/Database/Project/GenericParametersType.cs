@@ -1,5 +1,4 @@
 using System.Data.SQLite;
-using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.Database.Class;
 using Product_Configuration_Tool.Database.Enums;
 

@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Threading;
 using System.Windows.Media.Animation;
 using Product_Configuration_Tool.DataAccess;
-using static Product_Configuration_Tool.AProject;
 using System.Data.SQLite;
 
 namespace Product_Configuration_Tool.UC.Menus

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using Product_Configuration_Tool;
-using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.ClassesRessouces.Helpers;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using static Product_Configuration_Tool.AProject;
 using Product_Configuration_Tool.UC.Tools.Configuration;
 using Product_Configuration_Tool.UC.Tools.Settings;
 

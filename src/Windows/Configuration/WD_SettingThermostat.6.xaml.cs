@@ -1,4 +1,3 @@
-using static Product_Configuration_Tool.AProject;
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;

@@ -1,4 +1,3 @@
-using static Product_Configuration_Tool.AProject;
 
 namespace Product_Configuration_Tool.Windows.Configuration.Messages
 {

@@ -56,7 +56,7 @@ namespace Product_Configuration_Tool.Tests
             return line;
         }
 
-        // Job 31: the advanced screen's UpdateMap creates, updates (with the order of the move
+        // The advanced screen's UpdateMap creates, updates (with the order of the move
         // buttons) and deletes its lines; GetAdvancedLinks reads them back sorted by IndexOrder,
         // as uints (a troc kind of 8 or more sets bit 31).
         [Fact]
@@ -80,7 +80,7 @@ namespace Product_Configuration_Tool.Tests
             Assert.Equal(new[] { first.advancedLinkId.ToString() }, Rows(db, "SELECT AdvancedLink_Id FROM AdvancedLink"));
         }
 
-        // Job 29: unset event fields are stored as "" and the module name must come back through
+        // Unset event fields are stored as "" and the module name must come back through
         // GetSupervisions' Enum.Parse as the same module.
         [Fact]
         public void SupervisionRowsReadBackAsTheirModule()
@@ -99,7 +99,7 @@ namespace Product_Configuration_Tool.Tests
             Assert.Equal(new[] { row[0] + "||Appui" }, Rows(db, "SELECT Supervision_Id, ModuleValue, TriggerEventName FROM Supervision"));
         }
 
-        // Job 28: deleting a scenario clears its instances, scenes and outputs, and only its own.
+        // Deleting a scenario clears its instances, scenes and outputs, and only its own.
         [Fact]
         public void DeletingAScenarioClearsOnlyItsOwnRows()
         {

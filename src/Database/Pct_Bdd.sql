@@ -120,4 +120,13 @@ INSERT INTO objet_has_reference VALUES (8,11,14,2),(8,12,14,2),(8,11,2,2),(8,12,
 INSERT INTO ergonomie_fonctionnelle VALUES (51,'Enable','Command'),(52,'Disable','Command'),(71,'Information input','Information'),(72,'Information output','Information');
 INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 
+-- == Peripheral references: one visible reference of each kind, their instances, objects, units and parameters ==
+
+
+-- == Room controller objects, instance counts and OBI properties ==
+
+
+-- == Scenario ergonomics, their properties and troc values ==
+
+
 COMMIT;

@@ -311,11 +311,6 @@ namespace Product_Configuration_Tool.DataAccess
             foreach (Space space in spaces)
             {
                 UpdateSpace(space, parentId);
-                foreach (FlowController flowController in space.FlowControllers)
-                {
-                    flowController.parent_id = space.ElementId;
-                    UpdateFlowController(flowController);
-                }
             }
         }
 

@@ -565,12 +565,6 @@ namespace Product_Configuration_Tool
                         if (infoFC.Name == "ListPeripheral")
                         {
                             XmlNodeList listPeripherals = infoFC.ChildNodes;
-                            // With resetThermo set, listTempThermo is emptied at each
-                            // ListPeripheral. This drops entries from rooms parsed earlier.
-                            if (resetThermo == true)
-                            {
-                                importExportRoom.listTempThermo = new List<ThermoTempForImport>();
-                            }
 
                             int indexPeriph = 0;
                             foreach (XmlNode nodePeriph in listPeripherals)

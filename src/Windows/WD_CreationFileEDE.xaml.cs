@@ -107,8 +107,9 @@ namespace Product_Configuration_Tool.Windows
                             }
                         }
 
-                        // Spaces attached directly to the building are exported after the storeys.
-                        // nameFloor still holds the last storey's name here.
+                        // Spaces attached directly to the building are exported after the storeys,
+                        // with no floor.
+                        MainWindow.listRoomController.room.infoProject.nameFloor = "";
                         foreach (Space space in MainWindow.projectList.buildings[building].Spaces)
                         {
                             MainWindow.listRoomController.room.infoProject.nameSpace = space.ElementName;

@@ -1577,7 +1577,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                                         // set. For example, project "P", building "B", floor "2",
                                         // space "101" and controller "RC" give the key
                                         // "@SP@BB@F2@R101@DRC".
-                                        if (MainWindow.listRoomController.room.infoProject.nameFloor != "")
+                                        if (!string.IsNullOrEmpty(MainWindow.listRoomController.room.infoProject.nameFloor))
                                         {
                                             nameFloor = "@F" + MainWindow.listRoomController.room.infoProject.nameFloor;
                                         }
@@ -1633,7 +1633,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                                         type = s.ToString();
                                     }
                                 }
-                                if (MainWindow.listRoomController.room.infoProject.nameFloor != "")
+                                if (!string.IsNullOrEmpty(MainWindow.listRoomController.room.infoProject.nameFloor))
                                 {
                                     nameFloor = "@F" + MainWindow.listRoomController.room.infoProject.nameFloor;
                                 }

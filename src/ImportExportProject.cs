@@ -436,11 +436,12 @@ namespace Product_Configuration_Tool
                     theNewThermo = listThermostats[i];
 
 
-                    // Thermostats are matched to parsed data by their info text, and the first
-                    // entry with that name wins. Find returns null when none matches; the foreach
-                    // below then throws and the import reports "Fail", with the project already
-                    // saved.
+                    // Thermostats are matched to parsed data by their info text, in file order:
+                    // an entry used is taken out, so a name repeated in another room gets that
+                    // room's entry. Find returns null when none matches; the foreach below then
+                    // throws and the import reports "Fail", with the project already saved.
                     ThermoTempForImport thermoTempImport = importExportRoom.listTempThermo.Find(x => x.thermoName == theNewThermo.info);
+                    importExportRoom.listTempThermo.Remove(thermoTempImport);
                     theNewThermo.infoThermo.listActuatorSetting = new List<ActuatorPumpSetting>();
                     theNewThermo.infoThermo.listPumpSetting = new List<ActuatorPumpSetting>();
 

@@ -204,7 +204,6 @@ namespace Product_Configuration_Tool.Windows.Firmware
                             // A new WebClient per attempt, since a successful upload disposes and
                             // nulls the previous one.
                             wc = new WebClient();
-                            wc.Headers[HttpRequestHeader.ContentType] = "multipart/form-data";
                             wc.Credentials = new NetworkCredential("admin", "password");
                             wc.UploadProgressChanged += new UploadProgressChangedEventHandler(wc_UploadProgressChanged);
                             wc.OpenReadCompleted += new OpenReadCompletedEventHandler(wc_OpenReadCompleted);

@@ -70,24 +70,40 @@ namespace Product_Configuration_Tool.Tests
         }
 
         [Fact]
+        public void DiscoveryLogsWhatItsHandlersThrowAndGoesOn()
+        {
+            // The handlers run on the discovery thread, where an escaping exception ends the program:
+            // each is logged and the scan goes on.
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
+            List<BacNetDeviceInformation> found = Discover("", new InvalidOperationException("handler fault"));
+            Console.SetOut(console);
+            Assert.Equal(new[] { 17493, 4660 }, found.Select(d => d.Device.Id));
+            Assert.Equal(3, log.ToString().Split(new[] { "handler fault" }, StringSplitOptions.None).Length - 1);
+        }
+
+        [Fact]
         public void DiscoveryOnAnAddressNotOfThisMachineThrows()
         {
             RoomControllerDiscovery discovery = new RoomControllerDiscovery(1000, 100, "192.0.2.1", "", "99.99.99");
             Assert.Throws<RoomControllerDiscoveryException>(() => discovery.Discover());
         }
 
-        private static List<BacNetDeviceInformation> Discover(string macFilter)
+        private static List<BacNetDeviceInformation> Discover(string macFilter, Exception fault = null)
         {
             List<BacNetDeviceInformation> found = new List<BacNetDeviceInformation>();
             string ended = null;
+            Thread thread = null;
             using (BacnetPeer peer = new BacnetPeer())
             using (ManualResetEvent done = new ManualResetEvent(false))
             {
                 RoomControllerDiscovery discovery = new RoomControllerDiscovery(5000, 500, "127.0.0.1", macFilter, "99.99.99");
-                discovery.DeviceInformationReceived += found.Add;
-                discovery.DiscoveryEnded += filter => { ended = filter; done.Set(); };
+                discovery.DeviceInformationReceived += d => { found.Add(d); if (fault != null) throw fault; };
+                discovery.DiscoveryEnded += filter => { ended = filter; thread = Thread.CurrentThread; done.Set(); if (fault != null) throw fault; };
                 discovery.Discover();
                 Assert.True(done.WaitOne(15000));
+                thread.Join();
             }
             Assert.Equal(macFilter, ended);
             return found;

@@ -132,7 +132,7 @@ namespace Product_Configuration_Tool.ClassesRessouces.Connection.Bacnet
                     {
                         information.SerialNumber = ReadProperty(device, BacnetPropertyId.PROP_SERIAL_NUMBER);
                     }
-                    DeviceInformationReceived?.Invoke(information);
+                    Raise(DeviceInformationReceived, information);
                 }
             }
             catch (Exception ex)
@@ -142,7 +142,23 @@ namespace Product_Configuration_Tool.ClassesRessouces.Connection.Bacnet
             finally
             {
                 udp.Close();
-                DiscoveryEnded?.Invoke(macFilter);
+                Raise(DiscoveryEnded, macFilter);
+            }
+        }
+
+        /// <summary>
+        /// Runs the handlers on this thread; a handler's exception is logged here, since one
+        /// escaping this thread would end the program.
+        /// </summary>
+        private static void Raise<T>(Action<T> handler, T value)
+        {
+            try
+            {
+                handler?.Invoke(value);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("Room controller discovery handler: " + ex);
             }
         }
 

@@ -408,6 +408,14 @@ namespace Product_Configuration_Tool
 
                 }
 
+                // SQLite matches table names without regard to case, so this check finds the table
+                // VirtualKeyCard.
+                if (!IsExistingTable("VirtualKeycard"))
+                {
+
+                    sqliteCommand.CommandText = "CREATE TABLE VirtualKeyCard (VirtualKeycard_Id INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL, FlowController_Id INTEGER, IsActive BOOL, TempoWithoutPresence INTEGER, TempoWithPresence INTEGER, Sensor_Id1 INTEGER, Sensor_Id2 INTEGER, Sensor_Id3 INTEGER, DoorContact_Id1 INTEGER, DoorContact_Id2 INTEGER, DoorContact_Id3 INTEGER)";
+                    sqliteCommand.ExecuteNonQuery();
+                }
                 if (!IsExistingColumnInTable("VirtualKeyCard", "Sensor_Id4"))
                 {
 
@@ -488,14 +496,6 @@ namespace Product_Configuration_Tool
                     sqliteCommand.ExecuteNonQuery();
                 }
 
-                // SQLite matches table names without regard to case, so this check finds the table
-                // VirtualKeyCard.
-                if (!IsExistingTable("VirtualKeycard"))
-                {
-
-                    sqliteCommand.CommandText = "CREATE TABLE VirtualKeyCard (VirtualKeycard_Id INTEGER PRIMARY KEY AUTOINCREMENT NOT NULL, FlowController_Id INTEGER, IsActive BOOL, TempoWithoutPresence INTEGER, TempoWithPresence INTEGER, Sensor_Id1 INTEGER, Sensor_Id2 INTEGER, Sensor_Id3 INTEGER, DoorContact_Id1 INTEGER, DoorContact_Id2 INTEGER, DoorContact_Id3 INTEGER)";
-                    sqliteCommand.ExecuteNonQuery();
-                }
                 if (!IsExistingColumnInTable("VirtualKeyCard", "NameInstance"))
                 {
 

@@ -240,24 +240,31 @@ namespace Product_Configuration_Tool
         #region MAP file
         /// <summary>
         /// Writes the lines to the MAP file (format above): dir is a folder, which gets MAP.BIN,
-        /// or the file itself.
+        /// or the file itself. False when the file cannot be written.
         /// </summary>
         public bool UpdateMapData(MAP_DATA_LINE[] lines, string dir)
         {
             string fileName = Directory.Exists(dir) ? Path.Combine(dir, MAPFILENAME) : dir;
-            using (BinaryWriter writer = new BinaryWriter(File.Create(fileName)))
+            try
             {
-                foreach (MAP_DATA_LINE line in lines)
+                using (BinaryWriter writer = new BinaryWriter(File.Create(fileName)))
                 {
-                    writer.Write((ushort)line.mapInput.objectIdentifier.objectValue);
-                    writer.Write((ushort)line.mapInput.propertyIdentifier.objectValue);
-                    writer.Write(line.mapInput.instance);
-                    writer.Write(line.mapOutput.deviceIndentifier);
-                    writer.Write((ushort)line.mapOutput.objectIdentifier.objectValue);
-                    writer.Write((ushort)line.mapOutput.propertyIdentifier.objectValue);
-                    writer.Write(line.mapOutput.instance);
-                    writer.Write(line.mapOutput.trocValue);
+                    foreach (MAP_DATA_LINE line in lines)
+                    {
+                        writer.Write((ushort)line.mapInput.objectIdentifier.objectValue);
+                        writer.Write((ushort)line.mapInput.propertyIdentifier.objectValue);
+                        writer.Write(line.mapInput.instance);
+                        writer.Write(line.mapOutput.deviceIndentifier);
+                        writer.Write((ushort)line.mapOutput.objectIdentifier.objectValue);
+                        writer.Write((ushort)line.mapOutput.propertyIdentifier.objectValue);
+                        writer.Write(line.mapOutput.instance);
+                        writer.Write(line.mapOutput.trocValue);
+                    }
                 }
+            }
+            catch (Exception)
+            {
+                return false;
             }
             return true;
         }

@@ -50,6 +50,13 @@ namespace Product_Configuration_Tool.Tests
         }
 
         [Fact]
+        public void MapWriteIntoAMissingFolderReportsFailure()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "FileConfig") + "\\";
+            Assert.False(new Device_Object().UpdateMapData(new MAP_DATA_LINE[1], dir));
+        }
+
+        [Fact]
         public void ExternalDeviceIdentifierGivesBackItsNameAndId()
         {
             var deviceObject = new Device_Object();

@@ -45,7 +45,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 TB_Name.GetBindingExpression(TextBox.TextProperty).UpdateSource();
 
                 ValidationResult validItemLocation = validationErrorLocation.Validate(CB_Location.Text, new CultureInfo("en-US"));
-                CB_Location.GetBindingExpression(ComboBox.TextProperty).UpdateSource();
+                CB_Location.GetBindingExpression(ComboBox.SelectedItemProperty).UpdateSource();
 
                 ValidationResult validItemTypology = validationErrorTypology.Validate(CB_Typology.Text, new CultureInfo("en-US"));
                 CB_Typology.GetBindingExpression(ComboBox.TextProperty).UpdateSource();

@@ -84,7 +84,7 @@ namespace Product_Configuration_Tool
 
     public enum EnumThread
     {
-        THREAD_ENDED, THREAD_ERROR, IN_EXECUTION
+        IN_EXECUTION, THREAD_ENDED, THREAD_ERROR
     }
 
     public enum CURRENT_STEP

@@ -22,10 +22,10 @@ namespace Product_Configuration_Tool
         In, Out, InOut
     }
 
-    // Noms de OutputModeOfUse et ActuatorPumpSetting.TypeActuatorPump.
+    // Noms de OutputModeOfUse ; ActuatorPumpSetting.TypeActuatorPump garde le numero (1 actionneur, 4 pompe).
     public enum ModeOfUse
     {
-        Actuator, Shutter, Service, Dimmer, Pump, Thermostat, AUXINPUT
+        Actuator = 1, Shutter, Service, Pump = 4, Dimmer, Thermostat, AUXINPUT
     }
 
     public enum RoomControllerReference

@@ -99,6 +99,33 @@ namespace Product_Configuration_Tool.Tests
             Assert.Equal(new[] { row[0] + "||Appui" }, Rows(db, "SELECT Supervision_Id, ModuleValue, TriggerEventName FROM Supervision"));
         }
 
+        // A thermostat's actuator and pump links keep their ModeOfUse as the number
+        // (CreateBulkActuatorOrPumpsSetting binds the enum) and GetListActuatorSetting and
+        // GetListPumpSetting read them back with the filters '1' and '4' and Enum.Parse. Both
+        // methods name WPF types, so their statements are run here as they run them.
+        [Fact]
+        public void ThermostatActuatorAndPumpLinksComeBackUnderTheirOwnFilter()
+        {
+            ProjectDatabase db = NewDatabase();
+            using (SQLiteConnection connection = new SQLiteConnection("Data Source=" + db.connectionUrl))
+            {
+                connection.Open();
+                foreach (ModeOfUse mode in new[] { ModeOfUse.Actuator, ModeOfUse.Pump })
+                {
+                    using (SQLiteCommand command = new SQLiteCommand("INSERT INTO ActuatorPumpSetting(Thermo_Id, Actuator_Id, TypeActuatorPump) VALUES(3, 9, @TypeActuatorPump)", connection))
+                    {
+                        command.Parameters.AddWithValue("@TypeActuatorPump", mode);
+                        command.ExecuteNonQuery();
+                    }
+                }
+            }
+            foreach (Tuple<string, ModeOfUse> filter in new[] { Tuple.Create("1", ModeOfUse.Actuator), Tuple.Create("4", ModeOfUse.Pump) })
+            {
+                string stored = Assert.Single(Rows(db, "SELECT TypeActuatorPump FROM ActuatorPumpSetting WHERE Thermo_Id = 3 AND TypeActuatorPump='" + filter.Item1 + "'"));
+                Assert.Equal(filter.Item2, (ModeOfUse)Enum.Parse(typeof(ModeOfUse), stored));
+            }
+        }
+
         // Deleting a scenario clears its instances, scenes and outputs, and only its own.
         [Fact]
         public void DeletingAScenarioClearsOnlyItsOwnRows()

@@ -108,7 +108,8 @@ namespace Product_Configuration_Tool
     // Identifiants de proprietes BACnet de l'objet Device.
     public enum ObjectProperty
     {
-        Firmware = 44,
+        // Application_Software_Version : UC_RcScan et WD_Report lisent la version sous la cle 12.
+        Firmware = 12,
         Max_Apdu_Length_Accepted = 62,
         Model_Name = 70,
         System_Status = 112,

@@ -22,10 +22,10 @@ namespace Product_Configuration_Tool
         In, Out, InOut
     }
 
-    // Noms de OutputModeOfUse et ActuatorPumpSetting.TypeActuatorPump.
+    // Noms de OutputModeOfUse ; ActuatorPumpSetting.TypeActuatorPump garde le numero (1 actionneur, 4 pompe).
     public enum ModeOfUse
     {
-        Actuator, Shutter, Service, Dimmer, Pump, Thermostat, AUXINPUT
+        Actuator = 1, Shutter, Service, Pump = 4, Dimmer, Thermostat, AUXINPUT
     }
 
     public enum RoomControllerReference
@@ -84,7 +84,7 @@ namespace Product_Configuration_Tool
 
     public enum EnumThread
     {
-        THREAD_ENDED, THREAD_ERROR, IN_EXECUTION
+        IN_EXECUTION, THREAD_ENDED, THREAD_ERROR
     }
 
     public enum CURRENT_STEP
@@ -108,7 +108,8 @@ namespace Product_Configuration_Tool
     // Identifiants de proprietes BACnet de l'objet Device.
     public enum ObjectProperty
     {
-        Firmware = 44,
+        // Application_Software_Version : UC_RcScan et WD_Report lisent la version sous la cle 12.
+        Firmware = 12,
         Max_Apdu_Length_Accepted = 62,
         Model_Name = 70,
         System_Status = 112,

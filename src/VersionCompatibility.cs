@@ -487,7 +487,7 @@ namespace Product_Configuration_Tool
                         obi.listeProperties[1] = prop;
                         analoguValues[i] = obi;
 
-                        DataAccessTool.UpdateObjectObiPropertyName(obi.listeProperties[1].propertyId, obi.listeProperties[1].name);
+                        DataAccessTool.UpdateObjectObiProperty(prop.propertyId, prop.name, prop.value, prop.objectObiId, prop.isUpdate);
                     }
                 }
             }

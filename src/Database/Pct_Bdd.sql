@@ -43,7 +43,7 @@ INSERT INTO objet VALUES
  (29,'OBJECT_CALIBRATION_ENERGY',1029,1),(30,'OBJECT_CALIBRATION_RELAY',1030,12),(31,'OBJECT_DND_MUR_CDE_SCS',1031,10),
  (32,'OBJECT_DND_MUR_IND_SCS',1032,10),(33,'OBJECT_THERMOSTAT_SLAVE_INTERFACE_SCS',1033,10),
  (35,'OBJECT_INPUT_LUMINOSITY_SCS',1035,10),(36,'OBJECT_THERMOSTAT_INTERFACE_SCS',524,10),(38,'OBJECT_THERMOSTAT',1038,2),
- (39,'OBJECT_ARITHMETIC',540,10),(40,'OBJECT_CLOCK',1040,1);
+ (39,'OBJECT_ARITHMETIC',540,24),(40,'OBJECT_CLOCK',1040,1);
 
 -- propriete_Id 9: aux input property (OBI). 10-: the (name, number) pairs of the MAP lines FileMap.cs builds,
 -- on the object each is used with (PROP_FSM_INPUT1/2: "PROP_FSM_INPUT" + i); not OBI properties
@@ -124,6 +124,73 @@ INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 
 
 -- == Room controller objects, instance counts and OBI properties ==
+-- Objects of both controllers, one row each, with the count of instances the code indexes: device 1,
+-- binary inputs 2 (PRESENCE, GREEN_SENSITIVE), analog inputs 12 (ambient temperatures 8-11), binary outputs 16
+-- (scenarios, VKC_DOOR 11, units 12-15), analog values 69 (setpoints 0-19, DALI 53-68), binary values 80
+-- (PMS 14, DALI 64-79), multistate values 18 (names 0-17), FSM 1 and comparator 2 (FileMap door path),
+-- special shutters 2 (SPECIAL_S1/0), arithmetic 24 (6 per thermostat for 4 thermostats, as objet 39)
+INSERT INTO objet_has_reference VALUES (2,1,NULL,1),(12,1,NULL,2),(13,1,NULL,12),(14,1,NULL,16),(23,1,NULL,69),
+ (24,1,NULL,80),(28,1,NULL,18),(17,1,NULL,1),(11,1,NULL,2),(18,1,NULL,2),(39,1,NULL,24),
+ (2,2,NULL,1),(12,2,NULL,2),(13,2,NULL,12),(14,2,NULL,16),(23,2,NULL,69),
+ (24,2,NULL,80),(28,2,NULL,18),(17,2,NULL,1),(11,2,NULL,2),(18,2,NULL,2),(39,2,NULL,24);
+
+-- OBI properties (propriete_Obi=1), read in propriete_Id order: identifier first and name second, as the EDE
+-- export, the open and the settings windows index them; object type third. Names: the ones the code looks up, and
+-- for the identity rows the code's PROP_<object>_OBJECT_IDENTIFIER/_NAME pattern. Numbers: standard BACnet ones
+-- for the BACnet properties (stubs/BACnet gives 70 and 77), FileMap's for 6104/6108; placeholder 1000 + propriete_Id
+-- for the others. A label marks a property the settings windows update. Default values are placeholders.
+-- Aux input: polarity last (VersionCompatibility compares the count to its position)
+INSERT INTO propriete VALUES (100,3,'PROP_AUX_INPUT_OBJECT_IDENTIFIER',1100,1,NULL,''),
+ (101,3,'PROP_AUX_INPUT_OBJECT_NAME',1101,1,NULL,''),(102,3,'PROP_AUX_POLARITY',1102,1,'Polarity','0');
+-- Relay and SCS actuator: 3-4 the command and state pair FileMap writes (repeated on objet 8 as OBI rows),
+-- 5 state recall enable, 6 the SCS address (WD_SettingPeripheral); the relay's state also answers FileMap's status query
+INSERT INTO propriete VALUES (103,4,'PROP_OUTPUT_ACTUATOR_OBJECT_IDENTIFIER',1103,1,NULL,''),
+ (104,4,'PROP_OUTPUT_ACTUATOR_OBJECT_NAME',1104,1,NULL,''),(105,4,'PROP_OUTPUT_ACTUATOR_OBJECT_TYPE',1105,1,NULL,''),
+ (106,4,'PROP_OUTPUT_ACTUATOR_CDE_TO_VAL',6104,1,NULL,'0'),(107,4,'PROP_OUTPUT_ACTUATOR_STATE',6108,1,NULL,'0'),
+ (108,4,'PROP_OUTPUT_ACTUATOR_STATE_RECALL_ENABLE',1108,1,'State recall','0'),
+ (110,8,'PROP_SCS_OUTPUT_ACTUATOR_OBJECT_IDENTIFIER',1110,1,NULL,''),
+ (111,8,'PROP_SCS_OUTPUT_ACTUATOR_OBJECT_NAME',1111,1,NULL,''),(112,8,'PROP_SCS_OUTPUT_ACTUATOR_OBJECT_TYPE',1112,1,NULL,''),
+ (113,8,'PROP_OUTPUT_ACTUATOR_CDE_TO_VAL',6104,1,NULL,'0'),(114,8,'PROP_OUTPUT_ACTUATOR_STATE',6108,1,NULL,'0'),
+ (115,8,'PROP_SCS_OUTPUT_ACTUATOR_STATE_RECALL_ENABLE',1115,1,'State recall','0'),
+ (116,8,'PROP_SCS_OUTPUT_ACTUATOR_ADDRESS',1116,1,NULL,'');
+-- Special shutter: 3-4 up and down commands, 5 recall, 6 time delay, 7 step slat, 8 period slat (WD_SettingPeripheral)
+INSERT INTO propriete VALUES (117,18,'PROP_OUTPUT_SHUTTER_OBJECT_IDENTIFIER',1117,1,NULL,''),
+ (118,18,'PROP_OUTPUT_SHUTTER_OBJECT_NAME',1118,1,NULL,''),(119,18,'PROP_OUTPUT_SHUTTER_OBJECT_TYPE',1119,1,NULL,''),
+ (120,18,'PROP_OUTPUT_SHUTTER_UP_STOP_CDE',1120,1,NULL,'0'),(121,18,'PROP_OUTPUT_SHUTTER_DOWN_STOP_CDE',1121,1,NULL,'0'),
+ (122,18,'PROP_OUTPUT_SHUTTER_STATE_RECALL_ENABLE',1122,1,'State recall','0'),
+ (123,18,'PROP_OUTPUT_SHUTTER_TIME_DELAY',1123,1,'Time delay','60'),(124,18,'PROP_OUTPUT_SHUTTER_STEP_SLAT',1124,1,'Step slat','0'),
+ (125,18,'PROP_OUTPUT_SHUTTER_PERIOD_SLAT',1125,1,'Period slat','0');
+-- FSM (tempos of the virtual keycard, WriteObiFile), comparator, arithmetic (the names UpdateObiArthmetique sets)
+INSERT INTO propriete VALUES (126,17,'PROP_FSM_OBJECT_IDENTIFIER',1126,1,NULL,''),(127,17,'PROP_FSM_OBJECT_NAME',1127,1,NULL,''),
+ (128,17,'PROP_FSM_TEMPO_1',1128,1,NULL,'0'),(129,17,'PROP_FSM_TEMPO_2',1129,1,NULL,'30'),(130,17,'PROP_FSM_TEMPO_3',1130,1,NULL,'0'),
+ (131,11,'PROP_COMPARATOR_OBJECT_IDENTIFIER',1131,1,NULL,''),(132,11,'PROP_COMPARATOR_OBJECT_NAME',1132,1,NULL,''),
+ (133,39,'PROP_ARITHMETIC_OBJECT_IDENTIFIER',1133,1,NULL,''),(134,39,'PROP_ARITHMETIC_OBJECT_NAME',1134,1,NULL,''),
+ (135,39,'PROP_ARITHMETIC_INPUT2',1135,1,NULL,'0'),(136,39,'PROP_ARITHMETIC_INPUT4',1136,1,NULL,'0'),
+ (137,39,'PROP_ARITHMETIC_K1',1137,1,NULL,'0'),(138,39,'PROP_ARITHMETIC_K2',1138,1,NULL,'0'),
+ (139,39,'PROP_ARITHMETIC_K3',1139,1,NULL,'0'),(140,39,'PROP_ARITHMETIC_K4',1140,1,NULL,'0'),
+ (141,39,'PROP_ARITHMETIC_OPERATOR2',1141,1,NULL,'0'),(142,39,'PROP_ARITHMETIC_ENABLE_OUT1',1142,1,NULL,'0'),
+ (143,39,'PROP_ARITHMETIC_ENABLE_OUT2',1143,1,NULL,'0'),(144,39,'PROP_ARITHMETIC_ENABLE_OUT3',1144,1,NULL,'0');
+-- BACnet objects: device (model name and location: UC_SystemManagement), units of analog inputs and values,
+-- states of multistate values (FilesObiRc fills them)
+INSERT INTO propriete VALUES (145,2,'PROP_OBJECT_IDENTIFIER',75,1,NULL,''),(146,2,'PROP_OBJECT_NAME',77,1,NULL,''),
+ (147,2,'PROP_OBJECT_TYPE',79,1,NULL,''),(148,2,'PROP_MODEL_NAME',70,1,NULL,''),(149,2,'PROP_LOCATION',58,1,NULL,''),
+ (150,12,'PROP_OBJECT_IDENTIFIER',75,1,NULL,''),(151,12,'PROP_OBJECT_NAME',77,1,NULL,''),(152,12,'PROP_OBJECT_TYPE',79,1,NULL,''),
+ (153,13,'PROP_OBJECT_IDENTIFIER',75,1,NULL,''),(154,13,'PROP_OBJECT_NAME',77,1,NULL,''),(155,13,'PROP_OBJECT_TYPE',79,1,NULL,''),
+ (156,13,'PROP_UNITS',117,1,NULL,''),
+ (157,14,'PROP_OBJECT_IDENTIFIER',75,1,NULL,''),(158,14,'PROP_OBJECT_NAME',77,1,NULL,''),(159,14,'PROP_OBJECT_TYPE',79,1,NULL,''),
+ (160,23,'PROP_OBJECT_IDENTIFIER',75,1,NULL,''),(161,23,'PROP_OBJECT_NAME',77,1,NULL,''),(162,23,'PROP_OBJECT_TYPE',79,1,NULL,''),
+ (163,23,'PROP_UNITS',117,1,NULL,''),
+ (164,24,'PROP_OBJECT_IDENTIFIER',75,1,NULL,''),(165,24,'PROP_OBJECT_NAME',77,1,NULL,''),(166,24,'PROP_OBJECT_TYPE',79,1,NULL,''),
+ (167,28,'PROP_OBJECT_IDENTIFIER',75,1,NULL,''),(168,28,'PROP_OBJECT_NAME',77,1,NULL,''),(169,28,'PROP_OBJECT_TYPE',79,1,NULL,''),
+ (170,28,'PROP_NUMBER_OF_STATES',74,1,NULL,''),(171,28,'PROP_STATE_TEXT',110,1,NULL,'');
+-- Clock (RCI_CLK.OBI: CreateObiClock fills time zone and daylight saving by these name parts) and scheduler (RCI_SCH.OBI)
+INSERT INTO propriete VALUES (172,40,'PROP_CLOCK_OBJECT_IDENTIFIER',1172,1,NULL,''),(173,40,'PROP_CLOCK_OBJECT_NAME',1173,1,NULL,''),
+ (174,40,'PROP_CLOCK_FUSEAU',1174,1,NULL,''),(175,40,'PROP_CLOCK_SAVING_START',1175,1,NULL,''),
+ (176,40,'PROP_CLOCK_SAVING_STOP',1176,1,NULL,''),(177,40,'PROP_CLOCK_CHANGEMENT_HEURE',1177,1,NULL,''),
+ (178,26,'PROP_SCHEDULER_OBJECT_IDENTIFIER',1178,1,NULL,''),(179,26,'PROP_SCHEDULER_OBJECT_NAME',1179,1,NULL,''),
+ (180,26,'PROP_SCHEDULER_START_DATE',1180,1,NULL,''),(181,26,'PROP_SCHEDULER_START_TIME',1181,1,NULL,''),
+ (182,26,'PROP_SCHEDULER_DEAD_LINE_DATE',1182,1,NULL,''),(183,26,'PROP_SCHEDULER_DAILY_DEFINITION',1183,1,NULL,''),
+ (184,26,'PROP_SCHEDULER_MONTHLY_DEFINITION',1184,1,NULL,'');
 
 
 -- == Scenario ergonomics, their properties and troc values ==

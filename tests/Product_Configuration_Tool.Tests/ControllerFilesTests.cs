@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Product_Configuration_Tool.Tests
+{
+    // FilesObiRc builds the controller's objects and writes the OBI files; it names MainWindow and App
+    // throughout, so under Mono its own queries are run on the shipped catalogue and read as it reads them.
+    public class ControllerFilesTests
+    {
+        private static readonly SQLiteConnection Catalogue = Open();
+
+        private static SQLiteConnection Open()
+        {
+            SQLiteConnection connection = new SQLiteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "Pct_Bdd.db"));
+            connection.Open();
+            return connection;
+        }
+
+        private static List<string> Column(string sql, string column)
+        {
+            List<string> values = new List<string>();
+            using (SQLiteCommand command = new SQLiteCommand(sql, Catalogue))
+            using (SQLiteDataReader reader = command.ExecuteReader())
+            {
+                while (reader.Read())
+                {
+                    values.Add(reader[column].ToString());
+                }
+            }
+            return values;
+        }
+
+        // FilesObiRc's property query: the OBI properties of one object, in the order it adds them.
+        private static List<string> Obi(string objetId)
+        {
+            return Column("SELECT p.* FROM propriete as p WHERE objet_Id =" + objetId + " AND propriete_Obi=1", "propriete_Nom");
+        }
+
+        private static string Method(string file, string start, string end)
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "src", file)))
+            {
+                dir = dir.Parent;
+            }
+            string code = File.ReadAllText(Path.Combine(dir.FullName, "src", file));
+            code = code.Substring(code.IndexOf(start));
+            return code.Substring(0, code.IndexOf(end));
+        }
+
+        // Opening a room (VersionCompatibility), the hotel module's renames and the EDE export index the
+        // objects BuildingFile makes for a controller: counts from objet_has_reference, identifier before name.
+        [Fact]
+        public void ControllerObjectsHoldWhatTheOpenAndTheEdeExportIndex()
+        {
+            foreach (RoomControllerReference model in new[] { RoomControllerReference.RCIP_12, RoomControllerReference.RCIP_8 })
+            {
+                string sql = "SELECT o.objet_Id, o.objet_TypeId, o.objet_Nom, ohr.objet_NbInstance, r.reference_Id, reference_description, r.reference_Nb, ps.product_scs_DeviceModel, ps.product_scs_NbUnit, knc.ko_no_config_Value, k.ko_Value, k.ko_Id FROM reference as r "
+                       + " LEFT JOIN product_scs as ps ON ps.product_scs_Id= r.product_scs_Id LEFT JOIN objet_has_reference as ohr ON ohr.reference_Id= r.reference_Id LEFT JOIN objet as o ON ohr.object_Id = o.objet_Id "
+                       + " LEFT JOIN ko_no_config as knc ON knc.ko_no_config_Id = r.ko_no_config_Id LEFT JOIN ko as k ON k.ko_Id = ohr.ko_Id WHERE reference_Ref = '" + EnumClass.GetEnumDescription(model) + "'AND ohr.object_Id!=''";
+                List<string> names = Column(sql, "objet_Nom");
+                Dictionary<string, int> count = names.Zip(Column(sql, "objet_NbInstance"), (n, c) => new { n, c }).ToDictionary(x => x.n, x => int.Parse(x.c));
+                Dictionary<string, List<string>> properties = names.Zip(Column(sql, "objet_Id"), (n, id) => new { n, id }).ToDictionary(x => x.n, x => Obi(x.id));
+
+                Assert.True(count["OBJECT_ANALOG_INPUT"] > 9);
+                Assert.Contains("PROP_UNITS", properties["OBJECT_ANALOG_INPUT"]);
+                Assert.True(count["OBJECT_ANALOG_VALUE"] > 5 && count["OBJECT_BINARY_OUTPUT"] > 10 && count["OBJECT_BINARY_VALUE"] > 14);
+                foreach (string bacnet in Enum.GetNames(typeof(SupervisionStruct.ValueObject)).Where(properties.ContainsKey))
+                {
+                    Assert.Equal(new[] { "PROP_OBJECT_IDENTIFIER", "PROP_OBJECT_NAME" }, properties[bacnet].Take(2));
+                }
+                Assert.Equal(1, count["OBJECT_DEVICE"]);
+                Assert.Empty(new[] { "PROP_MODEL_NAME", "PROP_LOCATION" }.Except(properties["OBJECT_DEVICE"]));
+                Assert.Equal("PROP_AUX_POLARITY", properties["OBJECT_AUX_INPUT"].Last());
+                // UpdateObiArthmetique takes six arithmetic objects per thermostat, for four thermostats.
+                Assert.Equal(new[] { "24", "24" }, new[] { count["OBJECT_ARITHMETIC"].ToString(), Column("SELECT objet_NbInstance FROM objet WHERE objet_Id = 39", "objet_NbInstance")[0] });
+            }
+        }
+
+        // The transfer writes each OBI file from these properties. The settings windows read relays and
+        // SCS actuators by position; the clock, scheduler and arithmetic writers look properties up by name.
+        [Fact]
+        public void EveryObiFileObjectHasThePropertiesItsWriterFills()
+        {
+            foreach (string objetId in new[] { "4", "8" })
+            {
+                List<string> output = Obi(objetId);
+                Assert.Contains("OBJECT_IDENTIFIER", output[0]);
+                Assert.Contains("OBJECT_NAME", output[1]);
+                Assert.Contains("OBJECT_TYPE", output[2]);
+                Assert.EndsWith("STATE_RECALL_ENABLE", output[5]);
+                Assert.Equal(new[] { "State recall" }, Column("SELECT propriete_Libelle FROM propriete WHERE objet_Id = " + objetId + " AND propriete_Obi=1 AND propriete_Libelle IS NOT NULL", "propriete_Libelle"));
+            }
+            Assert.Contains("ADDRESS", Obi("8")[6]);
+
+            foreach (string builder in new[] { "private void CreateObiClock|private void GetDay", "public void BuildingObjectObiScheduler|private void BuildingDayValue" })
+            {
+                string code = Method("FilesObiRc.7.cs", builder.Split('|')[0], builder.Split('|')[1]);
+                List<string> obi = Obi(Regex.Match(code, "objet_Id ='(\\d+)'").Groups[1].Value);
+                foreach (Match part in Regex.Matches(code, "Contains\\s*\\(\"(\\w+)\"\\)"))
+                {
+                    Assert.Single(obi, p => p.Contains(part.Groups[1].Value));
+                }
+                Assert.Single(obi, p => p.Contains("IDENTIFIER"));
+            }
+            foreach (Match name in Regex.Matches(Method("FilesObiRc.6.cs", "private void UpdateObiArthmetique", "public void WriteFileRc"), "prop.name == \"(\\w+)\""))
+            {
+                Assert.Contains(name.Groups[1].Value, Obi("39"));
+            }
+        }
+    }
+}

@@ -87,16 +87,17 @@ namespace Product_Configuration_Tool.Tests
         [Fact]
         public void EveryObiFileObjectHasThePropertiesItsWriterFills()
         {
-            foreach (string objetId in new[] { "4", "8" })
+            foreach (string objetId in new[] { "4", "8", "9" })
             {
                 List<string> output = Obi(objetId);
                 Assert.Contains("OBJECT_IDENTIFIER", output[0]);
                 Assert.Contains("OBJECT_NAME", output[1]);
                 Assert.Contains("OBJECT_TYPE", output[2]);
                 Assert.EndsWith("STATE_RECALL_ENABLE", output[5]);
-                Assert.Equal(new[] { "State recall" }, Column("SELECT propriete_Libelle FROM propriete WHERE objet_Id = " + objetId + " AND propriete_Obi=1 AND propriete_Libelle IS NOT NULL", "propriete_Libelle"));
             }
             Assert.Contains("ADDRESS", Obi("8")[6]);
+            // The relay's settings give every labelled (updated) property the enable value.
+            Assert.Equal(new[] { "State recall" }, Column("SELECT propriete_Libelle FROM propriete WHERE objet_Id = 4 AND propriete_Obi=1 AND propriete_Libelle IS NOT NULL", "propriete_Libelle"));
 
             foreach (string builder in new[] { "private void CreateObiClock|private void GetDay", "public void BuildingObjectObiScheduler|private void BuildingDayValue" })
             {

@@ -137,8 +137,8 @@ INSERT INTO objet_has_reference VALUES (2,1,NULL,1),(12,1,NULL,2),(13,1,NULL,12)
 -- OBI properties (propriete_Obi=1), read in propriete_Id order: identifier first and name second, as the EDE
 -- export, the open and the settings windows index them; object type third. Names: the ones the code looks up, and
 -- for the identity rows the code's PROP_<object>_OBJECT_IDENTIFIER/_NAME pattern. Numbers: standard BACnet ones
--- for the BACnet properties (stubs/BACnet gives 70 and 77), FileMap's for 6104/6108; placeholder 1000 + propriete_Id
--- for the others. A label marks a property the settings windows update. Default values are placeholders.
+-- for the BACnet properties (stubs/BACnet gives 70 and 77), FileMap's for its command and state pairs; placeholder
+-- 1000 + propriete_Id for the others. A label marks a property the settings windows update. Default values are placeholders.
 -- Aux input: polarity last (VersionCompatibility compares the count to its position)
 INSERT INTO propriete VALUES (100,3,'PROP_AUX_INPUT_OBJECT_IDENTIFIER',1100,1,NULL,''),
  (101,3,'PROP_AUX_INPUT_OBJECT_NAME',1101,1,NULL,''),(102,3,'PROP_AUX_POLARITY',1102,1,'Polarity','0');

@@ -37,15 +37,20 @@ namespace Product_Configuration_Tool.DataAccess
             set { _TransactionPolicy = value; dbProject.TransactionPolicy = value; }
         }
 
-        // Ko des paramètres de l'interface utilisateur et du thermostat esclave (Pct_Bdd)
+        // Ko des paramètres de l'interface utilisateur et du thermostat esclave (Pct_Bdd) : celui du ko_no_config
+        // des références de ce type, -1 sans référence
         public static int GetKoIdForKoObjectUserInterface()
         {
-            return 30;
+            System.Data.SQLite.SQLiteDataReader reader = MainWindow.bddProducts.Command("SELECT khknc.ko_Id FROM type as t INNER JOIN type_has_reference as thr ON thr.type_Id = t.type_Id INNER JOIN reference as r ON r.reference_Id = thr.reference_Id INNER JOIN ko_has_ko_no_config as khknc ON khknc.ko_no_config_Id = r.ko_no_config_Id WHERE t.type_Descriptor = @type",
+                new List<System.Data.SQLite.SQLiteParameter> { new System.Data.SQLite.SQLiteParameter("@type", PeripheralType.UserInterface.ToString()) });
+            return reader.Read() ? Convert.ToInt32(reader["ko_Id"]) : -1;
         }
 
         public static int GetKoIdForKoObjectThermostatSlave()
         {
-            return 29;
+            System.Data.SQLite.SQLiteDataReader reader = MainWindow.bddProducts.Command("SELECT khknc.ko_Id FROM type as t INNER JOIN type_has_reference as thr ON thr.type_Id = t.type_Id INNER JOIN reference as r ON r.reference_Id = thr.reference_Id INNER JOIN ko_has_ko_no_config as khknc ON khknc.ko_no_config_Id = r.ko_no_config_Id WHERE t.type_Descriptor = @type",
+                new List<System.Data.SQLite.SQLiteParameter> { new System.Data.SQLite.SQLiteParameter("@type", PeripheralType.ThermostatSlave.ToString()) });
+            return reader.Read() ? Convert.ToInt32(reader["ko_Id"]) : -1;
         }
 
         #region Projets

@@ -1,7 +1,8 @@
 -- Product catalogue shipped as Database/Pct_Bdd.db (read only, through BddProducts).
--- Plainest working form: the tables and columns the code reads, and only the rows the code names
--- (objects read at start-up, ids written in the code, room controller, mechanical, virtual and
--- thermostat actuator references, the types and media of the enums). Instance and unit counts are assumed.
+-- Plainest working form: the tables and columns the code reads, the rows the code names (objects read
+-- at start-up, ids written in the code, room controller, mechanical, virtual and thermostat actuator
+-- references, the types and media of the enums) and one working reference of each kind the program
+-- offers. Instance and unit counts are assumed.
 -- Build: sqlite3 Pct_Bdd.db < Pct_Bdd.sql
 BEGIN TRANSACTION;
 
@@ -71,8 +72,8 @@ INSERT INTO media VALUES (1,'MECHANICAL'),(2,'ROOMCONTROLLER'),(3,'SCS'),(4,'BUS
 -- type_Descriptor: PeripheralType names; type_In: TypeInOut names; 7 and 8 shutters, 15 the second sensor type
 INSERT INTO type VALUES
  (1,'Command','In',3),(2,'Sensor','In',3),(3,'Keycard','In',3),(4,'Actuator','Out',3),(5,'Dimmer','Out',3),
- (6,'IndicatorMrDnd','Out',3),(7,'Shutter','Out',3),(8,'Shutter','Out',3),(9,'Thermostat','InOut',3),
- (10,'ActuatorThermostat','Out',3),(11,'ThermostatSlave','InOut',3),(12,'UserInterface','InOut',3),
+ (6,'IndicatorMrDnd','Out',3),(7,'Shutter','Out',3),(8,'Shutter','Out',3),(9,'Thermostat','Out',3),
+ (10,'ActuatorThermostat','Out',3),(11,'ThermostatSlave','Out',3),(12,'UserInterface','InOut',3),
  (13,'IndicatorMrDndRfid','Out',3),(14,'RoomController','InOut',2),(15,'Sensor','In',3),(16,'Poussoir','In',1),
  (17,'Interrupteur','In',1),(18,'ReferenceFolder','In',5),(19,'InputAlimented','In',5),(20,'RelayControlBox','Out',5);
 
@@ -112,16 +113,83 @@ INSERT INTO ko VALUES
  (11,'11','Temperature Control 4 pipes fan coil actuator with 0-10V speed',3),
  (12,'12','Thermo 0-10V Valve Actuator',1),
  (29,'29','Thermostat slave',1),(30,'30','User interface',1);
-INSERT INTO objet_has_reference VALUES (8,11,14,2),(8,12,14,2),(8,11,2,2),(8,12,2,2),(8,11,4,2),(8,12,4,2),
- (8,13,14,4),(8,14,14,4),(8,13,3,4),(8,14,3,4),(8,13,6,4),(8,14,6,4),(8,15,14,8),(8,15,5,8),(8,15,7,8),
- (8,16,8,3),(8,16,9,3),(8,16,10,3),(8,16,11,3);
+-- Their other functions: ko only, no object (BuildingFile makes reference_Nb objects per row with an object)
+INSERT INTO objet_has_reference VALUES (NULL,11,14,2),(NULL,12,14,2),(NULL,11,2,2),(NULL,12,2,2),(NULL,11,4,2),(NULL,12,4,2),
+ (NULL,13,14,4),(NULL,14,14,4),(NULL,13,3,4),(NULL,14,3,4),(NULL,13,6,4),(NULL,14,6,4),(NULL,15,14,8),(NULL,15,5,8),(NULL,15,7,8),
+ (NULL,16,8,3),(NULL,16,9,3),(NULL,16,10,3),(NULL,16,11,3);
 
 -- 51/52: enable/disable (BddProducts), 71/72: information ergonomics of reference 168
 INSERT INTO ergonomie_fonctionnelle VALUES (51,'Enable','Command'),(52,'Disable','Command'),(71,'Information input','Information'),(72,'Information output','Information');
 INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 
 -- == Peripheral references: one visible reference of each kind, their instances, objects, units and parameters ==
+-- References named in the code for their kind: H4652 command, F411/2 actuator, F411/2 Shutter, 002612 dimmer,
+-- KM4691 thermostat, the 048771 folder with its keycard, DND/MUR and GUI devices (FlexReference2ListOfDevices),
+-- 048773 THERMOSTAT SLAVE. Sensor, DND/MUR RFID, Luminosity and Probe: no reference in the code, placeholder names.
+-- reference_Nb (units) and the ko_no_config values are placeholders, except 2 relays for F411/2 (F411/2 Shutter: 1 shutter).
+INSERT INTO reference VALUES
+ (20,'H4652','SCS command 4 rockers',4,1,NULL,NULL),(21,'Sensor','SCS presence sensor',1,1,NULL,NULL),
+ (22,'048771 KEYCARD HOLDER','Keycard holder',1,1,NULL,NULL),(23,'F411/2','Actuator 2 relays',2,1,NULL,NULL),
+ (24,'002612','Dimmer',1,1,NULL,NULL),(25,'F411/2 Shutter','Shutter actuator',1,1,NULL,NULL),
+ (26,'048771 DND/MUR','DND/MUR indicator',1,1,NULL,3),(27,'KM4691','Thermostat',1,1,NULL,NULL),
+ (28,'DND/MUR RFID','DND/MUR RFID indicator',1,1,NULL,NULL),(29,'Luminosity','Luminosity sensor',1,1,NULL,NULL),
+ (30,'Probe','Temperature probe',1,1,NULL,NULL),(31,'048771 GUI','User interface',1,1,NULL,1),
+ (32,'048773 THERMOSTAT SLAVE','Thermostat slave',1,1,NULL,2),(33,'048771','Reference folder',NULL,1,NULL,NULL);
 
+-- Luminosity and Probe: type descriptors of the WD_AddPeripheral listing; thermostats are 'Out' (their settings are built there)
+INSERT INTO type VALUES (21,'Luminosity','In',3),(22,'Probe','In',3);
+INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(7,25),(6,26),(9,27),(13,28),(21,29),(22,30),
+ (12,31),(11,32),(18,33);
+
+-- One object per reference; user interface, thermostat slave (BuildingFileThermostatSlave) and folder have none
+INSERT INTO objet_has_reference VALUES (7,20,NULL,NULL),(16,21,NULL,NULL),(15,22,NULL,NULL),(8,23,NULL,NULL),
+ (9,24,NULL,NULL),(10,25,NULL,NULL),(32,26,NULL,NULL),(36,27,NULL,NULL),(32,28,NULL,NULL),(35,29,NULL,NULL),(21,30,NULL,NULL);
+
+-- Inputs (GetInstanceInput): nA/nB, a B following its A shares its instance; one per unit at least,
+-- since a mechanical reference takes one controller position per unit (GetListPositionInRc)
+INSERT INTO instance VALUES (1,'1A'),(2,'1B'),(3,'2A'),(4,'2B'),(5,'3A'),(6,'3B'),(7,'4A'),(8,'4B');
+INSERT INTO reference_has_instance VALUES (3,1),(4,1),(4,2),(5,1),(6,1),(6,2),
+ (20,1),(20,2),(20,3),(20,4),(20,5),(20,6),(20,7),(20,8),(21,1),(22,1),(29,1),(30,1);
+
+-- Parameters through ko_no_config (KOParameters): 29 thermostat slave, 30 user interface (DataAccessTool), 31 indicator
+INSERT INTO ko VALUES (31,'31','DND/MUR indicator',1);
+INSERT INTO ko_no_config VALUES (1,'1'),(2,'2'),(3,'3');
+INSERT INTO ko_has_ko_no_config VALUES (30,1),(29,2),(31,3);
+
+-- Thermostat (objet of its reference, read by WD_AddPeripheral): the indexes WD_SettingThermostat reads and saves;
+-- setpoints 1-5 and 21-25 in half degrees (halved when added). Values are placeholders, 255: no timeout.
+INSERT INTO parametre VALUES
+ (1,1,'Max heating setpoint','60','60',NULL,NULL,1),(2,2,'Min heating setpoint','22','22',NULL,NULL,1),(3,3,'Comfort heating setpoint','42','42',NULL,NULL,1),
+ (4,4,'Eco heating setpoint','34','34',NULL,NULL,1),(5,5,'Antifreeze setpoint','14','14',NULL,NULL,1),(6,6,'Heating fan delay','0','0',NULL,NULL,1),
+ (7,18,'Heating fan coil ventilation','0','0',NULL,NULL,1),(8,19,'Heating ventilation timeout','255','255',NULL,NULL,1),(9,21,'ThermoMaxCoolingSetpoint','68','68',NULL,NULL,1),
+ (10,22,'ThermoMinCoolingSetpoint','36','36',NULL,NULL,1),(11,23,'ThermoComfortCoolingSetpoint','48','48',NULL,NULL,1),(12,24,'ThermoEcoCoolingSetpoint','56','56',NULL,NULL,1),
+ (13,25,'ThermoOverheatValue','70','70',NULL,NULL,1),(14,26,'Cooling fan delay','0','0',NULL,NULL,1),(15,38,'Cooling fan coil ventilation','0','0',NULL,NULL,1),
+ (16,39,'Cooling ventilation timeout','255','255',NULL,NULL,1),(17,40,'Actuator 1 function','0','0',NULL,NULL,1),(18,41,'Actuator 2 function','0','0',NULL,NULL,1),
+ (19,42,'Actuator 3 function','0','0',NULL,NULL,1),(20,43,'Actuator 4 function','0','0',NULL,NULL,1),(21,44,'Actuator 5 function','0','0',NULL,NULL,1),
+ (22,45,'Actuator 6 function','0','0',NULL,NULL,1),(23,46,'Actuator 7 function','0','0',NULL,NULL,1),(24,47,'Actuator 8 function','0','0',NULL,NULL,1),
+ (25,48,'Actuator 9 function','0','0',NULL,NULL,1),(26,67,'Heating actuator type','0','0',NULL,NULL,1),(27,68,'Cooling actuator type','0','0',NULL,NULL,1),
+ (28,70,'Pump 1 function','0','0',NULL,NULL,1),(29,71,'Pump 2 function','0','0',NULL,NULL,1),(30,72,'Pump 3 function','0','0',NULL,NULL,1),
+ (31,73,'Pump 4 function','0','0',NULL,NULL,1),(32,74,'Pump 5 function','0','0',NULL,NULL,1),(33,75,'Pump 6 function','0','0',NULL,NULL,1),
+ (34,76,'Pump 7 function','0','0',NULL,NULL,1),(35,77,'Pump 8 function','0','0',NULL,NULL,1),(36,78,'Pump 9 function','0','0',NULL,NULL,1),
+ (37,92,'Temperature unit','0','0',NULL,NULL,1),(38,94,'Change over','0','0',NULL,NULL,1),(39,96,'Backlight stand-by','0','0',NULL,NULL,1),
+ (40,97,'Display','0','0',NULL,NULL,1),(41,100,'Backlight stand-by level','0','0',NULL,NULL,1),(42,103,'Calibration','0','0',NULL,NULL,1),
+ (43,150,'Heating fan auto speed button','0','0',NULL,NULL,1),(44,180,'Cooling fan auto speed button','0','0',NULL,NULL,1);
+-- Thermostat slave, in the order WD_SettingsThermostatSlaveViewModel reads them (index 1, 2, 5, 7, 8);
+-- indicator: 10 backlight intensity (WD_SettingPeripheral); user interface: the ids ReferenceProductMappingToParameters
+-- gives 048771 GUI, 0x96 at index 9 (its 0-2 values), the other indexes placeholders
+INSERT INTO parametre VALUES
+ (51,1,'Temperature unit','0','0','0','1',1),(52,2,'Display','0','0','0','1',1),(53,5,'Calibration','0','0','0','1',1),
+ (54,7,'Heating button','0','0','0','1',1),(55,8,'Cooling button','0','0','0','1',1),
+ (60,10,'Backlight intensity','50','50','0','100',1),
+ (144,1,'Language','0','0','0','3',1),(146,2,'Backlight luminosity','50','50','0','100',1),(148,3,'Constant lighting','0','0','0','1',1),
+ (149,4,'Keycard','0','0','0','1',1),(150,9,'Signboard activation','0','0','0','2',1);
+INSERT INTO objetOrKo_has_parametre VALUES
+ (1,36,NULL,1),(2,36,NULL,2),(3,36,NULL,3),(4,36,NULL,4),(5,36,NULL,5),(6,36,NULL,6),(7,36,NULL,7),(8,36,NULL,8),(9,36,NULL,9),(10,36,NULL,10),(11,36,NULL,11),
+ (12,36,NULL,12),(13,36,NULL,13),(14,36,NULL,14),(15,36,NULL,15),(16,36,NULL,16),(17,36,NULL,17),(18,36,NULL,18),(19,36,NULL,19),(20,36,NULL,20),(21,36,NULL,21),(22,36,NULL,22),
+ (23,36,NULL,23),(24,36,NULL,24),(25,36,NULL,25),(26,36,NULL,26),(27,36,NULL,27),(28,36,NULL,28),(29,36,NULL,29),(30,36,NULL,30),(31,36,NULL,31),(32,36,NULL,32),(33,36,NULL,33),
+ (34,36,NULL,34),(35,36,NULL,35),(36,36,NULL,36),(37,36,NULL,37),(38,36,NULL,38),(39,36,NULL,39),(40,36,NULL,40),(41,36,NULL,41),(42,36,NULL,42),(43,36,NULL,43),(44,36,NULL,44),
+ (51,NULL,29,51),(52,NULL,29,52),(53,NULL,29,53),(54,NULL,29,54),(55,NULL,29,55),(60,NULL,31,60),
+ (144,NULL,30,144),(146,NULL,30,146),(148,NULL,30,148),(149,NULL,30,149),(150,NULL,30,150);
 
 -- == Room controller objects, instance counts and OBI properties ==
 

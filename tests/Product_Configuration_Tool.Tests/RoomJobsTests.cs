@@ -24,6 +24,86 @@ namespace Product_Configuration_Tool.Tests
             return values;
         }
 
+        private static SQLiteConnection OpenCatalogue()
+        {
+            SQLiteConnection connection = new SQLiteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "Pct_Bdd.db"));
+            connection.Open();
+            return connection;
+        }
+
+        // Step 2 (WD_AddPeripheral) lists the visible references of these types: each has one.
+        [Fact]
+        public void AddWindowOffersAReferenceOfEveryKindItLists()
+        {
+            const string kinds = "'Command','Sensor','Keycard','Actuator','Dimmer','Shutter','IndicatorMrDnd','Thermostat','ActuatorThermostat','IndicatorMrDndRfid','Luminosity','Probe','UserInterface', 'ThermostatSlave', 'ReferenceFolder'";
+            using (SQLiteConnection connection = OpenCatalogue())
+            {
+                List<string> offered = Column(connection, "Select t.type_Descriptor From reference as r LEFT JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id LEFT JOIN type as t ON thr.type_Id = t.type_Id Where r.reference_Visible=1 AND t.type_Descriptor IN (" + kinds + ") GROUP BY (r.reference_Id)", "type_Descriptor");
+                foreach (string kind in kinds.Split(','))
+                {
+                    Assert.Contains(kind.Trim(' ', '\''), offered);
+                }
+            }
+        }
+
+        // Reopening a room (GetPeripherals) pairs each controller position of a mechanical peripheral
+        // (one per unit, GetListPositionInRc) with the input at the same place (GetInstanceInput's query).
+        [Fact]
+        public void MechanicalReferencesHaveAnInputForEachPositionTheyTake()
+        {
+            using (SQLiteConnection connection = OpenCatalogue())
+            {
+                List<string> mechanical = Column(connection, "Select r.* From reference as r LEFT JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id LEFT JOIN type as t ON thr.type_Id = t.type_Id Where reference_Visible=1 AND type_Descriptor IN ('Poussoir','Interrupteur')", "reference_Ref");
+                Assert.NotEmpty(mechanical);
+                foreach (string reference in mechanical)
+                {
+                    int units = int.Parse(Column(connection, "Select reference_Nb From reference Where reference_Ref='" + reference + "'", "reference_Nb")[0]);
+                    List<string> inputs = Column(connection, "Select i.* From reference_has_instance as rhi LEFT JOIN reference as r ON r.reference_Id = rhi.reference_Id LEFT JOIN instance as i ON i.instance_Id = rhi.instance_Id Where reference_Ref='" + reference + "'", "instance_Nom");
+                    Assert.True(inputs.Count >= units, reference);
+                }
+            }
+        }
+
+        // The settings windows read their parameters through the queries of the add path: the thermostat
+        // list by position up to 30, the slave list by position 0-4 (indexes 1, 2, 5, 7, 8), the user
+        // interface the ids the program maps to its reference, the indicator index 10.
+        [Fact]
+        public void SettingsWindowsFindTheParametersOfTheirReference()
+        {
+            const string byReference = "SELECT p.parametre_Id, p.parametre_Index FROM reference as ref INNER JOIN ko_has_ko_no_config as kohnc ON ref.ko_no_config_Id = kohnc.ko_no_config_Id INNER JOIN objetOrKO_has_parametre as khp ON kohnc.ko_Id = khp.ko_Id INNER JOIN parametre as p ON p.parametre_id = khp.parametre_id WHERE p.IsModified = 1 and ref.reference_Ref = ";
+            const string byType = "SELECT khknc.ko_Id FROM type as t INNER JOIN type_has_reference as thr ON thr.type_Id = t.type_Id INNER JOIN reference as r ON r.reference_Id = thr.reference_Id INNER JOIN ko_has_ko_no_config as khknc ON khknc.ko_no_config_Id = r.ko_no_config_Id WHERE t.type_Descriptor = ";
+            using (SQLiteConnection connection = OpenCatalogue())
+            {
+                string thermostatObject = Column(connection, "Select ohr.object_Id From objet_has_reference as ohr INNER JOIN type_has_reference as thr ON thr.reference_Id = ohr.reference_Id INNER JOIN type as t ON t.type_Id = thr.type_Id Where t.type_Descriptor = 'Thermostat' AND ohr.object_Id != ''", "object_Id")[0];
+                Assert.True(Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.objet_Id =" + thermostatObject + " AND p.IsModified=1", "parametre_Index").Count > 30);
+                Assert.Equal(new List<string> { "29" }, Column(connection, byType + "'ThermostatSlave'", "ko_Id"));
+                Assert.Equal(new List<string> { "1", "2", "5", "7", "8" }, Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.ko_id = 29 AND p.IsModified=1", "parametre_Index"));
+                string ui = Column(connection, "Select r.reference_Ref From reference as r INNER JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id INNER JOIN type as t ON t.type_Id = thr.type_Id Where t.type_Descriptor = 'UserInterface'", "reference_Ref")[0];
+                List<string> ids = Column(connection, byReference + "'" + ui + "'", "parametre_Id");
+                Assert.NotEmpty(ids);
+                Assert.All(ids, id => Assert.True(new ClassesRessouces.Helpers.ReferenceProductMappingToParameters().IdExistForProductReference(int.Parse(id), ui)));
+                string uiKo = Column(connection, byType + "'UserInterface'", "ko_Id")[0];
+                Assert.Equal(ids.Count, Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.ko_Id = " + uiKo + " and ohp.objet_id is null", "parametre_Id").Count);
+                string indicator = Column(connection, "Select r.reference_Ref From reference as r INNER JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id INNER JOIN type as t ON t.type_Id = thr.type_Id Where t.type_Descriptor = 'IndicatorMrDnd'", "reference_Ref")[0];
+                Assert.Contains("10", Column(connection, byReference + "'" + indicator + "'", "parametre_Index"));
+            }
+        }
+
+        // BuildingFile makes reference_Nb objects per object row of a thermostat actuator: one row, one
+        // object per relay; the function rows (ko) stay for SCS_CONF.RC and the thermostat window.
+        [Fact]
+        public void ThermostatActuatorsHaveOneObjectRowAndTheirFunctions()
+        {
+            using (SQLiteConnection connection = OpenCatalogue())
+            {
+                foreach (string reference in new[] { "003579", "F430/2", "003580", "F430/4", "F430R8", "F430R3V10", "F430V10" })
+                {
+                    Assert.Single(Column(connection, "SELECT o.objet_Nom FROM reference as r LEFT JOIN objet_has_reference as ohr ON ohr.reference_Id= r.reference_Id LEFT JOIN objet as o ON ohr.object_Id = o.objet_Id WHERE reference_Ref = '" + reference + "'AND ohr.object_Id!=''", "objet_Nom"));
+                }
+                Assert.Equal(4, Column(connection, "SELECT k.description FROM reference as r LEFT JOIN objet_has_reference as rhk ON rhk.reference_Id= r.reference_Id LEFT JOIN ko as k ON k.ko_Id = rhk.ko_Id WHERE reference_Ref = '003579'", "description").Count);
+            }
+        }
+
         // Step 1 offers the references of UC_IdRoom's query; opening a controller (UC_RcScan.AddPeripheral)
         // names its aux inputs G1..G8, plus H1..H8 for a 12: one name per catalogue input.
         [Fact]

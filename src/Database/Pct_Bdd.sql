@@ -123,7 +123,7 @@ INSERT INTO ergonomie_fonctionnelle VALUES (51,'Enable','Command'),(52,'Disable'
 INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 
 -- == Peripheral references: one visible reference of each kind, their instances, objects, units and parameters ==
--- References named in the code for their kind: H4652 command, F411/2 actuator, F411/2 Shutter, 002612 dimmer,
+-- References named in the code for their kind: H4652 command (8 inputs, WD_Report), F411/2 actuator, F411/2 Shutter, 002612 dimmer,
 -- KM4691 thermostat, the 048771 folder with its keycard, DND/MUR and GUI devices (FlexReference2ListOfDevices),
 -- 048773 THERMOSTAT SLAVE. Sensor, DND/MUR RFID, Luminosity and Probe: no reference in the code, placeholder names.
 -- reference_Nb (units) and the ko_no_config values are placeholders, except 2 relays for F411/2 (F411/2 Shutter: 1 shutter).
@@ -136,7 +136,8 @@ INSERT INTO reference VALUES
  (30,'Probe','Temperature probe',1,1,NULL,NULL),(31,'048771 GUI','User interface',1,1,NULL,1),
  (32,'048773 THERMOSTAT SLAVE','Thermostat slave',1,1,NULL,2),(33,'048771','Reference folder',NULL,1,NULL,NULL);
 
--- Luminosity and Probe: type descriptors of the WD_AddPeripheral listing; thermostats are 'Out' (their settings are built there)
+-- Luminosity, Probe: asked for by the WD_AddPeripheral listing, no PeripheralType member (added as Sensor).
+-- Types 9 and 11 (thermostat, slave) are 'Out': the add path builds thermostat settings for 'Out' only.
 INSERT INTO type VALUES (21,'Luminosity','In',3),(22,'Probe','In',3);
 INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(7,25),(6,26),(9,27),(13,28),(21,29),(22,30),
  (12,31),(11,32),(18,33);

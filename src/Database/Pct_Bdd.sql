@@ -64,7 +64,7 @@ INSERT INTO propriete VALUES (9,3,'PROP_PRESENT_VALUE',85,1,'Present value','0')
  (35,36,'PROP_SCS_THERMOSTAT_INT_HEATING_MINIMUM_SETPOINT',6725,0,NULL,NULL),(36,36,'PROP_SCS_THERMOSTAT_INT_HEATING_MAXIMUM_SETPOINT',6726,0,NULL,NULL),
  (37,39,'PROP_ARITHMETIC_INPUT1',5054,0,NULL,NULL),(38,39,'PROP_ARITHMETIC_INPUT3',5056,0,NULL,NULL),
  (39,39,'PROP_ARITHMETIC_OUTPUT1',5062,0,NULL,NULL),(40,39,'PROP_ARITHMETIC_OUTPUT2',5063,0,NULL,NULL);
--- troc, ergonomie_has_propriete and supervision: the code names none of their rows (kinds, ids), so they stay empty
+-- supervision: the code names none of its rows, so it stays empty
 
 INSERT INTO media VALUES (1,'MECHANICAL'),(2,'ROOMCONTROLLER'),(3,'SCS'),(4,'BUS'),(5,'PERIPHERIQUE'),(6,'BOUTON'),(7,'MMI');
 
@@ -127,6 +127,55 @@ INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 
 
 -- == Scenario ergonomics, their properties and troc values ==
+-- Properties a scenario line carries: names from the code. The room controller relay takes the actuator
+-- names (FileMap looks RC outputs up by '%Actuator%' and reads PROP_OUTPUT_ACTUATOR_STATE back) with the
+-- numbers FileMap writes for them; numbers the code states nowhere are placeholders 1000 + propriete_Id.
+-- 214: the scheduler's trigger, a placeholder (the code names the object only).
+INSERT INTO propriete VALUES (200,4,'PROP_OUTPUT_ACTUATOR_CDE_TO_VAL',6104,0,NULL,NULL),(201,4,'PROP_OUTPUT_ACTUATOR_STATE',6108,0,NULL,NULL),
+ (202,18,'PROP_OUTPUT_SHUTTER_UP_STOP_CDE',1202,0,NULL,NULL),(203,18,'PROP_OUTPUT_SHUTTER_DOWN_STOP_CDE',1203,0,NULL,NULL),
+ (204,10,'PROP_SCS_OUTPUT_SHUTTER_UP_STOP_CDE',1204,0,NULL,NULL),(205,10,'PROP_SCS_OUTPUT_SHUTTER_DOWN_STOP_CDE',1205,0,NULL,NULL),
+ (206,15,'PROP_SCS_KEYCARD_INSERT_EVENT',1206,0,NULL,NULL),(207,15,'PROP_SCS_KEYCARD_REMOVE_EVENT',1207,0,NULL,NULL),
+ (208,16,'PROP_SCS_DETECTION_EVENT',1208,0,NULL,NULL),(209,16,'PROP_SCS_DETECTION_END_EVENT',1209,0,NULL,NULL),
+ (210,7,'PROP_SCS_INPUT_SHORT_PUSH_A_EVENT',1210,0,NULL,NULL),(211,7,'PROP_SCS_INPUT_SHORT_PUSH_B_EVENT',1211,0,NULL,NULL),
+ (212,3,'PROP_AUX_INPUT_TOGGLE_ON_EVENT',1212,0,NULL,NULL),(213,3,'PROP_AUX_INPUT_TOGGLE_OFF_EVENT',1213,0,NULL,NULL),
+ (214,26,'PROP_PRESENT_VALUE',85,0,NULL,NULL);
+
+-- troc_Value: the kinds FileMap computes with, 3 between same-direction toggles and 2 between opposite ones;
+-- 3 here carries the input to the output (on), 2 its opposite (off). troc_Nom is a placeholder.
+INSERT INTO troc VALUES (1,'TROC_3',3),(2,'TROC_2',2);
+
+-- ergonomie_Nom: the names FileMap and WD_AddScenario compare with. ergonomie_TypeOf: matched with LIKE
+-- against the ModeOfUse of the checked outputs (basic mode), 'Scenario' for the advanced mode triggers;
+-- 'State' (ON, OFF: advanced mode output states, found by name only) and 'Scheduler' are placeholders.
+INSERT INTO ergonomie_fonctionnelle VALUES (1,'ON/OFF 1 Bouton','Actuator Dimmer'),(2,'UP/DOWN/STOP','Shutter'),
+ (3,'Insert/Remove Event','Actuator Dimmer'),(4,'Start/End Event','Actuator Dimmer'),(5,'ACTION Short push','Scenario'),
+ (6,'ON','State'),(7,'OFF','State'),(8,'ACTION Toggle 1','Scenario'),(9,'ACTION Toggle 2','Scenario'),(10,'ErgoScheduler','Scheduler');
+
+-- Which input (Push1, Switch1, Command 20, Sensor 21, Keycard 22) and output (room controllers 1 and 2,
+-- Actuator 23, Dimmer 24, Shutter 25) references offer each ergonomic
+INSERT INTO reference_has_ergonomie VALUES (10,3,1),(11,5,1),(12,20,1),(13,1,1),(14,2,1),(15,23,1),(16,24,1),
+ (17,20,2),(18,1,2),(19,2,2),(20,25,2),
+ (21,22,3),(22,1,3),(23,2,3),(24,23,3),(25,24,3),
+ (26,21,4),(27,1,4),(28,2,4),(29,23,4),(30,24,4),
+ (31,20,5),(32,3,8),(33,3,9),(34,5,8),(35,5,9);
+
+-- Input rows (no troc) give the trigger properties, output rows the command property and its troc; the
+-- n-th output row of an ergonomic pairs with its n-th input row
+INSERT INTO ergonomie_has_propriete VALUES
+ (1,3,10,NULL,0),(1,5,10,NULL,0),(1,20,11,NULL,0),(1,20,12,NULL,0),
+ (1,1,200,1,0),(1,2,200,1,0),(1,23,13,1,0),(1,24,16,1,0),
+ (2,20,11,NULL,0),(2,20,12,NULL,0),(2,1,202,1,0),(2,1,203,1,0),(2,2,202,1,0),(2,2,203,1,0),(2,25,204,1,0),(2,25,205,1,0),
+ (3,22,206,NULL,0),(3,22,207,NULL,0),(3,1,200,1,0),(3,1,200,2,0),(3,2,200,1,0),(3,2,200,2,0),
+ (3,23,13,1,0),(3,23,13,2,0),(3,24,16,1,0),(3,24,16,2,0),
+ (4,21,208,NULL,0),(4,21,209,NULL,0),(4,1,200,1,0),(4,1,200,2,0),(4,2,200,1,0),(4,2,200,2,0),
+ (4,23,13,1,0),(4,23,13,2,0),(4,24,16,1,0),(4,24,16,2,0),
+ (5,20,210,NULL,0),(5,20,211,NULL,0),
+ (6,1,200,1,0),(6,2,200,1,0),(6,23,13,1,0),(6,24,16,1,0),
+ (7,1,200,2,0),(7,2,200,2,0),(7,23,13,2,0),(7,24,16,2,0),
+ (8,3,212,NULL,0),(8,5,212,NULL,0),(9,3,213,NULL,0),(9,5,213,NULL,0),(10,7,214,NULL,0);
+
+-- Push1, Switch1: aux inputs of the room controller (FileMap reads the input object of a scenario here)
+INSERT INTO objet_has_reference VALUES (3,3,NULL,1),(3,5,NULL,1);
 
 
 COMMIT;

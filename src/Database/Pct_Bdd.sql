@@ -47,17 +47,15 @@ INSERT INTO objet VALUES
  (39,'OBJECT_ARITHMETIC',540,24),(40,'OBJECT_CLOCK',1040,1);
 
 -- propriete_Id 9: aux input property (OBI). 10-: the (name, number) pairs of the MAP lines FileMap.cs builds,
--- on the object each is used with (PROP_FSM_INPUT1/2: "PROP_FSM_INPUT" + i); not OBI properties
+-- on the object each is used with (PROP_FSM_INPUT1/2: "PROP_FSM_INPUT" + i); not OBI properties. One row per
+-- object and name: the pairs of the relay, SCS actuator, SCS and DALI dimmers and special shutter are their OBI rows below
 INSERT INTO propriete VALUES (9,3,'PROP_PRESENT_VALUE',85,1,'Present value','0'),
  (10,3,'PROP_AUX_INPUT_TOGGLE',1007,0,NULL,NULL),
  (11,7,'PROP_SCS_INPUT_TOGGLE_A',6007,0,NULL,NULL),(12,7,'PROP_SCS_INPUT_TOGGLE_B',6014,0,NULL,NULL),
- (13,8,'PROP_OUTPUT_ACTUATOR_CDE_TO_VAL',6104,0,NULL,NULL),(14,8,'PROP_OUTPUT_ACTUATOR_STATE',6108,0,NULL,NULL),
- (15,9,'PROP_SCS_OUTPUT_DIMMER_CDE_TO_VAL',6204,0,NULL,NULL),(16,9,'PROP_SCS_OUTPUT_DIMMER_ON_OFF_CDE',6205,0,NULL,NULL),
  (17,9,'PROP_SCS_OUTPUT_DIMMER_STATE',6214,0,NULL,NULL),(18,9,'PROP_SCS_OUTPUT_DIMMER_ON_OFF_STATE',6228,0,NULL,NULL),
  (19,11,'PROP_COMPARATOR_INPUT1',5004,0,NULL,NULL),(20,11,'PROP_COMPARATOR_OUTPUT_SUP',5006,0,NULL,NULL),
  (21,11,'PROP_COMPARATOR_OUTPUT_EQUAL',5008,0,NULL,NULL),(22,14,'PROP_PRESENT_VALUE',85,0,NULL,NULL),
  (23,17,'PROP_FSM_INPUT1',7005,0,NULL,NULL),(24,17,'PROP_FSM_INPUT2',7006,0,NULL,NULL),
- (25,19,'PROP_DALI_OUTPUT_DIMMER_CDE_TO_VAL',7104,0,NULL,NULL),(26,19,'PROP_DALI_OUTPUT_DIMMER_ON_OFF_CDE',7105,0,NULL,NULL),
  (27,19,'PROP_DALI_OUTPUT_DIMMER_STATE',7117,0,NULL,NULL),(28,19,'PROP_DALI_OUTPUT_DIMMER_ON_OFF_STATE',7118,0,NULL,NULL),
  (29,23,'PROP_PRESENT_VALUE',85,0,NULL,NULL),(30,23,'PROP_ANY_TYPE_PV',521,0,NULL,NULL),
  (31,24,'PROP_PRESENT_VALUE',85,0,NULL,NULL),(32,24,'PROP_ANY_TYPE_PV',521,0,NULL,NULL),
@@ -96,6 +94,10 @@ INSERT INTO product_scs VALUES (1,'F430/2',2),(2,'F430/4',4),(3,'F430R8',8),(4,'
 INSERT INTO type_has_reference VALUES (14,1),(14,2),(16,3),(16,4),(17,5),(17,6),
  (10,11),(10,12),(10,13),(10,14),(10,15),(10,16),(10,17);
 
+-- Mechanical references: aux inputs of the controller, one per unit. The add path counts and takes
+-- OBJECT_AUX_INPUT instances by this name, FileMap reads a scenario's input object here.
+INSERT INTO objet_has_reference VALUES (3,3,NULL,1),(3,4,NULL,2),(3,5,NULL,1),(3,6,NULL,2);
+
 -- Room controller objects and their instance counts (OBJECT_AUX_INPUT: aux inputs of the controller)
 INSERT INTO objet_has_reference VALUES (3,1,NULL,16),(4,1,NULL,12),(3,2,NULL,8),(4,2,NULL,8),
  (8,11,1,2),(8,12,1,2),(8,13,2,4),(8,14,2,4),(8,15,2,8),(8,16,2,3),(8,17,12,2);
@@ -123,12 +125,13 @@ INSERT INTO ergonomie_fonctionnelle VALUES (51,'Enable','Command'),(52,'Disable'
 INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 
 -- == Peripheral references: one visible reference of each kind, their instances, objects, units and parameters ==
--- References named in the code for their kind: H4652 command (8 inputs, WD_Report), F411/2 actuator, F411/2 Shutter, 002612 dimmer,
+-- References named in the code for their kind: H4652 command (8 buttons '1'..'8', WD_AddScenario, WD_Report), F411/2 actuator, F411/2 Shutter, 002612 dimmer,
 -- KM4691 thermostat, the 048771 folder with its keycard, DND/MUR and GUI devices (FlexReference2ListOfDevices),
 -- 048773 THERMOSTAT SLAVE. Sensor, DND/MUR RFID, Luminosity and Probe: no reference in the code, placeholder names.
--- reference_Nb (units) and the ko_no_config values are placeholders, except 2 relays for F411/2 (F411/2 Shutter: 1 shutter).
+-- reference_Nb (units) and the ko_no_config values are placeholders, except 2 relays for F411/2 (F411/2 Shutter: 1 shutter)
+-- and H4652's 8: BuildingFile makes one input object per unit, its identifier the input at the same place.
 INSERT INTO reference VALUES
- (20,'H4652','SCS command 4 rockers',4,1,NULL,NULL),(21,'Sensor','SCS presence sensor',1,1,NULL,NULL),
+ (20,'H4652','SCS command 8 buttons',8,1,NULL,NULL),(21,'Sensor','SCS presence sensor',1,1,NULL,NULL),
  (22,'048771 KEYCARD HOLDER','Keycard holder',1,1,NULL,NULL),(23,'F411/2','Actuator 2 relays',2,1,NULL,NULL),
  (24,'002612','Dimmer',1,1,NULL,NULL),(25,'F411/2 Shutter','Shutter actuator',1,1,NULL,NULL),
  (26,'048771 DND/MUR','DND/MUR indicator',1,1,NULL,3),(27,'KM4691','Thermostat',1,1,NULL,NULL),
@@ -142,23 +145,27 @@ INSERT INTO type VALUES (21,'Luminosity','In',3),(22,'Probe','In',3);
 INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(7,25),(6,26),(9,27),(13,28),(21,29),(22,30),
  (12,31),(11,32),(18,33);
 
--- One object per reference; user interface, thermostat slave (BuildingFileThermostatSlave) and folder have none
-INSERT INTO objet_has_reference VALUES (7,20,NULL,NULL),(16,21,NULL,NULL),(15,22,NULL,NULL),(8,23,NULL,NULL),
- (9,24,NULL,NULL),(10,25,NULL,NULL),(32,26,NULL,NULL),(36,27,NULL,NULL),(32,28,NULL,NULL),(35,29,NULL,NULL),(21,30,NULL,NULL);
+-- One object per reference. Sensor and Luminosity (added as a Sensor) take the detection object, then the luminosity
+-- one: BuildingFile leaves it out of a sensor and the settings window adds it from this row, with the detection
+-- address. User interface, thermostat slave (BuildingFileThermostatSlave) and folder have none.
+INSERT INTO objet_has_reference VALUES (7,20,NULL,NULL),(16,21,NULL,NULL),(35,21,NULL,NULL),(15,22,NULL,NULL),(8,23,NULL,NULL),
+ (9,24,NULL,NULL),(10,25,NULL,NULL),(32,26,NULL,NULL),(36,27,NULL,NULL),(32,28,NULL,NULL),(16,29,NULL,NULL),(35,29,NULL,NULL),(21,30,NULL,NULL);
 
--- Inputs (GetInstanceInput): nA/nB, a B following its A shares its instance; one per unit at least,
--- since a mechanical reference takes one controller position per unit (GetListPositionInRc)
-INSERT INTO instance VALUES (1,'1A'),(2,'1B'),(3,'2A'),(4,'2B'),(5,'3A'),(6,'3B'),(7,'4A'),(8,'4B');
+-- Inputs (GetInstanceInput), one per unit: a mechanical reference takes one controller position per unit
+-- (GetListPositionInRc) and FileMap picks position 1 or 2 by the digit of the input (1A, 2A); H4652 '1'..'8'
+INSERT INTO instance VALUES (1,'1A'),(2,'2A'),(3,'1'),(4,'2'),(5,'3'),(6,'4'),(7,'5'),(8,'6'),(9,'7'),(10,'8');
 INSERT INTO reference_has_instance VALUES (3,1),(4,1),(4,2),(5,1),(6,1),(6,2),
- (20,1),(20,2),(20,3),(20,4),(20,5),(20,6),(20,7),(20,8),(21,1),(22,1),(29,1),(30,1);
+ (20,3),(20,4),(20,5),(20,6),(20,7),(20,8),(20,9),(20,10),(21,1),(22,1),(29,1),(30,1);
 
 -- Parameters through ko_no_config (KOParameters): 29 thermostat slave, 30 user interface (DataAccessTool), 31 indicator
 INSERT INTO ko VALUES (31,'31','DND/MUR indicator',1);
 INSERT INTO ko_no_config VALUES (1,'1'),(2,'2'),(3,'3');
 INSERT INTO ko_has_ko_no_config VALUES (30,1),(29,2),(31,3);
 
--- Thermostat (objet of its reference, read by WD_AddPeripheral): the indexes WD_SettingThermostat reads and saves;
--- setpoints 1-5 and 21-25 in half degrees (halved when added). Values are placeholders, 255: no timeout.
+-- Thermostat: the indexes WD_SettingThermostat reads and saves, in the order the add path lists them (link order):
+-- it reads the temperature unit (index 92) at position 30. Linked to the objet of its reference (WD_AddPeripheral)
+-- and to OBJECT_THERMOSTAT (38, VersionCompatibility). Setpoints 1-5 and 21-25 in half degrees (halved when added).
+-- Values are placeholders, 255: no timeout.
 INSERT INTO parametre VALUES
  (1,1,'Max heating setpoint','60','60',NULL,NULL,1),(2,2,'Min heating setpoint','22','22',NULL,NULL,1),(3,3,'Comfort heating setpoint','42','42',NULL,NULL,1),
  (4,4,'Eco heating setpoint','34','34',NULL,NULL,1),(5,5,'Antifreeze setpoint','14','14',NULL,NULL,1),(6,6,'Heating fan delay','0','0',NULL,NULL,1),
@@ -170,9 +177,9 @@ INSERT INTO parametre VALUES
  (22,45,'Actuator 6 function','0','0',NULL,NULL,1),(23,46,'Actuator 7 function','0','0',NULL,NULL,1),(24,47,'Actuator 8 function','0','0',NULL,NULL,1),
  (25,48,'Actuator 9 function','0','0',NULL,NULL,1),(26,67,'Heating actuator type','0','0',NULL,NULL,1),(27,68,'Cooling actuator type','0','0',NULL,NULL,1),
  (28,70,'Pump 1 function','0','0',NULL,NULL,1),(29,71,'Pump 2 function','0','0',NULL,NULL,1),(30,72,'Pump 3 function','0','0',NULL,NULL,1),
- (31,73,'Pump 4 function','0','0',NULL,NULL,1),(32,74,'Pump 5 function','0','0',NULL,NULL,1),(33,75,'Pump 6 function','0','0',NULL,NULL,1),
- (34,76,'Pump 7 function','0','0',NULL,NULL,1),(35,77,'Pump 8 function','0','0',NULL,NULL,1),(36,78,'Pump 9 function','0','0',NULL,NULL,1),
- (37,92,'Temperature unit','0','0',NULL,NULL,1),(38,94,'Change over','0','0',NULL,NULL,1),(39,96,'Backlight stand-by','0','0',NULL,NULL,1),
+ (31,92,'Temperature unit','0','0',NULL,NULL,1),(32,73,'Pump 4 function','0','0',NULL,NULL,1),(33,74,'Pump 5 function','0','0',NULL,NULL,1),
+ (34,75,'Pump 6 function','0','0',NULL,NULL,1),(35,76,'Pump 7 function','0','0',NULL,NULL,1),(36,77,'Pump 8 function','0','0',NULL,NULL,1),
+ (37,78,'Pump 9 function','0','0',NULL,NULL,1),(38,94,'Change over','0','0',NULL,NULL,1),(39,96,'Backlight stand-by','0','0',NULL,NULL,1),
  (40,97,'Display','0','0',NULL,NULL,1),(41,100,'Backlight stand-by level','0','0',NULL,NULL,1),(42,103,'Calibration','0','0',NULL,NULL,1),
  (43,150,'Heating fan auto speed button','0','0',NULL,NULL,1),(44,180,'Cooling fan auto speed button','0','0',NULL,NULL,1);
 -- Thermostat slave, in the order WD_SettingsThermostatSlaveViewModel reads them (index 1, 2, 5, 7, 8);
@@ -189,6 +196,11 @@ INSERT INTO objetOrKo_has_parametre VALUES
  (12,36,NULL,12),(13,36,NULL,13),(14,36,NULL,14),(15,36,NULL,15),(16,36,NULL,16),(17,36,NULL,17),(18,36,NULL,18),(19,36,NULL,19),(20,36,NULL,20),(21,36,NULL,21),(22,36,NULL,22),
  (23,36,NULL,23),(24,36,NULL,24),(25,36,NULL,25),(26,36,NULL,26),(27,36,NULL,27),(28,36,NULL,28),(29,36,NULL,29),(30,36,NULL,30),(31,36,NULL,31),(32,36,NULL,32),(33,36,NULL,33),
  (34,36,NULL,34),(35,36,NULL,35),(36,36,NULL,36),(37,36,NULL,37),(38,36,NULL,38),(39,36,NULL,39),(40,36,NULL,40),(41,36,NULL,41),(42,36,NULL,42),(43,36,NULL,43),(44,36,NULL,44),
+ (201,38,NULL,1),(202,38,NULL,2),(203,38,NULL,3),(204,38,NULL,4),(205,38,NULL,5),(206,38,NULL,6),(207,38,NULL,7),(208,38,NULL,8),(209,38,NULL,9),(210,38,NULL,10),
+ (211,38,NULL,11),(212,38,NULL,12),(213,38,NULL,13),(214,38,NULL,14),(215,38,NULL,15),(216,38,NULL,16),(217,38,NULL,17),(218,38,NULL,18),(219,38,NULL,19),(220,38,NULL,20),
+ (221,38,NULL,21),(222,38,NULL,22),(223,38,NULL,23),(224,38,NULL,24),(225,38,NULL,25),(226,38,NULL,26),(227,38,NULL,27),(228,38,NULL,28),(229,38,NULL,29),(230,38,NULL,30),
+ (231,38,NULL,31),(232,38,NULL,32),(233,38,NULL,33),(234,38,NULL,34),(235,38,NULL,35),(236,38,NULL,36),(237,38,NULL,37),(238,38,NULL,38),(239,38,NULL,39),(240,38,NULL,40),
+ (241,38,NULL,41),(242,38,NULL,42),(243,38,NULL,43),(244,38,NULL,44),
  (51,NULL,29,51),(52,NULL,29,52),(53,NULL,29,53),(54,NULL,29,54),(55,NULL,29,55),(60,NULL,31,60),
  (144,NULL,30,144),(146,NULL,30,146),(148,NULL,30,148),(149,NULL,30,149),(150,NULL,30,150);
 
@@ -211,7 +223,7 @@ INSERT INTO objet_has_reference VALUES (2,1,NULL,1),(12,1,NULL,2),(13,1,NULL,12)
 -- Aux input: polarity last (VersionCompatibility compares the count to its position)
 INSERT INTO propriete VALUES (100,3,'PROP_AUX_INPUT_OBJECT_IDENTIFIER',1100,1,NULL,''),
  (101,3,'PROP_AUX_INPUT_OBJECT_NAME',1101,1,NULL,''),(102,3,'PROP_AUX_POLARITY',1102,1,'Polarity','0');
--- Relay and SCS actuator: 3-4 the command and state pair FileMap writes (repeated on objet 8 as OBI rows),
+-- Relay and SCS actuator: 3-4 the command and state pair FileMap writes,
 -- 5 state recall enable, 6 the SCS address (WD_SettingPeripheral); the relay's state also answers FileMap's status query
 INSERT INTO propriete VALUES (103,4,'PROP_OUTPUT_ACTUATOR_OBJECT_IDENTIFIER',1103,1,NULL,''),
  (104,4,'PROP_OUTPUT_ACTUATOR_OBJECT_NAME',1104,1,NULL,''),(105,4,'PROP_OUTPUT_ACTUATOR_OBJECT_TYPE',1105,1,NULL,''),
@@ -222,7 +234,7 @@ INSERT INTO propriete VALUES (103,4,'PROP_OUTPUT_ACTUATOR_OBJECT_IDENTIFIER',110
  (113,8,'PROP_OUTPUT_ACTUATOR_CDE_TO_VAL',6104,1,NULL,'0'),(114,8,'PROP_OUTPUT_ACTUATOR_STATE',6108,1,NULL,'0'),
  (115,8,'PROP_SCS_OUTPUT_ACTUATOR_STATE_RECALL_ENABLE',1115,1,'State recall','0'),
  (116,8,'PROP_SCS_OUTPUT_ACTUATOR_ADDRESS',1116,1,NULL,'');
--- SCS dimmer: 3-4 the command pair FileMap writes (repeated as OBI rows), 5 recall, 6-11 levels, fade rates and load
+-- SCS dimmer: 3-4 the command pair FileMap writes, 5 recall, 6-11 levels, fade rates and load
 -- type (WD_SettingPeripheral), then the SCS address
 INSERT INTO propriete VALUES (185,9,'PROP_SCS_OUTPUT_DIMMER_OBJECT_IDENTIFIER',1185,1,NULL,''),
  (186,9,'PROP_SCS_OUTPUT_DIMMER_OBJECT_NAME',1186,1,NULL,''),(187,9,'PROP_SCS_OUTPUT_DIMMER_OBJECT_TYPE',1187,1,NULL,''),
@@ -273,16 +285,77 @@ INSERT INTO propriete VALUES (172,40,'PROP_CLOCK_OBJECT_IDENTIFIER',1172,1,NULL,
  (184,26,'PROP_SCHEDULER_MONTHLY_DEFINITION',1184,1,NULL,'');
 
 
+-- Objects the peripheral references bring (BuildingFile, BuildingFileShutter, BuildingObjectObiLuminosity): identifier,
+-- name and type first, then what the settings windows read by position (WD_SettingPeripheral.2-4) or by name, and the
+-- ADDRESS FilesObiRc fills. Numbers are placeholders 1000 + propriete_Id except the DALI pair FileMap writes.
+-- SCS shutter: 3-4 the commands FileMap writes, 5 recall, 6 the address (BuildingObiActShutter)
+INSERT INTO propriete VALUES (400,10,'PROP_SCS_OUTPUT_SHUTTER_OBJECT_IDENTIFIER',1400,1,NULL,''),
+ (401,10,'PROP_SCS_OUTPUT_SHUTTER_OBJECT_NAME',1401,1,NULL,''),(402,10,'PROP_SCS_OUTPUT_SHUTTER_OBJECT_TYPE',1402,1,NULL,''),
+ (403,10,'PROP_SCS_OUTPUT_SHUTTER_UP_STOP_CDE',1403,1,NULL,'0'),(404,10,'PROP_SCS_OUTPUT_SHUTTER_DOWN_STOP_CDE',1404,1,NULL,'0'),
+ (405,10,'PROP_SCS_OUTPUT_SHUTTER_STATE_RECALL_ENABLE',1405,1,'State recall','0'),(406,10,'PROP_SCS_OUTPUT_SHUTTER_ADDRESS',1406,1,NULL,'');
+-- Keycard: 3-4 the events FileMap writes, 6-7 insert and remove times in seconds
+INSERT INTO propriete VALUES (410,15,'PROP_SCS_KEYCARD_OBJECT_IDENTIFIER',1410,1,NULL,''),
+ (411,15,'PROP_SCS_KEYCARD_OBJECT_NAME',1411,1,NULL,''),(412,15,'PROP_SCS_KEYCARD_OBJECT_TYPE',1412,1,NULL,''),
+ (413,15,'PROP_SCS_KEYCARD_INSERT_EVENT',1413,1,NULL,'0'),(414,15,'PROP_SCS_KEYCARD_REMOVE_EVENT',1414,1,NULL,'0'),
+ (415,15,'PROP_SCS_KEYCARD_ADDRESS',1415,1,NULL,''),
+ (416,15,'PROP_SCS_KEYCARD_INSERT_TIME',1416,1,'Insert time','0'),(417,15,'PROP_SCS_KEYCARD_REMOVE_TIME',1417,1,'Remove time','0');
+-- Detection: 4 time delay, 5 time between (seconds), 6-7 head sensitivities, 8 scheme (combo indexes)
+INSERT INTO propriete VALUES (420,16,'PROP_SCS_DETECTION_OBJECT_IDENTIFIER',1420,1,NULL,''),
+ (421,16,'PROP_SCS_DETECTION_OBJECT_NAME',1421,1,NULL,''),(422,16,'PROP_SCS_DETECTION_OBJECT_TYPE',1422,1,NULL,''),
+ (423,16,'PROP_SCS_DETECTION_ADDRESS',1423,1,NULL,''),
+ (424,16,'PROP_SCS_DETECTION_TIME_DELAY',1424,1,'Time delay','0'),(425,16,'PROP_SCS_DETECTION_TIME_BETWEEN',1425,1,'Time between','0'),
+ (426,16,'PROP_SCS_DETECTION_HEAD1_SENSITIVITY',1426,1,'Head 1 sensitivity','0'),
+ (427,16,'PROP_SCS_DETECTION_HEAD2_SENSITIVITY',1427,1,'Head 2 sensitivity','0'),(428,16,'PROP_SCS_DETECTION_SCHEME',1428,1,'Scheme','0');
+-- Luminosity: 3 minimum, 4 maximum level; the address is the sensor's detection address
+INSERT INTO propriete VALUES (430,35,'PROP_SCS_LUMINOSITY_OBJECT_IDENTIFIER',1430,1,NULL,''),
+ (431,35,'PROP_SCS_LUMINOSITY_OBJECT_NAME',1431,1,NULL,''),(432,35,'PROP_SCS_LUMINOSITY_OBJECT_TYPE',1432,1,NULL,''),
+ (433,35,'PROP_SCS_LUMINOSITY_MIN_LEVEL',1433,1,'Minimum level','0'),(434,35,'PROP_SCS_LUMINOSITY_MAX_LEVEL',1434,1,'Maximum level','1000'),
+ (435,35,'PROP_SCS_LUMINOSITY_ADDRESS',1435,1,NULL,'');
+-- Temperature probe: 7 minimum, 8 maximum level in tenths of a degree; 4-6 the code names nothing there: placeholders
+INSERT INTO propriete VALUES (440,21,'PROP_SCS_INPUT_TEMP_PROBE_OBJECT_IDENTIFIER',1440,1,NULL,''),
+ (441,21,'PROP_SCS_INPUT_TEMP_PROBE_OBJECT_NAME',1441,1,NULL,''),(442,21,'PROP_SCS_INPUT_TEMP_PROBE_OBJECT_TYPE',1442,1,NULL,''),
+ (443,21,'PROP_SCS_INPUT_TEMP_PROBE_ADDRESS',1443,1,NULL,''),(444,21,'PROP_SCS_INPUT_TEMP_PROBE_SPARE_1',1444,1,NULL,'0'),
+ (445,21,'PROP_SCS_INPUT_TEMP_PROBE_SPARE_2',1445,1,NULL,'0'),(446,21,'PROP_SCS_INPUT_TEMP_PROBE_SPARE_3',1446,1,NULL,'0'),
+ (447,21,'PROP_SCS_INPUT_TEMP_PROBE_MIN_LEVEL',1447,1,'Minimum level','0'),(448,21,'PROP_SCS_INPUT_TEMP_PROBE_MAX_LEVEL',1448,1,'Maximum level','500');
+-- Thermostat interface (WD_SettingThermostat finds identifier and recall by name; the address comes from the zone)
+-- and the slave interface (its window finds the address by name)
+INSERT INTO propriete VALUES (450,36,'PROP_SCS_THERMOSTAT_INT_OBJECT_IDENTIFIER',1450,1,NULL,''),
+ (451,36,'PROP_SCS_THERMOSTAT_INT_OBJECT_NAME',1451,1,NULL,''),(452,36,'PROP_SCS_THERMOSTAT_INT_OBJECT_TYPE',1452,1,NULL,''),
+ (453,36,'PROP_SCS_THERMOSTAT_INT_MODE_CDE',1453,1,NULL,'0'),(454,36,'PROP_SCS_THERMOSTAT_INT_FAN_CDE',1454,1,NULL,'0'),
+ (455,36,'PROP_SCS_THERMOSTAT_INT_STATE_RECALL_ENABLE',1455,1,NULL,'0'),(456,36,'PROP_SCS_THERMOSTAT_INT_ADDRESS',1456,1,NULL,''),
+ (460,33,'PROP_SCS_THERMOSTAT_INT_OBJECT_IDENTIFIER',1460,1,NULL,''),(461,33,'PROP_SCS_THERMOSTAT_INT_OBJECT_NAME',1461,1,NULL,''),
+ (462,33,'PROP_SCS_THERMOSTAT_INT_OBJECT_TYPE',1462,1,NULL,''),(463,33,'PROP_SCS_THERMOSTAT_INT_ADDRESS',1463,1,NULL,'0');
+-- DND/MUR command and indicator: the state commands and state FileMap reads back, the addresses SCS_CONF reads by name
+INSERT INTO propriete VALUES (470,31,'PROP_SCS_DNDMUR_CDE_OBJECT_IDENTIFIER',1470,1,NULL,''),
+ (471,31,'PROP_SCS_DNDMUR_CDE_OBJECT_NAME',1471,1,NULL,''),(472,31,'PROP_SCS_DNDMUR_CDE_OBJECT_TYPE',1472,1,NULL,''),
+ (473,31,'PROP_SCS_DNDMUR_CDE_STATE_CDE',1473,1,NULL,'0'),(474,31,'PROP_SCS_DNDMUR_CDE_ADDRESS',1474,1,NULL,''),
+ (480,32,'PROP_SCS_DNDMUR_IND_OBJECT_IDENTIFIER',1480,1,NULL,''),
+ (481,32,'PROP_SCS_DNDMUR_IND_OBJECT_NAME',1481,1,NULL,''),(482,32,'PROP_SCS_DNDMUR_IND_OBJECT_TYPE',1482,1,NULL,''),
+ (483,32,'PROP_SCS_DNDMUR_IND_STATE_CDE',1483,1,NULL,'0'),(484,32,'PROP_SCS_DNDMUR_IND_STATE',1484,1,NULL,'0'),
+ (485,32,'PROP_SCS_DNDMUR_IND_ADDRESS',1485,1,NULL,''),(486,32,'PROP_SCS_DNDMUR_IND_DOOR_ADDRESS',1486,1,NULL,'0');
+-- SCS input (H4652): the SCS_CONF address
+INSERT INTO propriete VALUES (510,7,'PROP_SCS_INPUT_OBJECT_IDENTIFIER',1510,1,NULL,''),(511,7,'PROP_SCS_INPUT_OBJECT_NAME',1511,1,NULL,''),
+ (512,7,'PROP_SCS_INPUT_OBJECT_TYPE',1512,1,NULL,''),(513,7,'PROP_SCS_INPUT_ADDRESS',1513,1,NULL,'');
+-- DALI dimmer: 3-4 the command pair FileMap writes, 5 recall, 6-12 levels, fade rates, physical minimum and
+-- addressing (WD_SettingPeripheral.3, 254: broadcast), then the address FilesObiRc numbers by name
+INSERT INTO propriete VALUES (490,19,'PROP_DALI_OUTPUT_DIMMER_OBJECT_IDENTIFIER',1490,1,NULL,''),
+ (491,19,'PROP_DALI_OUTPUT_DIMMER_OBJECT_NAME',1491,1,NULL,''),(492,19,'PROP_DALI_OUTPUT_DIMMER_OBJECT_TYPE',1492,1,NULL,''),
+ (493,19,'PROP_DALI_OUTPUT_DIMMER_CDE_TO_VAL',7104,1,NULL,'0'),(494,19,'PROP_DALI_OUTPUT_DIMMER_ON_OFF_CDE',7105,1,NULL,'0'),
+ (495,19,'PROP_DALI_OUTPUT_DIMMER_STATE_RECALL_ENABLE',1495,1,'State recall','0'),
+ (496,19,'PROP_DALI_OUTPUT_DIMMER_MIN_LEVEL',1496,1,'Minimum level','0'),(497,19,'PROP_DALI_OUTPUT_DIMMER_MAX_LEVEL',1497,1,'Maximum level','100'),
+ (498,19,'PROP_DALI_OUTPUT_DIMMER_FADE_RATE_ON_OFF',1498,1,'Fade rate on/off','0'),
+ (499,19,'PROP_DALI_OUTPUT_DIMMER_FADE_RATE_DIM',1499,1,'Fade rate dim','0'),
+ (500,19,'PROP_DALI_OUTPUT_DIMMER_FADE_RATE_LEVEL',1500,1,'Fade rate level','0'),
+ (501,19,'PROP_DALI_OUTPUT_DIMMER_PHYSICAL_MIN_LEVEL',1501,1,'Physical minimum level','0'),
+ (502,19,'PROP_DALI_OUTPUT_DIMMER_TYPE_ADDRESSING',1502,1,'Addressing','254'),(503,19,'PROP_DALI_OUTPUT_DIMMER_ADDRESS',1503,1,NULL,'0');
+
 -- == Scenario ergonomics, their properties and troc values ==
 -- Properties a scenario line carries: names from the code. The room controller relay takes the actuator
--- names (FileMap looks RC outputs up by '%Actuator%' and reads PROP_OUTPUT_ACTUATOR_STATE back) with the
--- numbers FileMap writes for them; numbers the code states nowhere are placeholders 1000 + propriete_Id.
+-- names (FileMap looks RC outputs up by '%Actuator%' and reads PROP_OUTPUT_ACTUATOR_STATE back): its OBI rows
+-- 106/107, as the special shutter's 120/121; numbers the code states nowhere are placeholders 1000 + propriete_Id.
+-- The SCS shutter's commands and the keycard's events are their OBI rows 403/404 and 413/414.
 -- 214: the scheduler's trigger, a placeholder (the code names the object only).
-INSERT INTO propriete VALUES (200,4,'PROP_OUTPUT_ACTUATOR_CDE_TO_VAL',6104,0,NULL,NULL),(201,4,'PROP_OUTPUT_ACTUATOR_STATE',6108,0,NULL,NULL),
- (202,18,'PROP_OUTPUT_SHUTTER_UP_STOP_CDE',1202,0,NULL,NULL),(203,18,'PROP_OUTPUT_SHUTTER_DOWN_STOP_CDE',1203,0,NULL,NULL),
- (204,10,'PROP_SCS_OUTPUT_SHUTTER_UP_STOP_CDE',1204,0,NULL,NULL),(205,10,'PROP_SCS_OUTPUT_SHUTTER_DOWN_STOP_CDE',1205,0,NULL,NULL),
- (206,15,'PROP_SCS_KEYCARD_INSERT_EVENT',1206,0,NULL,NULL),(207,15,'PROP_SCS_KEYCARD_REMOVE_EVENT',1207,0,NULL,NULL),
- (208,16,'PROP_SCS_DETECTION_EVENT',1208,0,NULL,NULL),(209,16,'PROP_SCS_DETECTION_END_EVENT',1209,0,NULL,NULL),
+INSERT INTO propriete VALUES (208,16,'PROP_SCS_DETECTION_EVENT',1208,0,NULL,NULL),(209,16,'PROP_SCS_DETECTION_END_EVENT',1209,0,NULL,NULL),
  (210,7,'PROP_SCS_INPUT_SHORT_PUSH_A_EVENT',1210,0,NULL,NULL),(211,7,'PROP_SCS_INPUT_SHORT_PUSH_B_EVENT',1211,0,NULL,NULL),
  (212,3,'PROP_AUX_INPUT_TOGGLE_ON_EVENT',1212,0,NULL,NULL),(213,3,'PROP_AUX_INPUT_TOGGLE_OFF_EVENT',1213,0,NULL,NULL),
  (214,26,'PROP_PRESENT_VALUE',85,0,NULL,NULL);
@@ -298,31 +371,30 @@ INSERT INTO ergonomie_fonctionnelle VALUES (1,'ON/OFF 1 Bouton','Actuator Dimmer
  (3,'Insert/Remove Event','Actuator Dimmer'),(4,'Start/End Event','Actuator Dimmer'),(5,'ACTION Short push','Scenario'),
  (6,'ON','State'),(7,'OFF','State'),(8,'ACTION Toggle 1','Scenario'),(9,'ACTION Toggle 2','Scenario'),(10,'ErgoScheduler','Scheduler');
 
--- Which input (Push1, Switch1, Command 20, Sensor 21, Keycard 22) and output (room controllers 1 and 2,
+-- Which input (mechanical 3-6, Command 20, Sensor 21, Keycard 22) and output (room controllers 1 and 2,
 -- Actuator 23, Dimmer 24, Shutter 25) references offer each ergonomic
 INSERT INTO reference_has_ergonomie VALUES (10,3,1),(11,5,1),(12,20,1),(13,1,1),(14,2,1),(15,23,1),(16,24,1),
  (17,20,2),(18,1,2),(19,2,2),(20,25,2),
  (21,22,3),(22,1,3),(23,2,3),(24,23,3),(25,24,3),
  (26,21,4),(27,1,4),(28,2,4),(29,23,4),(30,24,4),
- (31,20,5),(32,3,8),(33,3,9),(34,5,8),(35,5,9);
+ (31,20,5),(32,3,8),(33,3,9),(34,5,8),(35,5,9),
+ (36,4,1),(37,6,1),(38,4,8),(39,4,9),(40,6,8),(41,6,9);
 
 -- Input rows (no troc) give the trigger properties, output rows the command property and its troc; the
 -- n-th output row of an ergonomic pairs with its n-th input row
 INSERT INTO ergonomie_has_propriete VALUES
- (1,3,10,NULL,0),(1,5,10,NULL,0),(1,20,11,NULL,0),(1,20,12,NULL,0),
- (1,1,200,1,0),(1,2,200,1,0),(1,23,13,1,0),(1,24,16,1,0),
- (2,20,11,NULL,0),(2,20,12,NULL,0),(2,1,202,1,0),(2,1,203,1,0),(2,2,202,1,0),(2,2,203,1,0),(2,25,204,1,0),(2,25,205,1,0),
- (3,22,206,NULL,0),(3,22,207,NULL,0),(3,1,200,1,0),(3,1,200,2,0),(3,2,200,1,0),(3,2,200,2,0),
- (3,23,13,1,0),(3,23,13,2,0),(3,24,16,1,0),(3,24,16,2,0),
- (4,21,208,NULL,0),(4,21,209,NULL,0),(4,1,200,1,0),(4,1,200,2,0),(4,2,200,1,0),(4,2,200,2,0),
- (4,23,13,1,0),(4,23,13,2,0),(4,24,16,1,0),(4,24,16,2,0),
+ (1,3,10,NULL,0),(1,4,10,NULL,0),(1,5,10,NULL,0),(1,6,10,NULL,0),(1,20,11,NULL,0),(1,20,12,NULL,0),
+ (1,1,106,1,0),(1,2,106,1,0),(1,23,113,1,0),(1,24,189,1,0),
+ (2,20,11,NULL,0),(2,20,12,NULL,0),(2,1,120,1,0),(2,1,121,1,0),(2,2,120,1,0),(2,2,121,1,0),(2,25,403,1,0),(2,25,404,1,0),
+ (3,22,413,NULL,0),(3,22,414,NULL,0),(3,1,106,1,0),(3,1,106,2,0),(3,2,106,1,0),(3,2,106,2,0),
+ (3,23,113,1,0),(3,23,113,2,0),(3,24,189,1,0),(3,24,189,2,0),
+ (4,21,208,NULL,0),(4,21,209,NULL,0),(4,1,106,1,0),(4,1,106,2,0),(4,2,106,1,0),(4,2,106,2,0),
+ (4,23,113,1,0),(4,23,113,2,0),(4,24,189,1,0),(4,24,189,2,0),
  (5,20,210,NULL,0),(5,20,211,NULL,0),
- (6,1,200,1,0),(6,2,200,1,0),(6,23,13,1,0),(6,24,16,1,0),
- (7,1,200,2,0),(7,2,200,2,0),(7,23,13,2,0),(7,24,16,2,0),
- (8,3,212,NULL,0),(8,5,212,NULL,0),(9,3,213,NULL,0),(9,5,213,NULL,0),(10,7,214,NULL,0);
-
--- Push1, Switch1: aux inputs of the room controller (FileMap reads the input object of a scenario here)
-INSERT INTO objet_has_reference VALUES (3,3,NULL,1),(3,5,NULL,1);
+ (6,1,106,1,0),(6,2,106,1,0),(6,23,113,1,0),(6,24,189,1,0),
+ (7,1,106,2,0),(7,2,106,2,0),(7,23,113,2,0),(7,24,189,2,0),
+ (8,3,212,NULL,0),(8,4,212,NULL,0),(8,5,212,NULL,0),(8,6,212,NULL,0),
+ (9,3,213,NULL,0),(9,4,213,NULL,0),(9,5,213,NULL,0),(9,6,213,NULL,0),(10,7,214,NULL,0);
 
 
 COMMIT;

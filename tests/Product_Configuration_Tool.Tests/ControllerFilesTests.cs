@@ -82,11 +82,23 @@ namespace Product_Configuration_Tool.Tests
             }
         }
 
-        // The transfer writes each OBI file from these properties. The settings windows read relays and
-        // SCS actuators by position; the clock, scheduler and arithmetic writers look properties up by name.
+        // The transfer writes each OBI file from these properties, for every object a reference brings. The
+        // settings windows read outputs and SCS peripherals by position; the clock, scheduler and arithmetic
+        // writers look properties up by name.
         [Fact]
         public void EveryObiFileObjectHasThePropertiesItsWriterFills()
         {
+            foreach (string objetId in Column("SELECT DISTINCT object_Id FROM objet_has_reference WHERE object_Id != ''", "object_Id"))
+            {
+                List<string> obi = Obi(objetId);
+                int identifier = obi.FindIndex(name => name.Contains("IDENTIFIER"));
+                Assert.True(identifier >= 0 && obi[identifier + 1].Contains("OBJECT_NAME"), objetId);
+            }
+            foreach (string read in "10:5:STATE_RECALL_ENABLE 10:6:ADDRESS 15:6:INSERT_TIME 15:7:REMOVE_TIME 16:4:TIME_DELAY 16:5:TIME_BETWEEN 16:8:SCHEME 35:3:MIN_LEVEL 35:4:MAX_LEVEL 21:7:MIN_LEVEL 21:8:MAX_LEVEL 19:5:RECALL_ENABLE 19:12:TYPE_ADDRESSING 18:8:PERIOD_SLAT".Split(' '))
+            {
+                string[] at = read.Split(':');
+                Assert.EndsWith(at[2], Obi(at[0])[int.Parse(at[1])]);
+            }
             foreach (string objetId in new[] { "4", "8", "9" })
             {
                 List<string> output = Obi(objetId);

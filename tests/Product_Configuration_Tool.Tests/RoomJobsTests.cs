@@ -47,26 +47,35 @@ namespace Product_Configuration_Tool.Tests
         }
 
         // Reopening a room (GetPeripherals) pairs each controller position of a mechanical peripheral
-        // (one per unit, GetListPositionInRc) with the input at the same place (GetInstanceInput's query).
+        // (one per unit, GetListPositionInRc) with the input at the same place (GetInstanceInput's query),
+        // and FileMap takes position 1 or 2 by the input's digit; the add path counts and takes the
+        // inputs as aux inputs. BuildingFile gives each unit of an SCS input the input at the same place.
         [Fact]
-        public void MechanicalReferencesHaveAnInputForEachPositionTheyTake()
+        public void InputReferencesHaveAnInputForEachUnit()
         {
+            const string inputs = "Select r.* From reference as r LEFT JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id LEFT JOIN type as t ON thr.type_Id = t.type_Id LEFT JOIN media as m ON m.media_Id = t.media_Id Where reference_Visible=1 AND type_In = 'In' AND reference_Nb > 0";
             using (SQLiteConnection connection = OpenCatalogue())
             {
-                List<string> mechanical = Column(connection, "Select r.* From reference as r LEFT JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id LEFT JOIN type as t ON thr.type_Id = t.type_Id Where reference_Visible=1 AND type_Descriptor IN ('Poussoir','Interrupteur')", "reference_Ref");
-                Assert.NotEmpty(mechanical);
-                foreach (string reference in mechanical)
+                List<string> mechanical = Column(connection, inputs + " AND media_Descriptor = 'MECHANICAL'", "reference_Ref");
+                Assert.Equal(4, mechanical.Count);
+                foreach (string reference in Column(connection, inputs, "reference_Ref"))
                 {
                     int units = int.Parse(Column(connection, "Select reference_Nb From reference Where reference_Ref='" + reference + "'", "reference_Nb")[0]);
-                    List<string> inputs = Column(connection, "Select i.* From reference_has_instance as rhi LEFT JOIN reference as r ON r.reference_Id = rhi.reference_Id LEFT JOIN instance as i ON i.instance_Id = rhi.instance_Id Where reference_Ref='" + reference + "'", "instance_Nom");
-                    Assert.True(inputs.Count >= units, reference);
+                    List<string> names = Column(connection, "Select i.* From reference_has_instance as rhi LEFT JOIN reference as r ON r.reference_Id = rhi.reference_Id LEFT JOIN instance as i ON i.instance_Id = rhi.instance_Id Where reference_Ref='" + reference + "'", "instance_Nom");
+                    Assert.True(names.Count >= units, reference);
+                    if (mechanical.Contains(reference))
+                    {
+                        Assert.Equal(new List<string> { "OBJECT_AUX_INPUT" }, Column(connection, "Select o.objet_Nom From objet_has_reference as ohr LEFT JOIN objet as o ON o.objet_Id = ohr.object_Id LEFT JOIN reference as r ON r.reference_Id = ohr.reference_Id WHERE reference_Ref='" + reference + "' AND object_Id!=''", "objet_Nom"));
+                        Assert.All(names, name => Assert.StartsWith((names.IndexOf(name) + 1).ToString(), name));
+                    }
                 }
             }
         }
 
         // The settings windows read their parameters through the queries of the add path: the thermostat
-        // list by position up to 30, the slave list by position 0-4 (indexes 1, 2, 5, 7, 8), the user
-        // interface the ids the program maps to its reference, the indicator index 10.
+        // list by position (the unit, index 92, at 30), the same list on OBJECT_THERMOSTAT for the open, the
+        // slave list by position 0-4 (indexes 1, 2, 5, 7, 8), the user interface the ids the program maps
+        // to its reference, the indicator index 10.
         [Fact]
         public void SettingsWindowsFindTheParametersOfTheirReference()
         {
@@ -75,7 +84,9 @@ namespace Product_Configuration_Tool.Tests
             using (SQLiteConnection connection = OpenCatalogue())
             {
                 string thermostatObject = Column(connection, "Select ohr.object_Id From objet_has_reference as ohr INNER JOIN type_has_reference as thr ON thr.reference_Id = ohr.reference_Id INNER JOIN type as t ON t.type_Id = thr.type_Id Where t.type_Descriptor = 'Thermostat' AND ohr.object_Id != ''", "object_Id")[0];
-                Assert.True(Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.objet_Id =" + thermostatObject + " AND p.IsModified=1", "parametre_Index").Count > 30);
+                List<string> thermostat = Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.objet_Id =" + thermostatObject + " AND p.IsModified=1", "parametre_Index");
+                Assert.Equal("92", thermostat[30]);
+                Assert.Equal(thermostat, Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.objet_Id =38 AND p.IsModified=1", "parametre_Index"));
                 Assert.Equal(new List<string> { "29" }, Column(connection, byType + "'ThermostatSlave'", "ko_Id"));
                 Assert.Equal(new List<string> { "1", "2", "5", "7", "8" }, Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.ko_id = 29 AND p.IsModified=1", "parametre_Index"));
                 string ui = Column(connection, "Select r.reference_Ref From reference as r INNER JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id INNER JOIN type as t ON t.type_Id = thr.type_Id Where t.type_Descriptor = 'UserInterface'", "reference_Ref")[0];

@@ -304,12 +304,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
         }
         else
         {
-          // Outputs are read from the first input peripheral of the room, not from the selected
-          // one; if none exists Temp is null and the catch logs the error.
-          Peripheral Temp = MainWindow.listRoomController.room.peripherals.Find(o =>
-          {
-            return o.InputOrOutput == TypeInOut.In;
-          });
+          // Outputs are read from the selected peripheral.
+          Peripheral Temp = peripheral;
 
           if (Temp.listOutput.Count > 0)
           {

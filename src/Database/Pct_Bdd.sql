@@ -67,12 +67,18 @@ INSERT INTO propriete VALUES (9,3,'PROP_PRESENT_VALUE',85,1,'Present value','0')
 
 INSERT INTO media VALUES (1,'MECHANICAL'),(2,'ROOMCONTROLLER'),(3,'SCS'),(4,'BUS'),(5,'PERIPHERIQUE'),(6,'BOUTON'),(7,'MMI');
 
--- type_Descriptor: PeripheralType names; type_In: TypeInOut names; 7 and 8 shutters, 15 the second sensor type
+-- type_Descriptor: PeripheralType names; type_In: TypeInOut names; 7 and 8 shutters, 15 the second sensor type.
+-- media_Id: the code compares each bus kind with a different MediaType, so no one media serves every job.
+-- BOUTON (6): FilesObiRc.2 writes an SCS_CONF.RC product only for BOUTON (thermostat actuators apart): the
+-- outputs, DND/MUR indicators, thermostat, slave and user interface. Their advanced scenes then take FileMap's
+-- AUX path, which finds the same ergonomic rows. SCS (3): the inputs, as FileMap reads a scenario input's
+-- instances for SCS only (any other media reads controller positions they lack), and the wiring report lists
+-- them for SCS only (the command has its SCS_CONF.RC rows all the same). PERIPHERIQUE (5): the folder, no device.
 INSERT INTO type VALUES
- (1,'Command','In',3),(2,'Sensor','In',3),(3,'Keycard','In',3),(4,'Actuator','Out',3),(5,'Dimmer','Out',3),
- (6,'IndicatorMrDnd','Out',3),(7,'Shutter','Out',3),(8,'Shutter','Out',3),(9,'Thermostat','Out',3),
- (10,'ActuatorThermostat','Out',3),(11,'ThermostatSlave','Out',3),(12,'UserInterface','InOut',3),
- (13,'IndicatorMrDndRfid','Out',3),(14,'RoomController','InOut',2),(15,'Sensor','In',3),(16,'Poussoir','In',1),
+ (1,'Command','In',3),(2,'Sensor','In',3),(3,'Keycard','In',3),(4,'Actuator','Out',6),(5,'Dimmer','Out',6),
+ (6,'IndicatorMrDnd','Out',6),(7,'Shutter','Out',6),(8,'Shutter','Out',6),(9,'Thermostat','Out',6),
+ (10,'ActuatorThermostat','Out',3),(11,'ThermostatSlave','Out',6),(12,'UserInterface','InOut',6),
+ (13,'IndicatorMrDndRfid','Out',6),(14,'RoomController','InOut',2),(15,'Sensor','In',3),(16,'Poussoir','In',1),
  (17,'Interrupteur','In',1),(18,'ReferenceFolder','In',5),(19,'InputAlimented','In',5),(20,'RelayControlBox','Out',5);
 
 -- 048412/048408: RoomControllerReference RCIP_12/RCIP_8; Push/Switch: TranslatorManager mechanical constants;
@@ -90,6 +96,8 @@ INSERT INTO reference VALUES
  (17,'F430V10','Thermostat actuator 0-10V',2,1,5,NULL),(168,'RC information','Room controller information',1,0,NULL,NULL);
 
 INSERT INTO product_scs VALUES (1,'F430/2',2),(2,'F430/4',4),(3,'F430R8',8),(4,'F430R3V10',5),(5,'F430V10',2);
+-- SCS_CONF.RC device models of the bus references below: placeholders, the reference and its units
+INSERT INTO product_scs VALUES (6,'H4652',8),(7,'F411/2',2),(8,'002612',1),(9,'F411/2',1),(10,'KM4691',1),(11,'048771',1),(12,'DND/MUR RFID',1);
 
 INSERT INTO type_has_reference VALUES (14,1),(14,2),(16,3),(16,4),(17,5),(17,6),
  (10,11),(10,12),(10,13),(10,14),(10,15),(10,16),(10,17);
@@ -130,12 +138,14 @@ INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 -- 048773 THERMOSTAT SLAVE. Sensor, DND/MUR RFID, Luminosity and Probe: no reference in the code, placeholder names.
 -- reference_Nb (units) and the ko_no_config values are placeholders, except 2 relays for F411/2 (F411/2 Shutter: 1 shutter)
 -- and H4652's 8: BuildingFile makes one input object per unit, its identifier the input at the same place.
+-- Command, actuator, dimmer, shutter, indicators and thermostat name their product_scs model and ko_no_config 4
+-- (the DND/MUR one keeps 3, its parameters) for SCS_CONF.RC.
 INSERT INTO reference VALUES
- (20,'H4652','SCS command 8 buttons',8,1,NULL,NULL),(21,'Sensor','SCS presence sensor',1,1,NULL,NULL),
- (22,'048771 KEYCARD HOLDER','Keycard holder',1,1,NULL,NULL),(23,'F411/2','Actuator 2 relays',2,1,NULL,NULL),
- (24,'002612','Dimmer',1,1,NULL,NULL),(25,'F411/2 Shutter','Shutter actuator',1,1,NULL,NULL),
- (26,'048771 DND/MUR','DND/MUR indicator',1,1,NULL,3),(27,'KM4691','Thermostat',1,1,NULL,NULL),
- (28,'DND/MUR RFID','DND/MUR RFID indicator',1,1,NULL,NULL),(29,'Luminosity','Luminosity sensor',1,1,NULL,NULL),
+ (20,'H4652','SCS command 8 buttons',8,1,6,4),(21,'Sensor','SCS presence sensor',1,1,NULL,NULL),
+ (22,'048771 KEYCARD HOLDER','Keycard holder',1,1,NULL,NULL),(23,'F411/2','Actuator 2 relays',2,1,7,4),
+ (24,'002612','Dimmer',1,1,8,4),(25,'F411/2 Shutter','Shutter actuator',1,1,9,4),
+ (26,'048771 DND/MUR','DND/MUR indicator',1,1,11,3),(27,'KM4691','Thermostat',1,1,10,4),
+ (28,'DND/MUR RFID','DND/MUR RFID indicator',1,1,12,4),(29,'Luminosity','Luminosity sensor',1,1,NULL,NULL),
  (30,'Probe','Temperature probe',1,1,NULL,NULL),(31,'048771 GUI','User interface',1,1,NULL,1),
  (32,'048773 THERMOSTAT SLAVE','Thermostat slave',1,1,NULL,2),(33,'048771','Reference folder',NULL,1,NULL,NULL);
 
@@ -148,8 +158,11 @@ INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(7,25),
 -- One object per reference. Sensor and Luminosity (added as a Sensor) take the detection object, then the luminosity
 -- one: BuildingFile leaves it out of a sensor and the settings window adds it from this row, with the detection
 -- address. User interface, thermostat slave (BuildingFileThermostatSlave) and folder have none.
-INSERT INTO objet_has_reference VALUES (7,20,NULL,NULL),(16,21,NULL,NULL),(35,21,NULL,NULL),(15,22,NULL,NULL),(8,23,NULL,NULL),
- (9,24,NULL,NULL),(10,25,NULL,NULL),(32,26,NULL,NULL),(36,27,NULL,NULL),(32,28,NULL,NULL),(16,29,NULL,NULL),(35,29,NULL,NULL),(21,30,NULL,NULL);
+-- ko_Id: the SCS_CONF.RC unit's ko (FilesObiRc.2 reads it and builds '... AND ko_Id = <ko_Id>', invalid SQL for
+-- NULL, which ends the whole product list): ko 40-44 of the command, actuator, dimmer, shutter and thermostat,
+-- the indicator's ko 31 for both indicators.
+INSERT INTO objet_has_reference VALUES (7,20,40,NULL),(16,21,NULL,NULL),(35,21,NULL,NULL),(15,22,NULL,NULL),(8,23,41,NULL),
+ (9,24,42,NULL),(10,25,43,NULL),(32,26,31,NULL),(36,27,44,NULL),(32,28,31,NULL),(16,29,NULL,NULL),(35,29,NULL,NULL),(21,30,NULL,NULL);
 
 -- Inputs (GetInstanceInput), one per unit: a mechanical reference takes one controller position per unit
 -- (GetListPositionInRc) and FileMap picks position 1 or 2 by the digit of the input (1A, 2A); H4652 '1'..'8'
@@ -161,11 +174,15 @@ INSERT INTO reference_has_instance VALUES (3,1),(4,1),(4,2),(5,1),(6,1),(6,2),
 INSERT INTO ko VALUES (31,'31','DND/MUR indicator',1);
 INSERT INTO ko_no_config VALUES (1,'1'),(2,'2'),(3,'3');
 INSERT INTO ko_has_ko_no_config VALUES (30,1),(29,2),(31,3);
+-- SCS_CONF.RC units (FilesObiRc.2): the ko written as the unit's KO, ko_no_config 4 its KO when not configured.
+-- Values are placeholders. ko_no_config 4 has no ko_has_ko_no_config row: these products bring no user settings.
+INSERT INTO ko VALUES (40,'40','SCS command',1),(41,'41','SCS actuator',1),(42,'42','SCS dimmer',1),(43,'43','SCS shutter',1),(44,'44','SCS thermostat',1);
+INSERT INTO ko_no_config VALUES (4,'0');
 
 -- Thermostat: the indexes WD_SettingThermostat reads and saves, in the order the add path lists them (link order):
 -- it reads the temperature unit (index 92) at position 30. Linked to the objet of its reference (WD_AddPeripheral)
--- and to OBJECT_THERMOSTAT (38, VersionCompatibility). Setpoints 1-5 and 21-25 in half degrees (halved when added).
--- Values are placeholders, 255: no timeout.
+-- with its ko 44 (SCS_CONF.RC reads them by objet and ko) and to OBJECT_THERMOSTAT (38, VersionCompatibility).
+-- Setpoints 1-5 and 21-25 in half degrees (halved when added). Values are placeholders, 255: no timeout.
 INSERT INTO parametre VALUES
  (1,1,'Max heating setpoint','60','60',NULL,NULL,1),(2,2,'Min heating setpoint','22','22',NULL,NULL,1),(3,3,'Comfort heating setpoint','42','42',NULL,NULL,1),
  (4,4,'Eco heating setpoint','34','34',NULL,NULL,1),(5,5,'Antifreeze setpoint','14','14',NULL,NULL,1),(6,6,'Heating fan delay','0','0',NULL,NULL,1),
@@ -192,10 +209,10 @@ INSERT INTO parametre VALUES
  (144,1,'Language','0','0','0','3',1),(146,2,'Backlight luminosity','50','50','0','100',1),(148,3,'Constant lighting','0','0','0','1',1),
  (149,4,'Keycard','0','0','0','1',1),(150,9,'Signboard activation','0','0','0','2',1);
 INSERT INTO objetOrKo_has_parametre VALUES
- (1,36,NULL,1),(2,36,NULL,2),(3,36,NULL,3),(4,36,NULL,4),(5,36,NULL,5),(6,36,NULL,6),(7,36,NULL,7),(8,36,NULL,8),(9,36,NULL,9),(10,36,NULL,10),(11,36,NULL,11),
- (12,36,NULL,12),(13,36,NULL,13),(14,36,NULL,14),(15,36,NULL,15),(16,36,NULL,16),(17,36,NULL,17),(18,36,NULL,18),(19,36,NULL,19),(20,36,NULL,20),(21,36,NULL,21),(22,36,NULL,22),
- (23,36,NULL,23),(24,36,NULL,24),(25,36,NULL,25),(26,36,NULL,26),(27,36,NULL,27),(28,36,NULL,28),(29,36,NULL,29),(30,36,NULL,30),(31,36,NULL,31),(32,36,NULL,32),(33,36,NULL,33),
- (34,36,NULL,34),(35,36,NULL,35),(36,36,NULL,36),(37,36,NULL,37),(38,36,NULL,38),(39,36,NULL,39),(40,36,NULL,40),(41,36,NULL,41),(42,36,NULL,42),(43,36,NULL,43),(44,36,NULL,44),
+ (1,36,44,1),(2,36,44,2),(3,36,44,3),(4,36,44,4),(5,36,44,5),(6,36,44,6),(7,36,44,7),(8,36,44,8),(9,36,44,9),(10,36,44,10),(11,36,44,11),
+ (12,36,44,12),(13,36,44,13),(14,36,44,14),(15,36,44,15),(16,36,44,16),(17,36,44,17),(18,36,44,18),(19,36,44,19),(20,36,44,20),(21,36,44,21),(22,36,44,22),
+ (23,36,44,23),(24,36,44,24),(25,36,44,25),(26,36,44,26),(27,36,44,27),(28,36,44,28),(29,36,44,29),(30,36,44,30),(31,36,44,31),(32,36,44,32),(33,36,44,33),
+ (34,36,44,34),(35,36,44,35),(36,36,44,36),(37,36,44,37),(38,36,44,38),(39,36,44,39),(40,36,44,40),(41,36,44,41),(42,36,44,42),(43,36,44,43),(44,36,44,44),
  (201,38,NULL,1),(202,38,NULL,2),(203,38,NULL,3),(204,38,NULL,4),(205,38,NULL,5),(206,38,NULL,6),(207,38,NULL,7),(208,38,NULL,8),(209,38,NULL,9),(210,38,NULL,10),
  (211,38,NULL,11),(212,38,NULL,12),(213,38,NULL,13),(214,38,NULL,14),(215,38,NULL,15),(216,38,NULL,16),(217,38,NULL,17),(218,38,NULL,18),(219,38,NULL,19),(220,38,NULL,20),
  (221,38,NULL,21),(222,38,NULL,22),(223,38,NULL,23),(224,38,NULL,24),(225,38,NULL,25),(226,38,NULL,26),(227,38,NULL,27),(228,38,NULL,28),(229,38,NULL,29),(230,38,NULL,30),
@@ -203,6 +220,14 @@ INSERT INTO objetOrKo_has_parametre VALUES
  (241,38,NULL,41),(242,38,NULL,42),(243,38,NULL,43),(244,38,NULL,44),
  (51,NULL,29,51),(52,NULL,29,52),(53,NULL,29,53),(54,NULL,29,54),(55,NULL,29,55),(60,NULL,31,60),
  (144,NULL,30,144),(146,NULL,30,146),(148,NULL,30,148),(149,NULL,30,149),(150,NULL,30,150);
+-- SCS_CONF.RC unit parameters, by objet and ko (FilesObiRc.2 fills no unit without one): the
+-- command's (506) indexes 0 and 1 take the local address and the address of its input, the dimmer's (508) index 0
+-- is the one written; actuator and shutter: one parameter, index 0; the indicator its backlight (index 10), as 60
+-- but not user-set (IsModified 0), so the ko 31 user settings keep one row per index. Names, values: placeholders.
+INSERT INTO parametre VALUES (70,0,'Local address','0','0',NULL,NULL,0),(71,1,'Address','0','0',NULL,NULL,0),
+ (72,0,'Actuator mode','0','0',NULL,NULL,0),(73,0,'Dimmer mode','0','0',NULL,NULL,0),(74,0,'Shutter mode','0','0',NULL,NULL,0),
+ (75,10,'Backlight intensity','50','50','0','100',0);
+INSERT INTO objetOrKo_has_parametre VALUES (70,7,40,70),(71,7,40,71),(72,8,41,72),(73,9,42,73),(74,10,43,74),(75,32,31,75);
 
 -- == Room controller objects, instance counts and OBI properties ==
 -- Objects of both controllers, one row each, with the count of instances the code indexes: device 1,

@@ -82,6 +82,30 @@ namespace Product_Configuration_Tool.Tests
             }
         }
 
+        // SCS_CONF.RC takes a product only from a BOUTON peripheral (thermostat actuators apart): the outputs, indicators,
+        // thermostat, slave and user interface; inputs stay SCS, the one media whose scenario input FileMap reads from the device's
+        // own inputs. Each object of such a product gives a model and a ko, and its unit parameters are read by objet
+        // and ko: a NULL ko makes that SQL invalid and ends the whole list. H4652 carries the same rows.
+        [Fact]
+        public void BusProductsReachTheControllerConfigurationWithTheirUnitRows()
+        {
+            const string types = "SELECT DISTINCT type_Descriptor FROM type t JOIN media m ON m.media_Id = t.media_Id WHERE ";
+            Assert.Equal(new[] { "Actuator", "Dimmer", "IndicatorMrDnd", "IndicatorMrDndRfid", "Shutter", "Thermostat", "ThermostatSlave", "UserInterface" }, Column(types + "media_Descriptor = 'BOUTON' ORDER BY 1", "type_Descriptor"));
+            Assert.Equal(new[] { "Command", "Keycard", "Luminosity", "Probe", "Sensor" }, Column(types + "type_In = 'In' AND media_Descriptor = 'SCS' ORDER BY 1", "type_Descriptor"));
+            foreach (string product in Column("SELECT r.reference_Ref || '|' || o.objet_Nom AS x FROM reference r JOIN type_has_reference thr ON thr.reference_Id = r.reference_Id JOIN type t ON t.type_Id = thr.type_Id "
+                                              + "JOIN objet_has_reference ohr ON ohr.reference_Id = r.reference_Id JOIN objet o ON o.objet_Id = ohr.object_Id WHERE t.media_Id = 6 OR r.reference_Ref = 'H4652'", "x"))
+            {
+                string[] at = product.Split('|');
+                string sql = "SELECT o.objet_Id, o.objet_TypeId, o.objet_Nom, o.objet_NbInstance, r.reference_Id, reference_description, ps.product_scs_DeviceModel, ps.product_scs_NbUnit, knc.ko_no_config_Value, k.ko_Value, k.ko_Id "
+                           + "FROM reference as r  LEFT JOIN product_scs as ps ON ps.product_scs_Id= r.product_scs_Id LEFT JOIN objet_has_reference as ohr ON ohr.reference_Id= r.reference_Id LEFT JOIN objet as o ON ohr.object_Id = o.objet_Id "
+                           + " LEFT JOIN ko_no_config as knc ON knc.ko_no_config_Id = r.ko_no_config_Id LEFT JOIN ko as k ON k.ko_Id = ohr.ko_Id WHERE reference_Ref = '" + at[0] + "' AND objet_Nom LIKE '%" + at[1] + "%'";
+                Assert.DoesNotContain("", Column(sql, "product_scs_DeviceModel").Concat(Column(sql, "ko_no_config_Value")).Concat(Column(sql, "ko_Value")));
+                string units = Column("SELECT COUNT(objet_has_parametre_Id) as NbParam FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.objet_Id ="
+                                      + Column(sql, "objet_Id").Single() + " AND ko_Id = " + Column(sql, "ko_Id").Single(), "NbParam").Single();
+                Assert.True(int.Parse(units) > 0, product);
+            }
+        }
+
         // The transfer writes each OBI file from these properties, for every object a reference brings. The
         // settings windows read outputs and SCS peripherals by position; the clock, scheduler and arithmetic
         // writers look properties up by name.

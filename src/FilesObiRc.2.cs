@@ -377,7 +377,7 @@ namespace Product_Configuration_Tool
                             }
                         }
                         #region F411/4 Shutter / 003844 Shutter / F411/2 Shutter / 003842 Shutter / Others
-                        else if (item.media == MediaType.BOUTON)
+                        else if (item.media == MediaType.SCS)
                         {
                             product = new productSCS();
                             product.productFirmwareVersion = "";

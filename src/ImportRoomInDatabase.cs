@@ -299,9 +299,9 @@ namespace Product_Configuration_Tool
                     }
 
                     peripherals[i] = peripheral;
-                    // Parameter settings are stored only for MMI peripherals with a non-empty
+                    // Parameter settings are stored only for SCS peripherals with a non-empty
                     // list.
-                    if (peripheral.listParameters != null && peripheral.listParameters.Any() && peripheral.media == MediaType.MMI)
+                    if (peripheral.listParameters != null && peripheral.listParameters.Any() && peripheral.media == MediaType.SCS)
                     {
                         DataAccessTool.CreateBulkParameterSettings(peripheral.peripheralId, peripheral.listParameters);
                     }

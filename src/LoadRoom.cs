@@ -144,7 +144,7 @@ namespace Product_Configuration_Tool
 
 				foreach (AProject.Peripheral periph in MainWindow.listRoomController.room.peripherals)
 				{
-					if (periph.media == MediaType.PERIPHERIQUE && periph.listObjectObi.Count > 0)
+					if (periph.media == MediaType.SCS && periph.listObjectObi.Count > 0)
 					{
 						// The address comes from the last object, which is assumed to hold the
 						// peripheral's highest address. The type check uses the first object.
@@ -252,7 +252,7 @@ namespace Product_Configuration_Tool
 		/// </summary>
 		private void CreateParametersIfNotExistForPeripheral(AProject.Peripheral periph)
 		{
-			if(periph.media == MediaType.PERIPHERIQUE && !DataAccessTool.IsUserSettingsExistOnPeripheral(periph.peripheralId))
+			if(periph.media == MediaType.SCS && !DataAccessTool.IsUserSettingsExistOnPeripheral(periph.peripheralId))
 			{
 				List<ParameterSetting> parametersList = KOParameters.getParameterList4Reference(MainWindow.bddProducts, periph.reference, periph.type);
 

@@ -131,9 +131,9 @@ namespace Product_Configuration_Tool
                             itemCkeckBoxRc.ParamCommandButton += ParamClick;
                             itemCkeckBoxRc.ParamToolTip = MainWindow.translatorManager.translatorManagerToolTip.btnproductStep2;
                         }
-                        // Only BUS devices show an ID label. An empty or null id leaves the label
+                        // Only SCS devices show an ID label. An empty or null id leaves the label
                         // with no value.
-                        if (p.media == MediaType.BUS)
+                        if (p.media == MediaType.SCS)
                         {
                             if (p.id != "" && p.id != null)
                             {
@@ -227,7 +227,7 @@ namespace Product_Configuration_Tool
                     itemCkeckBoxRc2.ParamCommandButton += ParamClick;
                     itemCkeckBoxRc2.ParamToolTip = MainWindow.translatorManager.translatorManagerToolTip.btnproductStep2;
                 }
-                if (p.media == MediaType.BUS)
+                if (p.media == MediaType.SCS)
                 {
                     if (p.id != "" && p.id != null)
                     {
@@ -1185,9 +1185,9 @@ namespace Product_Configuration_Tool
                     run = true;
                     if (periph.InputOrOutput == TypeInOut.In)
                     {
-                        if (periph.media == MediaType.BUS)
+                        if (periph.media == MediaType.SCS)
                         {
-                            // A BUS input device is a scenario trigger. Any scenario it triggers
+                            // An SCS input device is a scenario trigger. Any scenario it triggers
                             // is dropped together with its supervision entry.
                             if (scen.indexPeripheral != i)
                             {

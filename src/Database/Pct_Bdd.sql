@@ -30,7 +30,10 @@ CREATE TABLE supervision (nameFonction VARCHAR, objetInput_Id INTEGER, objetOutp
 -- objet_TypeId: the object number of the MAP lines and OBI files. FileMap.cs writes 501 (as OBJET_AUX_INPUT),
 -- 505, 506, 507, 508, 515, 521, 524, 540 with their names; FilesObiRc.3.cs gives 511 to the keycard;
 -- standard BACnet types take their numbers (analog input 0 ... multistate value 19, the type 19 of FilesObiRc.3.cs).
--- The code states no number for the others: placeholder 1000 + objet_Id. ids 8, 10, 26, 35, 38, 39, 40 are written in the code.
+-- The code states no number for the others: placeholder 1000 + objet_Id. ids 8, 10, 26, 35, 38, 39, 40 are written in the code,
+-- and 7 and 36: references with either object get no settings button (Peripherals.LoadList) unless they have an
+-- enable/disable ergonomic. 7 is the SCS input; the code says nothing more of 36, left unused. The thermostat
+-- interface takes 34, as its settings window opens only from that button.
 INSERT INTO objet VALUES
  (1,'OBJECT_ROOT',1001,1),(2,'OBJECT_DEVICE',8,1),(3,'OBJECT_AUX_INPUT',501,16),(4,'OBJECT_RELAY',1004,12),
  (5,'OBJECT_ENERGY',1005,1),(6,'OBJECT_LOGIC_GATE',1006,10),(7,'OBJECT_INPUT_CENTRALIZATION_SCS',506,10),
@@ -42,8 +45,8 @@ INSERT INTO objet VALUES
  (23,'OBJECT_ANALOG_VALUE',2,10),(24,'OBJECT_BINARY_VALUE',5,10),(25,'OBJECT_MULTISTATE_INPUT',13,10),
  (26,'OBJECT_SCHEDULER',1026,5),(27,'OBJECT_MULTISTATE_OUTPUT',14,10),(28,'OBJECT_MULTISTATE_VALUE',19,10),
  (29,'OBJECT_CALIBRATION_ENERGY',1029,1),(30,'OBJECT_CALIBRATION_RELAY',1030,12),(31,'OBJECT_DND_MUR_CDE_SCS',1031,10),
- (32,'OBJECT_DND_MUR_IND_SCS',1032,10),(33,'OBJECT_THERMOSTAT_SLAVE_INTERFACE_SCS',1033,10),
- (35,'OBJECT_INPUT_LUMINOSITY_SCS',1035,10),(36,'OBJECT_THERMOSTAT_INTERFACE_SCS',524,10),(38,'OBJECT_THERMOSTAT',1038,2),
+ (32,'OBJECT_DND_MUR_IND_SCS',1032,10),(33,'OBJECT_THERMOSTAT_SLAVE_INTERFACE_SCS',1033,10),(34,'OBJECT_THERMOSTAT_INTERFACE_SCS',524,10),
+ (35,'OBJECT_INPUT_LUMINOSITY_SCS',1035,10),(38,'OBJECT_THERMOSTAT',1038,2),
  (39,'OBJECT_ARITHMETIC',540,24),(40,'OBJECT_CLOCK',1040,1);
 
 -- propriete_Id 9: aux input property (OBI). 10-: the (name, number) pairs of the MAP lines FileMap.cs builds,
@@ -59,27 +62,28 @@ INSERT INTO propriete VALUES (9,3,'PROP_PRESENT_VALUE',85,1,'Present value','0')
  (27,19,'PROP_DALI_OUTPUT_DIMMER_STATE',7117,0,NULL,NULL),(28,19,'PROP_DALI_OUTPUT_DIMMER_ON_OFF_STATE',7118,0,NULL,NULL),
  (29,23,'PROP_PRESENT_VALUE',85,0,NULL,NULL),(30,23,'PROP_ANY_TYPE_PV',521,0,NULL,NULL),
  (31,24,'PROP_PRESENT_VALUE',85,0,NULL,NULL),(32,24,'PROP_ANY_TYPE_PV',521,0,NULL,NULL),
- (33,36,'PROP_SCS_THERMOSTAT_INT_COOLING_MINIMUM_SETPOINT',6723,0,NULL,NULL),(34,36,'PROP_SCS_THERMOSTAT_INT_COOLING_MAXIMUM_SETPOINT',6724,0,NULL,NULL),
- (35,36,'PROP_SCS_THERMOSTAT_INT_HEATING_MINIMUM_SETPOINT',6725,0,NULL,NULL),(36,36,'PROP_SCS_THERMOSTAT_INT_HEATING_MAXIMUM_SETPOINT',6726,0,NULL,NULL),
+ (33,34,'PROP_SCS_THERMOSTAT_INT_COOLING_MINIMUM_SETPOINT',6723,0,NULL,NULL),(34,34,'PROP_SCS_THERMOSTAT_INT_COOLING_MAXIMUM_SETPOINT',6724,0,NULL,NULL),
+ (35,34,'PROP_SCS_THERMOSTAT_INT_HEATING_MINIMUM_SETPOINT',6725,0,NULL,NULL),(36,34,'PROP_SCS_THERMOSTAT_INT_HEATING_MAXIMUM_SETPOINT',6726,0,NULL,NULL),
  (37,39,'PROP_ARITHMETIC_INPUT1',5054,0,NULL,NULL),(38,39,'PROP_ARITHMETIC_INPUT3',5056,0,NULL,NULL),
  (39,39,'PROP_ARITHMETIC_OUTPUT1',5062,0,NULL,NULL),(40,39,'PROP_ARITHMETIC_OUTPUT2',5063,0,NULL,NULL);
 -- supervision: the code names none of its rows, so it stays empty
 
 INSERT INTO media VALUES (1,'MECHANICAL'),(2,'ROOMCONTROLLER'),(3,'SCS'),(4,'BUS'),(5,'PERIPHERIQUE'),(6,'BOUTON'),(7,'MMI');
 
--- type_Descriptor: PeripheralType names; type_In: TypeInOut names; 7 and 8 shutters, 15 the second sensor type.
--- media_Id: the code compares each bus kind with a different MediaType, so no one media serves every job.
--- BOUTON (6): FilesObiRc.2 writes an SCS_CONF.RC product only for BOUTON (thermostat actuators apart): the
--- outputs, DND/MUR indicators, thermostat, slave and user interface. Their advanced scenes then take FileMap's
--- AUX path, which finds the same ergonomic rows. SCS (3): the inputs, as FileMap reads a scenario input's
--- instances for SCS only (any other media reads controller positions they lack), and the wiring report lists
--- them for SCS only (the command has its SCS_CONF.RC rows all the same). PERIPHERIQUE (5): the folder, no device.
+-- type_Descriptor: PeripheralType names; type_In: TypeInOut names. 7 and 8: the mechanical types, the only ones
+-- WD_SettingPeripheral builds an input's normally open/closed tabs for (index type_Id - 7); 7 Interrupteur, 8 Poussoir
+-- as the PeripheralType members number them, the code says no more. 15: the second sensor type (no tabs of its own
+-- there). The shutter takes 16 and 17: no code names their ids.
+-- media_Id: SCS (3) for every bus peripheral, the media the code compares for the SCS_CONF.RC product (thermostat
+-- actuators have a branch of their own), the ID label, a bus input's scenarios (FileMap reads its own instances),
+-- the wiring report, the address counters and default parameters on open. PERIPHERIQUE (5): the folder, no device,
+-- and the two types no reference has.
 INSERT INTO type VALUES
- (1,'Command','In',3),(2,'Sensor','In',3),(3,'Keycard','In',3),(4,'Actuator','Out',6),(5,'Dimmer','Out',6),
- (6,'IndicatorMrDnd','Out',6),(7,'Shutter','Out',6),(8,'Shutter','Out',6),(9,'Thermostat','Out',6),
- (10,'ActuatorThermostat','Out',3),(11,'ThermostatSlave','Out',6),(12,'UserInterface','InOut',6),
- (13,'IndicatorMrDndRfid','Out',6),(14,'RoomController','InOut',2),(15,'Sensor','In',3),(16,'Poussoir','In',1),
- (17,'Interrupteur','In',1),(18,'ReferenceFolder','In',5),(19,'InputAlimented','In',5),(20,'RelayControlBox','Out',5);
+ (1,'Command','In',3),(2,'Sensor','In',3),(3,'Keycard','In',3),(4,'Actuator','Out',3),(5,'Dimmer','Out',3),
+ (6,'IndicatorMrDnd','Out',3),(7,'Interrupteur','In',1),(8,'Poussoir','In',1),(9,'Thermostat','Out',3),
+ (10,'ActuatorThermostat','Out',3),(11,'ThermostatSlave','Out',3),(12,'UserInterface','InOut',3),
+ (13,'IndicatorMrDndRfid','Out',3),(14,'RoomController','InOut',2),(15,'Sensor','In',3),(16,'Shutter','Out',3),
+ (17,'Shutter','Out',3),(18,'ReferenceFolder','In',5),(19,'InputAlimented','In',5),(20,'RelayControlBox','Out',5);
 
 -- 048412/048408: RoomControllerReference RCIP_12/RCIP_8; Push/Switch: TranslatorManager mechanical constants;
 -- Scheduler, Virtual keycard, ExternalScenario, PMS: virtual references; 168: output side of the information ergonomics;
@@ -97,9 +101,10 @@ INSERT INTO reference VALUES
 
 INSERT INTO product_scs VALUES (1,'F430/2',2),(2,'F430/4',4),(3,'F430R8',8),(4,'F430R3V10',5),(5,'F430V10',2);
 -- SCS_CONF.RC device models of the bus references below: placeholders, the reference and its units
-INSERT INTO product_scs VALUES (6,'H4652',8),(7,'F411/2',2),(8,'002612',1),(9,'F411/2',1),(10,'KM4691',1),(11,'048771',1),(12,'DND/MUR RFID',1);
+INSERT INTO product_scs VALUES (6,'H4652',8),(7,'F411/2',2),(8,'002612',1),(9,'F411/2',1),(10,'KM4691',1),(11,'048771',1),(12,'DND/MUR RFID',1),
+ (13,'Sensor',1),(14,'Luminosity',1),(15,'Probe',1);
 
-INSERT INTO type_has_reference VALUES (14,1),(14,2),(16,3),(16,4),(17,5),(17,6),
+INSERT INTO type_has_reference VALUES (14,1),(14,2),(8,3),(8,4),(7,5),(7,6),
  (10,11),(10,12),(10,13),(10,14),(10,15),(10,16),(10,17);
 
 -- Mechanical references: aux inputs of the controller, one per unit. The add path counts and takes
@@ -138,21 +143,21 @@ INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 -- 048773 THERMOSTAT SLAVE. Sensor, DND/MUR RFID, Luminosity and Probe: no reference in the code, placeholder names.
 -- reference_Nb (units) and the ko_no_config values are placeholders, except 2 relays for F411/2 (F411/2 Shutter: 1 shutter)
 -- and H4652's 8: BuildingFile makes one input object per unit, its identifier the input at the same place.
--- Command, actuator, dimmer, shutter, indicators and thermostat name their product_scs model and ko_no_config 4
--- (the DND/MUR one keeps 3, its parameters) for SCS_CONF.RC.
+-- Every bus reference with an object names its product_scs model (the keycard holder the 048771 of its folder) and
+-- ko_no_config 4 (the DND/MUR one keeps 3, its parameters) for SCS_CONF.RC.
 INSERT INTO reference VALUES
- (20,'H4652','SCS command 8 buttons',8,1,6,4),(21,'Sensor','SCS presence sensor',1,1,NULL,NULL),
- (22,'048771 KEYCARD HOLDER','Keycard holder',1,1,NULL,NULL),(23,'F411/2','Actuator 2 relays',2,1,7,4),
+ (20,'H4652','SCS command 8 buttons',8,1,6,4),(21,'Sensor','SCS presence sensor',1,1,13,4),
+ (22,'048771 KEYCARD HOLDER','Keycard holder',1,1,11,4),(23,'F411/2','Actuator 2 relays',2,1,7,4),
  (24,'002612','Dimmer',1,1,8,4),(25,'F411/2 Shutter','Shutter actuator',1,1,9,4),
  (26,'048771 DND/MUR','DND/MUR indicator',1,1,11,3),(27,'KM4691','Thermostat',1,1,10,4),
- (28,'DND/MUR RFID','DND/MUR RFID indicator',1,1,12,4),(29,'Luminosity','Luminosity sensor',1,1,NULL,NULL),
- (30,'Probe','Temperature probe',1,1,NULL,NULL),(31,'048771 GUI','User interface',1,1,NULL,1),
+ (28,'DND/MUR RFID','DND/MUR RFID indicator',1,1,12,4),(29,'Luminosity','Luminosity sensor',1,1,14,4),
+ (30,'Probe','Temperature probe',1,1,15,4),(31,'048771 GUI','User interface',1,1,NULL,1),
  (32,'048773 THERMOSTAT SLAVE','Thermostat slave',1,1,NULL,2),(33,'048771','Reference folder',NULL,1,NULL,NULL);
 
 -- Luminosity, Probe: asked for by the WD_AddPeripheral listing, no PeripheralType member (added as Sensor).
 -- Types 9 and 11 (thermostat, slave) are 'Out': the add path builds thermostat settings for 'Out' only.
 INSERT INTO type VALUES (21,'Luminosity','In',3),(22,'Probe','In',3);
-INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(7,25),(6,26),(9,27),(13,28),(21,29),(22,30),
+INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(16,25),(6,26),(9,27),(13,28),(21,29),(22,30),
  (12,31),(11,32),(18,33);
 
 -- One object per reference. Sensor and Luminosity (added as a Sensor) take the detection object, then the luminosity
@@ -160,14 +165,16 @@ INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(7,25),
 -- address. User interface, thermostat slave (BuildingFileThermostatSlave) and folder have none.
 -- ko_Id: the SCS_CONF.RC unit's ko (FilesObiRc.2 reads it and builds '... AND ko_Id = <ko_Id>', invalid SQL for
 -- NULL, which ends the whole product list): ko 40-44 of the command, actuator, dimmer, shutter and thermostat,
--- the indicator's ko 31 for both indicators.
-INSERT INTO objet_has_reference VALUES (7,20,40,NULL),(16,21,NULL,NULL),(35,21,NULL,NULL),(15,22,NULL,NULL),(8,23,41,NULL),
- (9,24,42,NULL),(10,25,43,NULL),(32,26,31,NULL),(36,27,44,NULL),(32,28,31,NULL),(16,29,NULL,NULL),(35,29,NULL,NULL),(21,30,NULL,NULL);
+-- the indicator's ko 31 for both indicators, 45-48 of the detection, keycard, luminosity and probe objects.
+INSERT INTO objet_has_reference VALUES (7,20,40,NULL),(16,21,45,NULL),(35,21,47,NULL),(15,22,46,NULL),(8,23,41,NULL),
+ (9,24,42,NULL),(10,25,43,NULL),(32,26,31,NULL),(34,27,44,NULL),(32,28,31,NULL),(16,29,45,NULL),(35,29,47,NULL),(21,30,48,NULL);
 
 -- Inputs (GetInstanceInput), one per unit: a mechanical reference takes one controller position per unit
--- (GetListPositionInRc) and FileMap picks position 1 or 2 by the digit of the input (1A, 2A); H4652 '1'..'8'
-INSERT INTO instance VALUES (1,'1A'),(2,'2A'),(3,'1'),(4,'2'),(5,'3'),(6,'4'),(7,'5'),(8,'6'),(9,'7'),(10,'8');
-INSERT INTO reference_has_instance VALUES (3,1),(4,1),(4,2),(5,1),(6,1),(6,2),
+-- (GetListPositionInRc) and FileMap picks position 1 or 2 by the digit of the input; H4652 '1'..'8'. Push buttons
+-- take 1A, 2A, switches 1B, 2B: every open (LoadRoom, and the room import) deletes a switch's 1A and 2A, and
+-- reopening then pairs its positions with inputs it no longer has.
+INSERT INTO instance VALUES (1,'1A'),(2,'2A'),(3,'1'),(4,'2'),(5,'3'),(6,'4'),(7,'5'),(8,'6'),(9,'7'),(10,'8'),(11,'1B'),(12,'2B');
+INSERT INTO reference_has_instance VALUES (3,1),(4,1),(4,2),(5,11),(6,11),(6,12),
  (20,3),(20,4),(20,5),(20,6),(20,7),(20,8),(20,9),(20,10),(21,1),(22,1),(29,1),(30,1);
 
 -- Parameters through ko_no_config (KOParameters): 29 thermostat slave, 30 user interface (DataAccessTool), 31 indicator
@@ -176,7 +183,8 @@ INSERT INTO ko_no_config VALUES (1,'1'),(2,'2'),(3,'3');
 INSERT INTO ko_has_ko_no_config VALUES (30,1),(29,2),(31,3);
 -- SCS_CONF.RC units (FilesObiRc.2): the ko written as the unit's KO, ko_no_config 4 its KO when not configured.
 -- Values are placeholders. ko_no_config 4 has no ko_has_ko_no_config row: these products bring no user settings.
-INSERT INTO ko VALUES (40,'40','SCS command',1),(41,'41','SCS actuator',1),(42,'42','SCS dimmer',1),(43,'43','SCS shutter',1),(44,'44','SCS thermostat',1);
+INSERT INTO ko VALUES (40,'40','SCS command',1),(41,'41','SCS actuator',1),(42,'42','SCS dimmer',1),(43,'43','SCS shutter',1),(44,'44','SCS thermostat',1),
+ (45,'45','SCS detection',1),(46,'46','SCS keycard',1),(47,'47','SCS luminosity',1),(48,'48','SCS temperature probe',1);
 INSERT INTO ko_no_config VALUES (4,'0');
 
 -- Thermostat: the indexes WD_SettingThermostat reads and saves, in the order the add path lists them (link order):
@@ -209,10 +217,10 @@ INSERT INTO parametre VALUES
  (144,1,'Language','0','0','0','3',1),(146,2,'Backlight luminosity','50','50','0','100',1),(148,3,'Constant lighting','0','0','0','1',1),
  (149,4,'Keycard','0','0','0','1',1),(150,9,'Signboard activation','0','0','0','2',1);
 INSERT INTO objetOrKo_has_parametre VALUES
- (1,36,44,1),(2,36,44,2),(3,36,44,3),(4,36,44,4),(5,36,44,5),(6,36,44,6),(7,36,44,7),(8,36,44,8),(9,36,44,9),(10,36,44,10),(11,36,44,11),
- (12,36,44,12),(13,36,44,13),(14,36,44,14),(15,36,44,15),(16,36,44,16),(17,36,44,17),(18,36,44,18),(19,36,44,19),(20,36,44,20),(21,36,44,21),(22,36,44,22),
- (23,36,44,23),(24,36,44,24),(25,36,44,25),(26,36,44,26),(27,36,44,27),(28,36,44,28),(29,36,44,29),(30,36,44,30),(31,36,44,31),(32,36,44,32),(33,36,44,33),
- (34,36,44,34),(35,36,44,35),(36,36,44,36),(37,36,44,37),(38,36,44,38),(39,36,44,39),(40,36,44,40),(41,36,44,41),(42,36,44,42),(43,36,44,43),(44,36,44,44),
+ (1,34,44,1),(2,34,44,2),(3,34,44,3),(4,34,44,4),(5,34,44,5),(6,34,44,6),(7,34,44,7),(8,34,44,8),(9,34,44,9),(10,34,44,10),(11,34,44,11),
+ (12,34,44,12),(13,34,44,13),(14,34,44,14),(15,34,44,15),(16,34,44,16),(17,34,44,17),(18,34,44,18),(19,34,44,19),(20,34,44,20),(21,34,44,21),(22,34,44,22),
+ (23,34,44,23),(24,34,44,24),(25,34,44,25),(26,34,44,26),(27,34,44,27),(28,34,44,28),(29,34,44,29),(30,34,44,30),(31,34,44,31),(32,34,44,32),(33,34,44,33),
+ (34,34,44,34),(35,34,44,35),(36,34,44,36),(37,34,44,37),(38,34,44,38),(39,34,44,39),(40,34,44,40),(41,34,44,41),(42,34,44,42),(43,34,44,43),(44,34,44,44),
  (201,38,NULL,1),(202,38,NULL,2),(203,38,NULL,3),(204,38,NULL,4),(205,38,NULL,5),(206,38,NULL,6),(207,38,NULL,7),(208,38,NULL,8),(209,38,NULL,9),(210,38,NULL,10),
  (211,38,NULL,11),(212,38,NULL,12),(213,38,NULL,13),(214,38,NULL,14),(215,38,NULL,15),(216,38,NULL,16),(217,38,NULL,17),(218,38,NULL,18),(219,38,NULL,19),(220,38,NULL,20),
  (221,38,NULL,21),(222,38,NULL,22),(223,38,NULL,23),(224,38,NULL,24),(225,38,NULL,25),(226,38,NULL,26),(227,38,NULL,27),(228,38,NULL,28),(229,38,NULL,29),(230,38,NULL,30),
@@ -222,19 +230,24 @@ INSERT INTO objetOrKo_has_parametre VALUES
  (144,NULL,30,144),(146,NULL,30,146),(148,NULL,30,148),(149,NULL,30,149),(150,NULL,30,150);
 -- SCS_CONF.RC unit parameters, by objet and ko (FilesObiRc.2 fills no unit without one): the
 -- command's (506) indexes 0 and 1 take the local address and the address of its input, the dimmer's (508) index 0
--- is the one written; actuator and shutter: one parameter, index 0; the indicator its backlight (index 10), as 60
+-- is the one written; actuator, shutter, detection, keycard, luminosity and probe: one parameter, index 0 (the
+-- keycard's 6 and 7 would take its address); the indicator its backlight (index 10), as 60
 -- but not user-set (IsModified 0), so the ko 31 user settings keep one row per index. Names, values: placeholders.
 INSERT INTO parametre VALUES (70,0,'Local address','0','0',NULL,NULL,0),(71,1,'Address','0','0',NULL,NULL,0),
  (72,0,'Actuator mode','0','0',NULL,NULL,0),(73,0,'Dimmer mode','0','0',NULL,NULL,0),(74,0,'Shutter mode','0','0',NULL,NULL,0),
- (75,10,'Backlight intensity','50','50','0','100',0);
-INSERT INTO objetOrKo_has_parametre VALUES (70,7,40,70),(71,7,40,71),(72,8,41,72),(73,9,42,73),(74,10,43,74),(75,32,31,75);
+ (75,10,'Backlight intensity','50','50','0','100',0),(76,0,'Detection mode','0','0',NULL,NULL,0),(77,0,'Keycard mode','0','0',NULL,NULL,0),
+ (78,0,'Luminosity mode','0','0',NULL,NULL,0),(79,0,'Probe mode','0','0',NULL,NULL,0);
+INSERT INTO objetOrKo_has_parametre VALUES (70,7,40,70),(71,7,40,71),(72,8,41,72),(73,9,42,73),(74,10,43,74),(75,32,31,75),
+ (76,16,45,76),(77,15,46,77),(78,35,47,78),(79,21,48,79);
 
 -- == Room controller objects, instance counts and OBI properties ==
 -- Objects of both controllers, one row each, with the count of instances the code indexes: device 1,
 -- binary inputs 2 (PRESENCE, GREEN_SENSITIVE), analog inputs 12 (ambient temperatures 8-11), binary outputs 16
 -- (scenarios, VKC_DOOR 11, units 12-15), analog values 69 (setpoints 0-19, DALI 53-68), binary values 80
 -- (PMS 14, DALI 64-79), multistate values 18 (names 0-17), FSM 1 and comparator 2 (FileMap door path),
--- special shutters 2 (SPECIAL_S1/0), arithmetic 24 (6 per thermostat for 4 thermostats, as objet 39)
+-- special shutters 2 (SPECIAL_S1/0), arithmetic 24 (6 per thermostat for 4 thermostats, as objet 39).
+-- No OBJECT_KEYCARD_SCS: the mechanical settings window reads a polarity NORMALLYCLOSED there, which its save never
+-- writes (PROP_AUX_POLARITY of an aux input), and BuildingFile would make reference_Nb keycards of it on keycard addresses.
 INSERT INTO objet_has_reference VALUES (2,1,NULL,1),(12,1,NULL,2),(13,1,NULL,12),(14,1,NULL,16),(23,1,NULL,69),
  (24,1,NULL,80),(28,1,NULL,18),(17,1,NULL,1),(11,1,NULL,2),(18,1,NULL,2),(39,1,NULL,24),
  (2,2,NULL,1),(12,2,NULL,2),(13,2,NULL,12),(14,2,NULL,16),(23,2,NULL,69),
@@ -344,10 +357,10 @@ INSERT INTO propriete VALUES (440,21,'PROP_SCS_INPUT_TEMP_PROBE_OBJECT_IDENTIFIE
  (447,21,'PROP_SCS_INPUT_TEMP_PROBE_MIN_LEVEL',1447,1,'Minimum level','0'),(448,21,'PROP_SCS_INPUT_TEMP_PROBE_MAX_LEVEL',1448,1,'Maximum level','500');
 -- Thermostat interface (WD_SettingThermostat finds identifier and recall by name; the address comes from the zone)
 -- and the slave interface (its window finds the address by name)
-INSERT INTO propriete VALUES (450,36,'PROP_SCS_THERMOSTAT_INT_OBJECT_IDENTIFIER',1450,1,NULL,''),
- (451,36,'PROP_SCS_THERMOSTAT_INT_OBJECT_NAME',1451,1,NULL,''),(452,36,'PROP_SCS_THERMOSTAT_INT_OBJECT_TYPE',1452,1,NULL,''),
- (453,36,'PROP_SCS_THERMOSTAT_INT_MODE_CDE',1453,1,NULL,'0'),(454,36,'PROP_SCS_THERMOSTAT_INT_FAN_CDE',1454,1,NULL,'0'),
- (455,36,'PROP_SCS_THERMOSTAT_INT_STATE_RECALL_ENABLE',1455,1,NULL,'0'),(456,36,'PROP_SCS_THERMOSTAT_INT_ADDRESS',1456,1,NULL,''),
+INSERT INTO propriete VALUES (450,34,'PROP_SCS_THERMOSTAT_INT_OBJECT_IDENTIFIER',1450,1,NULL,''),
+ (451,34,'PROP_SCS_THERMOSTAT_INT_OBJECT_NAME',1451,1,NULL,''),(452,34,'PROP_SCS_THERMOSTAT_INT_OBJECT_TYPE',1452,1,NULL,''),
+ (453,34,'PROP_SCS_THERMOSTAT_INT_MODE_CDE',1453,1,NULL,'0'),(454,34,'PROP_SCS_THERMOSTAT_INT_FAN_CDE',1454,1,NULL,'0'),
+ (455,34,'PROP_SCS_THERMOSTAT_INT_STATE_RECALL_ENABLE',1455,1,NULL,'0'),(456,34,'PROP_SCS_THERMOSTAT_INT_ADDRESS',1456,1,NULL,''),
  (460,33,'PROP_SCS_THERMOSTAT_INT_OBJECT_IDENTIFIER',1460,1,NULL,''),(461,33,'PROP_SCS_THERMOSTAT_INT_OBJECT_NAME',1461,1,NULL,''),
  (462,33,'PROP_SCS_THERMOSTAT_INT_OBJECT_TYPE',1462,1,NULL,''),(463,33,'PROP_SCS_THERMOSTAT_INT_ADDRESS',1463,1,NULL,'0');
 -- DND/MUR command and indicator: the state commands and state FileMap reads back, the addresses SCS_CONF reads by name

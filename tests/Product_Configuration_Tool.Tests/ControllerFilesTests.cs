@@ -82,18 +82,17 @@ namespace Product_Configuration_Tool.Tests
             }
         }
 
-        // SCS_CONF.RC takes a product only from a BOUTON peripheral (thermostat actuators apart): the outputs, indicators,
-        // thermostat, slave and user interface; inputs stay SCS, the one media whose scenario input FileMap reads from the device's
-        // own inputs. Each object of such a product gives a model and a ko, and its unit parameters are read by objet
-        // and ko: a NULL ko makes that SQL invalid and ends the whole list. H4652 carries the same rows.
+        // SCS_CONF.RC takes a product from every SCS peripheral, the media the code gives bus devices (thermostat actuators
+        // have a branch of their own); the other references are mechanical, the controllers and the folder. Each object of
+        // such a product gives a model and a ko, and its unit parameters are read by objet and ko: a NULL ko makes that SQL
+        // invalid and ends the whole list.
         [Fact]
         public void BusProductsReachTheControllerConfigurationWithTheirUnitRows()
         {
-            const string types = "SELECT DISTINCT type_Descriptor FROM type t JOIN media m ON m.media_Id = t.media_Id WHERE ";
-            Assert.Equal(new[] { "Actuator", "Dimmer", "IndicatorMrDnd", "IndicatorMrDndRfid", "Shutter", "Thermostat", "ThermostatSlave", "UserInterface" }, Column(types + "media_Descriptor = 'BOUTON' ORDER BY 1", "type_Descriptor"));
-            Assert.Equal(new[] { "Command", "Keycard", "Luminosity", "Probe", "Sensor" }, Column(types + "type_In = 'In' AND media_Descriptor = 'SCS' ORDER BY 1", "type_Descriptor"));
+            Assert.Equal(new[] { "Interrupteur", "Poussoir", "ReferenceFolder", "RoomController" }, Column("SELECT DISTINCT type_Descriptor FROM type t JOIN media m ON m.media_Id = t.media_Id "
+                         + "WHERE media_Descriptor != 'SCS' AND t.type_Id IN (SELECT type_Id FROM type_has_reference) ORDER BY 1", "type_Descriptor"));
             foreach (string product in Column("SELECT r.reference_Ref || '|' || o.objet_Nom AS x FROM reference r JOIN type_has_reference thr ON thr.reference_Id = r.reference_Id JOIN type t ON t.type_Id = thr.type_Id "
-                                              + "JOIN objet_has_reference ohr ON ohr.reference_Id = r.reference_Id JOIN objet o ON o.objet_Id = ohr.object_Id WHERE t.media_Id = 6 OR r.reference_Ref = 'H4652'", "x"))
+                                              + "JOIN objet_has_reference ohr ON ohr.reference_Id = r.reference_Id JOIN objet o ON o.objet_Id = ohr.object_Id WHERE t.media_Id = 3 AND t.type_Descriptor != 'ActuatorThermostat'", "x"))
             {
                 string[] at = product.Split('|');
                 string sql = "SELECT o.objet_Id, o.objet_TypeId, o.objet_Nom, o.objet_NbInstance, r.reference_Id, reference_description, ps.product_scs_DeviceModel, ps.product_scs_NbUnit, knc.ko_no_config_Value, k.ko_Value, k.ko_Id "

@@ -49,7 +49,9 @@ namespace Product_Configuration_Tool.Tests
         // Reopening a room (GetPeripherals) pairs each controller position of a mechanical peripheral
         // (one per unit, GetListPositionInRc) with the input at the same place (GetInstanceInput's query),
         // and FileMap takes position 1 or 2 by the input's digit; the add path counts and takes the
-        // inputs as aux inputs. BuildingFile gives each unit of an SCS input the input at the same place.
+        // inputs as aux inputs. Every open deletes a switch's 1A and 2A inputs. The settings window builds
+        // the normally open/closed tabs for types 7 and 8 only. BuildingFile gives each unit of an SCS
+        // input the input at the same place.
         [Fact]
         public void InputReferencesHaveAnInputForEachUnit()
         {
@@ -63,10 +65,14 @@ namespace Product_Configuration_Tool.Tests
                     int units = int.Parse(Column(connection, "Select reference_Nb From reference Where reference_Ref='" + reference + "'", "reference_Nb")[0]);
                     List<string> names = Column(connection, "Select i.* From reference_has_instance as rhi LEFT JOIN reference as r ON r.reference_Id = rhi.reference_Id LEFT JOIN instance as i ON i.instance_Id = rhi.instance_Id Where reference_Ref='" + reference + "'", "instance_Nom");
                     Assert.True(names.Count >= units, reference);
+                    string types = "Select t.type_Descriptor, t.type_Id From type_has_reference as thr LEFT JOIN reference as r ON r.reference_Id = thr.reference_Id LEFT JOIN type as t ON t.type_Id = thr.type_Id Where reference_Ref='" + reference + "'";
+                    Assert.Equal(mechanical.Contains(reference), Column(connection, types, "type_Id").TrueForAll(id => id == "7" || id == "8"));
                     if (mechanical.Contains(reference))
                     {
                         Assert.Equal(new List<string> { "OBJECT_AUX_INPUT" }, Column(connection, "Select o.objet_Nom From objet_has_reference as ohr LEFT JOIN objet as o ON o.objet_Id = ohr.object_Id LEFT JOIN reference as r ON r.reference_Id = ohr.reference_Id WHERE reference_Ref='" + reference + "' AND object_Id!=''", "objet_Nom"));
                         Assert.All(names, name => Assert.StartsWith((names.IndexOf(name) + 1).ToString(), name));
+                        bool isSwitch = Column(connection, types, "type_Descriptor").Contains("Interrupteur");
+                        Assert.All(names, name => Assert.False(isSwitch && (name == "1A" || name == "2A"), reference));
                     }
                 }
             }
@@ -75,7 +81,8 @@ namespace Product_Configuration_Tool.Tests
         // The settings windows read their parameters through the queries of the add path: the thermostat
         // list by position (the unit, index 92, at 30), the same list on OBJECT_THERMOSTAT for the open, the
         // slave list by position 0-4 (indexes 1, 2, 5, 7, 8), the user interface the ids the program maps
-        // to its reference, the indicator index 10.
+        // to its reference, the indicator index 10. Step 2 shows no settings button for a reference with
+        // object 7 or 36: only the SCS command has one.
         [Fact]
         public void SettingsWindowsFindTheParametersOfTheirReference()
         {
@@ -86,6 +93,7 @@ namespace Product_Configuration_Tool.Tests
                 string thermostatObject = Column(connection, "Select ohr.object_Id From objet_has_reference as ohr INNER JOIN type_has_reference as thr ON thr.reference_Id = ohr.reference_Id INNER JOIN type as t ON t.type_Id = thr.type_Id Where t.type_Descriptor = 'Thermostat' AND ohr.object_Id != ''", "object_Id")[0];
                 List<string> thermostat = Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.objet_Id =" + thermostatObject + " AND p.IsModified=1", "parametre_Index");
                 Assert.Equal("92", thermostat[30]);
+                Assert.Equal(new List<string> { "H4652" }, Column(connection, "Select r.reference_Ref From reference as r left join objet_has_reference as ohr on ohr.reference_Id = r.reference_Id Where object_Id IN (7, 36)", "reference_Ref"));
                 Assert.Equal(thermostat, Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.objet_Id =38 AND p.IsModified=1", "parametre_Index"));
                 Assert.Equal(new List<string> { "29" }, Column(connection, byType + "'ThermostatSlave'", "ko_Id"));
                 Assert.Equal(new List<string> { "1", "2", "5", "7", "8" }, Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.ko_id = 29 AND p.IsModified=1", "parametre_Index"));

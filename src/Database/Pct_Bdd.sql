@@ -66,7 +66,6 @@ INSERT INTO propriete VALUES (9,3,'PROP_PRESENT_VALUE',85,1,'Present value','0')
  (35,34,'PROP_SCS_THERMOSTAT_INT_HEATING_MINIMUM_SETPOINT',6725,0,NULL,NULL),(36,34,'PROP_SCS_THERMOSTAT_INT_HEATING_MAXIMUM_SETPOINT',6726,0,NULL,NULL),
  (37,39,'PROP_ARITHMETIC_INPUT1',5054,0,NULL,NULL),(38,39,'PROP_ARITHMETIC_INPUT3',5056,0,NULL,NULL),
  (39,39,'PROP_ARITHMETIC_OUTPUT1',5062,0,NULL,NULL),(40,39,'PROP_ARITHMETIC_OUTPUT2',5063,0,NULL,NULL);
--- supervision: the code names none of its rows, so it stays empty
 
 INSERT INTO media VALUES (1,'MECHANICAL'),(2,'ROOMCONTROLLER'),(3,'SCS'),(4,'BUS'),(5,'PERIPHERIQUE'),(6,'BOUTON'),(7,'MMI');
 
@@ -433,6 +432,74 @@ INSERT INTO ergonomie_has_propriete VALUES
  (7,1,106,2,0),(7,2,106,2,0),(7,23,113,2,0),(7,24,189,2,0),
  (8,3,212,NULL,0),(8,4,212,NULL,0),(8,5,212,NULL,0),(8,6,212,NULL,0),
  (9,3,213,NULL,0),(9,4,213,NULL,0),(9,5,213,NULL,0),(9,6,213,NULL,0),(10,7,214,NULL,0);
+
+
+-- == Supervision, virtual keycard, PMS and external scenario ==
+-- BACnet layout the rows follow (the instances Supervision.cs and FileMap.cs compute): binary inputs 0 presence,
+-- 1 green sensitive; binary outputs 1-5 supervised scenarios, 6-10 external scenarios, 12-15 temperature units;
+-- binary values 0-3 power and 4-11 lighting circuits, 12 room service, 13 SOS, 14 PMS, 15 DND/MR; multistate
+-- values 0-1 shutters, 4 DND/MR, 2/3/5 + 4 x thermostat heating mode, summer/winter, fan; analog values 6 x
+-- thermostat ambient, 1 + 6 x thermostat setpoint, 5 x thermostat; analog inputs 8 + thermostat ambient; FSM 0
+-- the virtual keycard, comparator 0 the PMS (as BuildingLineBacnet drives comparator 1 from binary output 11).
+-- Device to BACnet writes PROP_ANY_TYPE_PV, BACnet to device reads PROP_PRESENT_VALUE, as FileMap's fixed mirrors.
+
+-- troc_Value 1: the kind BuildingLineBacnet gives the state machine inputs. troc_Nom is a placeholder.
+INSERT INTO troc VALUES (10,'TROC_1',1);
+
+-- Properties the supervision and keycard lines carry, not OBI (propriete_Obi 0). Names the code states:
+-- PROP_FSM_INPUTn, PROP_ANY_TYPE_PV/PROP_PRESENT_VALUE (521/85), PROP_OUTPUT_SHUTTER_SHORT_STATE and
+-- PROP_OUTPUT_SHUTTER_DIM_CDE; the others and every number 1000 + propriete_Id are placeholders.
+INSERT INTO propriete VALUES (600,17,'PROP_FSM_INPUT3',1600,0,NULL,NULL),(601,17,'PROP_FSM_STATE',1601,0,NULL,NULL),
+ (602,17,'PROP_FSM_WELCOME_EVENT',1602,0,NULL,NULL),(603,17,'PROP_FSM_GOODBYE_EVENT',1603,0,NULL,NULL),
+ (604,17,'PROP_FSM_OPEN_DOOR_EVENT',1604,0,NULL,NULL),(605,15,'PROP_SCS_KEYCARD_STATE',1605,0,NULL,NULL),
+ (606,12,'PROP_ANY_TYPE_PV',521,0,NULL,NULL),(607,13,'PROP_ANY_TYPE_PV',521,0,NULL,NULL),
+ (608,28,'PROP_PRESENT_VALUE',85,0,NULL,NULL),(609,28,'PROP_ANY_TYPE_PV',521,0,NULL,NULL),
+ (610,18,'PROP_OUTPUT_SHUTTER_SHORT_STATE',1610,0,NULL,NULL),(611,18,'PROP_OUTPUT_SHUTTER_DIM_CDE',1611,0,NULL,NULL),
+ (612,34,'PROP_SCS_THERMOSTAT_INT_MODE_STATE',1612,0,NULL,NULL),(613,34,'PROP_SCS_THERMOSTAT_INT_SEASON_STATE',1613,0,NULL,NULL),
+ (614,34,'PROP_SCS_THERMOSTAT_INT_SEASON_CDE',1614,0,NULL,NULL),(615,34,'PROP_SCS_THERMOSTAT_INT_FAN_STATE',1615,0,NULL,NULL),
+ (616,34,'PROP_SCS_THERMOSTAT_INT_TEMPERATURE',1616,0,NULL,NULL),(617,34,'PROP_SCS_THERMOSTAT_INT_SETPOINT',1617,0,NULL,NULL),
+ (618,34,'PROP_SCS_THERMOSTAT_INT_SETPOINT_CDE',1618,0,NULL,NULL),(619,34,'PROP_SCS_THERMOSTAT_INT_UNIT_CDE',1619,0,NULL,NULL);
+
+-- supervision: one row per MAP line a module builds, in the order its builder gives rows their instances
+-- (first row device to BACnet, next ones back). troc 1 (kind 3) with trocValue 0 for states and 2 for commands
+-- into a device (the reverse logic BuildingActuator2Bacnet gives them); room service and SOS set 1 and reset 0.
+-- Room service, reset and SOS read only the output side (the input is the chosen button); 'scenario' (the
+-- nameFonction BuildScenario asks for all five slots) only the input side and no troc.
+-- The DND/MR status rows serve indicators; the 067593/H4693/LN4653 commands have no reference here.
+INSERT INTO supervision VALUES
+ ('presence',15,12,605,606,1,0),('presenceVirtualKeycard',17,12,601,606,1,0),('pms',24,11,31,19,1,0),
+ ('powerCircuit',4,24,107,32,1,0),('powerCircuit',24,4,31,106,1,2),
+ ('lightingCircuit',4,24,107,32,1,0),('lightingCircuit',24,4,31,106,1,2),
+ ('shutter',18,28,610,609,1,0),('shutter',28,18,608,611,1,2),
+ ('heatingMode',34,28,612,609,1,0),('heatingMode',28,34,608,453,1,2),
+ ('summerWinter',34,28,613,609,1,0),('summerWinter',28,34,608,614,1,2),
+ ('thermostatFan',34,28,615,609,1,0),('thermostatFan',28,34,608,454,1,2),
+ ('ambientTemperature',34,23,616,30,1,0),('ambientTemperature',23,13,29,607,1,0),
+ ('temperatureSetpoint',34,23,617,30,1,0),('temperatureSetpoint',23,23,29,30,1,0),
+ ('temperatureSetpoint',23,23,29,30,1,0),('temperatureSetpoint',23,34,29,618,1,2),
+ ('celsiusFahrenheitUnit',14,34,22,619,1,2),
+ ('mrDndScs',32,28,484,609,1,0),('mrDndScs',28,32,608,483,1,2),('mrDndScs',32,24,484,32,1,0),('mrDndScs',24,32,31,483,1,2),
+ ('mrDndRc',4,28,107,609,1,0),('mrDndRc',28,4,608,106,1,2),('mrDndRc',4,24,107,32,1,0),('mrDndRc',24,4,31,106,1,2),
+ ('cmdDndMrScs',32,32,484,483,1,0),('rcDndMrScs',32,4,484,106,1,0),('cmdDndMrRc',4,32,107,483,1,0),('rcDndMrRc',4,4,107,106,1,0),
+ ('roomServiceScs',NULL,24,NULL,32,1,1),('roomServiceRc',NULL,24,NULL,32,1,0),('alarmeSosScs',NULL,24,NULL,32,1,1),
+ ('scenario',14,NULL,22,NULL,NULL,NULL);
+
+-- Trigger ergonomics of the virtual references (FileMap GetListInputVitualKeycard, GetListInputPms by the
+-- GetErgonomie names, GetListInputExternalScenario by 'ExternalScenario'). 'Scenario' as the other triggers;
+-- 'ExternalScenario' a placeholder (the window lists the scenario names, not these rows).
+INSERT INTO ergonomie_fonctionnelle VALUES (20,'Welcome Event','Scenario'),(21,'Goodbye Event','Scenario'),
+ (22,'Open door Event','Scenario'),(23,'Check in','Scenario'),(24,'Check out','Scenario'),(25,'ExternalScenario','ExternalScenario');
+
+-- 72: a keycard sensor's event (Sensor, Luminosity: detection; Push1, Switch1: the aux input) into FSM input 3;
+-- 71: the door contact's (Switch1) two events into FSM inputs 1 and 2, the n-th 168 row with the n-th input row.
+-- Keycard events on FSM 0 (its instance), PMS check in/out the comparator 0 outputs, external scenario the
+-- binary output present value (instances 6-10).
+INSERT INTO ergonomie_has_propriete VALUES
+ (72,168,600,10,0),(72,21,208,NULL,0),(72,29,208,NULL,0),(72,3,212,NULL,0),(72,5,212,NULL,0),
+ (71,168,23,10,0),(71,168,24,10,0),(71,5,212,NULL,0),(71,5,213,NULL,0),
+ (20,8,602,NULL,0),(21,8,603,NULL,0),(22,8,604,NULL,0),(23,10,20,NULL,0),(24,10,21,NULL,0),(25,9,22,NULL,0);
+-- 'Virtual keycard' and 'PMS' get no reference_has_ergonomie rows: for them WD_AddScenario.2 (653, 697) reads
+-- listObjectObi.Count of the default Peripheral Find gives (a null list) and offers no ergonomic.
 
 
 COMMIT;

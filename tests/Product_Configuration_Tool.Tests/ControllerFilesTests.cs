@@ -53,6 +53,20 @@ namespace Product_Configuration_Tool.Tests
             return code.Substring(0, code.IndexOf(end));
         }
 
+        // Supervision.RequeteSql's rows: each module the MAP builders ask for has rows, and every property
+        // a row names belongs to that row's object (CreateLine writes both numbers into the line).
+        [Fact]
+        public void SupervisionModulesHaveRowsWhosePropertiesBelongToTheirObjects()
+        {
+            foreach (string module in new[] { "presence", "presenceVirtualKeycard", "pms", "powerCircuit", "lightingCircuit", "shutter", "ambientTemperature",
+                                              "temperatureSetpoint", "summerWinter", "heatingMode", "celsiusFahrenheitUnit", "thermostatFan", "mrDndScs", "mrDndRc", "roomServiceScs", "scenario" })
+            {
+                Assert.NotEmpty(Column("SELECT nameFonction FROM supervision WHERE nameFonction='" + module + "'", "nameFonction"));
+            }
+            Assert.Empty(Column("SELECT s.nameFonction FROM supervision as s LEFT JOIN propriete as p1 ON p1.propriete_Id = s.proprieteInput_Id LEFT JOIN propriete as p2 ON p2.propriete_Id = s.proprieteOutput_Id"
+                                + " WHERE p1.objet_Id != s.objetInput_Id OR p2.objet_Id != s.objetOutput_Id", "nameFonction"));
+        }
+
         // Opening a room (VersionCompatibility), the hotel module's renames and the EDE export index the
         // objects BuildingFile makes for a controller: counts from objet_has_reference, identifier before name.
         [Fact]

@@ -136,13 +136,14 @@ namespace Product_Configuration_Tool.Tests
             }
         }
 
-        // FileMap finds an ergonomic's rows by one of its own name constants: a name spelled any
-        // other way is never found. The information ergonomics are found by id.
+        // FileMap finds an ergonomic's rows by one of its own name constants (or the external
+        // scenario's name): a name spelled any other way is never found. The information ergonomics
+        // are found by id.
         [Fact]
         public void EveryErgonomicNameIsOneFileMapLooksUp()
         {
             string code = File.ReadAllText(Path.Combine(SrcDir(), "FileMap.cs"));
-            List<string> constants = Regex.Matches(code, "const string \\w+ = \"([^\"]*)\";").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            List<string> constants = Regex.Matches(code, "(?:const string \\w+|name_Ergonomie) = \"([^\"]*)\";").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             using (SQLiteConnection c = OpenCatalogue())
             {
                 foreach (string name in Names(c, "SELECT ergonomie_Nom FROM ergonomie_fonctionnelle WHERE ergonomie_Id NOT IN (71, 72)"))

@@ -23,16 +23,7 @@ namespace Product_Configuration_Tool.Tests
 
         private static List<string> Column(string sql, string column)
         {
-            List<string> values = new List<string>();
-            using (SQLiteCommand command = new SQLiteCommand(sql, Catalogue))
-            using (SQLiteDataReader reader = command.ExecuteReader())
-            {
-                while (reader.Read())
-                {
-                    values.Add(reader[column].ToString());
-                }
-            }
-            return values;
+            return RoomJobsTests.Column(Catalogue, sql, column);
         }
 
         // FilesObiRc's property query: the OBI properties of one object, in the order it adds them.
@@ -43,12 +34,7 @@ namespace Product_Configuration_Tool.Tests
 
         private static string Method(string file, string start, string end)
         {
-            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "src", file)))
-            {
-                dir = dir.Parent;
-            }
-            string code = File.ReadAllText(Path.Combine(dir.FullName, "src", file));
+            string code = File.ReadAllText(Path.Combine(ScenarioTests.SrcDir(), file));
             code = code.Substring(code.IndexOf(start));
             return code.Substring(0, code.IndexOf(end));
         }

@@ -10,7 +10,7 @@ namespace Product_Configuration_Tool.Tests
     // read from the shipped catalogue is checked here with their own queries.
     public class RoomJobsTests
     {
-        private static List<string> Column(SQLiteConnection connection, string sql, string column)
+        internal static List<string> Column(SQLiteConnection connection, string sql, string column)
         {
             List<string> values = new List<string>();
             using (SQLiteCommand command = new SQLiteCommand(sql, connection))

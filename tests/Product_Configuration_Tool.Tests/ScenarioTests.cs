@@ -20,7 +20,7 @@ namespace Product_Configuration_Tool.Tests
         private const string ErgonomicObjects = "Select r.reference_Id, o.* From ergonomie_has_propriete as ehp LEFT JOIN propriete as p ON p.propriete_Id = ehp.propriete_Id LEFT JOIN objet as o ON o.objet_Id = p.objet_Id LEFT JOIN ergonomie_fonctionnelle as e ON e.ergonomie_Id = ehp.ergonomie_Id LEFT JOIN reference as r ON r.reference_Id = ehp.reference_Id WHERE reference_Ref='";
         private const string Properties = "Select p.*, t.*, o.*, ehp.ergonomie_has_propriete_DefaultValue From ergonomie_has_propriete as ehp LEFT JOIN propriete as p ON p.propriete_Id = ehp.propriete_Id LEFT JOIN objet as o ON o.objet_Id = p.objet_Id LEFT JOIN ergonomie_fonctionnelle as e ON e.ergonomie_Id = ehp.ergonomie_Id LEFT JOIN troc as t ON t.troc_Id = ehp.troc_Id WHERE ehp.reference_Id=";
 
-        private static string SrcDir()
+        internal static string SrcDir()
         {
             DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "src", "FileMap.cs")))

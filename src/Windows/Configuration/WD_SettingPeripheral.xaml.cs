@@ -147,7 +147,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
               {
                 var listObjectSCS = MainWindow.listRoomController.room.peripherals[0].listObjectObi.FindAll((o) =>
                 {
-                  return o.objectName == "OBJECT_KEYCARD_SCS";
+                  return o.objectName == "OBJECT_AUX_INPUT";
                 });
 
                 // Every tab built in this loop selects the same type, because index depends on the
@@ -184,10 +184,10 @@ namespace Product_Configuration_Tool.Windows.Configuration
                   uc_setting.CB_Type.Height = 28;
                   uc_setting.CB_Type.VerticalAlignment = VerticalAlignment.Top;
 
-                  // If the keycard object has no NORMALLYCLOSED property, or index is -1, this
-                  // throws and the whole tab loading stops in the catch below; any value other
+                  // The polarity UpdatePolarity saves on the controller's aux input. If index is -1,
+                  // this throws and the whole tab loading stops in the catch below; any value other
                   // than "0" shows normally closed.
-                  if (listObjectSCS[index].listeProperties.Find(o => o.name == "NORMALLYCLOSED").value == "0")
+                  if (listObjectSCS[index].listeProperties.Find(o => o.name == "PROP_AUX_POLARITY").value == "0")
                   {
                     uc_setting.UC_SettingPropertyMecanical.RB_NormallyOpen.IsChecked = true;
                     uc_setting.UC_SettingPropertyMecanical.RB_NormallyClose.IsChecked = false;

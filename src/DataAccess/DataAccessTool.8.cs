@@ -41,15 +41,18 @@ namespace Product_Configuration_Tool.DataAccess
         // des références de ce type, -1 sans référence
         public static int GetKoIdForKoObjectUserInterface()
         {
-            System.Data.SQLite.SQLiteDataReader reader = MainWindow.bddProducts.Command("SELECT khknc.ko_Id FROM type as t INNER JOIN type_has_reference as thr ON thr.type_Id = t.type_Id INNER JOIN reference as r ON r.reference_Id = thr.reference_Id INNER JOIN ko_has_ko_no_config as khknc ON khknc.ko_no_config_Id = r.ko_no_config_Id WHERE t.type_Descriptor = @type",
-                new List<System.Data.SQLite.SQLiteParameter> { new System.Data.SQLite.SQLiteParameter("@type", PeripheralType.UserInterface.ToString()) });
-            return reader.Read() ? Convert.ToInt32(reader["ko_Id"]) : -1;
+            return GetKoIdForType(PeripheralType.UserInterface);
         }
 
         public static int GetKoIdForKoObjectThermostatSlave()
         {
+            return GetKoIdForType(PeripheralType.ThermostatSlave);
+        }
+
+        private static int GetKoIdForType(PeripheralType type)
+        {
             System.Data.SQLite.SQLiteDataReader reader = MainWindow.bddProducts.Command("SELECT khknc.ko_Id FROM type as t INNER JOIN type_has_reference as thr ON thr.type_Id = t.type_Id INNER JOIN reference as r ON r.reference_Id = thr.reference_Id INNER JOIN ko_has_ko_no_config as khknc ON khknc.ko_no_config_Id = r.ko_no_config_Id WHERE t.type_Descriptor = @type",
-                new List<System.Data.SQLite.SQLiteParameter> { new System.Data.SQLite.SQLiteParameter("@type", PeripheralType.ThermostatSlave.ToString()) });
+                new List<System.Data.SQLite.SQLiteParameter> { new System.Data.SQLite.SQLiteParameter("@type", type.ToString()) });
             return reader.Read() ? Convert.ToInt32(reader["ko_Id"]) : -1;
         }
 

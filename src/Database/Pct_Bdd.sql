@@ -245,16 +245,15 @@ INSERT INTO objetOrKo_has_parametre VALUES (70,7,40,70),(71,7,40,71),(72,8,41,72
 -- (scenarios, VKC_DOOR 11, units 12-15), analog values 69 (setpoints 0-19, DALI 53-68), binary values 80
 -- (PMS 14, DALI 64-79), multistate values 18 (names 0-17), FSM 1 and comparator 2 (FileMap door path),
 -- special shutters 2 (SPECIAL_S1/0), arithmetic 24 (6 per thermostat for 4 thermostats, as objet 39).
--- No OBJECT_KEYCARD_SCS: the mechanical settings window reads a polarity NORMALLYCLOSED there, which its save never
--- writes (PROP_AUX_POLARITY of an aux input), and BuildingFile would make reference_Nb keycards of it on keycard addresses.
+-- No OBJECT_KEYCARD_SCS: BuildingFile would make reference_Nb keycards of it on keycard addresses.
 INSERT INTO objet_has_reference VALUES (2,1,NULL,1),(12,1,NULL,2),(13,1,NULL,12),(14,1,NULL,16),(23,1,NULL,69),
  (24,1,NULL,80),(28,1,NULL,18),(17,1,NULL,1),(11,1,NULL,2),(18,1,NULL,2),(39,1,NULL,24),
  (2,2,NULL,1),(12,2,NULL,2),(13,2,NULL,12),(14,2,NULL,16),(23,2,NULL,69),
  (24,2,NULL,80),(28,2,NULL,18),(17,2,NULL,1),(11,2,NULL,2),(18,2,NULL,2),(39,2,NULL,24);
 
--- OBI properties (propriete_Obi=1), read in propriete_Id order: identifier first and name second, as the EDE
--- export, the open and the settings windows index them; object type third. Names: the ones the code looks up, and
--- for the identity rows the code's PROP_<object>_OBJECT_IDENTIFIER/_NAME pattern. Numbers: standard BACnet ones
+-- OBI properties (propriete_Obi=1), read in propriete_Id order: identifier first and name second (the aux input's
+-- present value before them), as the EDE export, the open and the settings windows index them; object type third.
+-- Names: the ones the code looks up, and for the identity rows the code's PROP_<object>_OBJECT_IDENTIFIER/_NAME pattern. Numbers: standard BACnet ones
 -- for the BACnet properties (stubs/BACnet gives 70 and 77), FileMap's for its command and state pairs; placeholder
 -- 1000 + propriete_Id for the others. A label marks a property the settings windows update. Default values are placeholders.
 -- Aux input: polarity last (VersionCompatibility compares the count to its position)

@@ -12,14 +12,7 @@ namespace Product_Configuration_Tool.Tests
     // throughout, so under Mono its own queries are run on the shipped catalogue and read as it reads them.
     public class ControllerFilesTests
     {
-        private static readonly SQLiteConnection Catalogue = Open();
-
-        private static SQLiteConnection Open()
-        {
-            SQLiteConnection connection = new SQLiteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "Pct_Bdd.db"));
-            connection.Open();
-            return connection;
-        }
+        private static readonly SQLiteConnection Catalogue = RoomJobsTests.OpenCatalogue();
 
         private static List<string> Column(string sql, string column)
         {
@@ -34,7 +27,7 @@ namespace Product_Configuration_Tool.Tests
 
         private static string Method(string file, string start, string end)
         {
-            string code = File.ReadAllText(Path.Combine(ScenarioTests.SrcDir(), file));
+            string code = File.ReadAllText(Path.Combine(DatabaseTests.SrcDir(), file));
             code = code.Substring(code.IndexOf(start));
             return code.Substring(0, code.IndexOf(end));
         }

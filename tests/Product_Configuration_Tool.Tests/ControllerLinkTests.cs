@@ -77,8 +77,15 @@ namespace Product_Configuration_Tool.Tests
             StringWriter log = new StringWriter();
             TextWriter console = Console.Out;
             Console.SetOut(log);
-            List<BacNetDeviceInformation> found = Discover("", new InvalidOperationException("handler fault"));
-            Console.SetOut(console);
+            List<BacNetDeviceInformation> found;
+            try
+            {
+                found = Discover("", new InvalidOperationException("handler fault"));
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
             Assert.Equal(new[] { 17493, 4660 }, found.Select(d => d.Device.Id));
             Assert.Equal(3, log.ToString().Split(new[] { "handler fault" }, StringSplitOptions.None).Length - 1);
         }

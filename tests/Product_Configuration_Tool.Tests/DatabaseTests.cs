@@ -11,7 +11,7 @@ namespace Product_Configuration_Tool.Tests
     // database classes log through App (WPF), so under Mono they are checked through their data.
     public class DatabaseTests
     {
-        private static string SrcDir()
+        internal static string SrcDir()
         {
             DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "src", "ProjectDatabaseStructure.cs")))
@@ -21,7 +21,7 @@ namespace Product_Configuration_Tool.Tests
             return Path.Combine(dir.FullName, "src");
         }
 
-        private static SQLiteConnection OpenCopy(string name)
+        internal static SQLiteConnection OpenCopy(string name)
         {
             string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + name);
             File.Copy(Path.Combine(SrcDir(), "Database", name), copy);

@@ -24,7 +24,7 @@ namespace Product_Configuration_Tool.Tests
             return values;
         }
 
-        private static SQLiteConnection OpenCatalogue()
+        internal static SQLiteConnection OpenCatalogue()
         {
             SQLiteConnection connection = new SQLiteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Database", "Pct_Bdd.db"));
             connection.Open();

@@ -20,25 +20,6 @@ namespace Product_Configuration_Tool.Tests
         private const string ErgonomicObjects = "Select r.reference_Id, o.* From ergonomie_has_propriete as ehp LEFT JOIN propriete as p ON p.propriete_Id = ehp.propriete_Id LEFT JOIN objet as o ON o.objet_Id = p.objet_Id LEFT JOIN ergonomie_fonctionnelle as e ON e.ergonomie_Id = ehp.ergonomie_Id LEFT JOIN reference as r ON r.reference_Id = ehp.reference_Id WHERE reference_Ref='";
         private const string Properties = "Select p.*, t.*, o.*, ehp.ergonomie_has_propriete_DefaultValue From ergonomie_has_propriete as ehp LEFT JOIN propriete as p ON p.propriete_Id = ehp.propriete_Id LEFT JOIN objet as o ON o.objet_Id = p.objet_Id LEFT JOIN ergonomie_fonctionnelle as e ON e.ergonomie_Id = ehp.ergonomie_Id LEFT JOIN troc as t ON t.troc_Id = ehp.troc_Id WHERE ehp.reference_Id=";
 
-        internal static string SrcDir()
-        {
-            DirectoryInfo dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "src", "FileMap.cs")))
-            {
-                dir = dir.Parent;
-            }
-            return Path.Combine(dir.FullName, "src");
-        }
-
-        private static SQLiteConnection OpenCatalogue()
-        {
-            string copy = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "Pct_Bdd.db");
-            File.Copy(Path.Combine(SrcDir(), "Database", "Pct_Bdd.db"), copy);
-            SQLiteConnection connection = new SQLiteConnection("Data Source=" + copy);
-            connection.Open();
-            return connection;
-        }
-
         private static List<DataRow> Rows(SQLiteConnection connection, string sql)
         {
             DataTable table = new DataTable();
@@ -63,7 +44,7 @@ namespace Product_Configuration_Tool.Tests
         [InlineData(23, "OBJECT_OUTPUT_ACTUATOR_SCS")]
         public void PushScenarioOnARelayOrActuatorIsOfferedAndWrittenToTheMap(int outputId, string outputObject)
         {
-            using (SQLiteConnection c = OpenCatalogue())
+            using (SQLiteConnection c = RoomJobsTests.OpenCatalogue())
             {
                 string output = Names(c, "SELECT reference_Ref FROM reference WHERE reference_Id=" + outputId).Single();
                 List<string> outputErgonomics = Names(c, Ergonomics + output + "' AND ergonomie_TypeOf Like'%Actuator%'");
@@ -102,7 +83,7 @@ namespace Product_Configuration_Tool.Tests
         [Fact]
         public void PushScenarioStatesSwitchARelayAndAnActuatorOnAndOff()
         {
-            using (SQLiteConnection c = OpenCatalogue())
+            using (SQLiteConnection c = RoomJobsTests.OpenCatalogue())
             {
                 List<string> triggers = Names(c, "Select ergonomie_Nom From ergonomie_fonctionnelle WHERE ergonomie_TypeOf ='Scenario'");
                 Assert.Equal(new[] { "ACTION Toggle 1", "ACTION Toggle 2" }, Names(c, Ergonomics + "Push1'").Where(n => triggers.Contains(n) && n.Contains("ACTION")));
@@ -129,7 +110,7 @@ namespace Product_Configuration_Tool.Tests
         [Fact]
         public void NoOutputOfAnErgonomicHasMoreRowsThanItsInputs()
         {
-            using (SQLiteConnection c = OpenCatalogue())
+            using (SQLiteConnection c = RoomJobsTests.OpenCatalogue())
             {
                 Assert.Empty(Rows(c, "SELECT o.ergonomie_Id FROM (SELECT ergonomie_Id, reference_Id, COUNT(*) n FROM ergonomie_has_propriete WHERE troc_Id IS NOT NULL GROUP BY 1, 2) o "
                                    + "JOIN (SELECT ergonomie_Id, reference_Id, COUNT(*) n FROM ergonomie_has_propriete WHERE troc_Id IS NULL GROUP BY 1, 2) i ON i.ergonomie_Id = o.ergonomie_Id WHERE o.n > i.n"));
@@ -142,9 +123,9 @@ namespace Product_Configuration_Tool.Tests
         [Fact]
         public void EveryErgonomicNameIsOneFileMapLooksUp()
         {
-            string code = File.ReadAllText(Path.Combine(SrcDir(), "FileMap.cs"));
+            string code = File.ReadAllText(Path.Combine(DatabaseTests.SrcDir(), "FileMap.cs"));
             List<string> constants = Regex.Matches(code, "(?:const string \\w+|name_Ergonomie) = \"([^\"]*)\";").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
-            using (SQLiteConnection c = OpenCatalogue())
+            using (SQLiteConnection c = RoomJobsTests.OpenCatalogue())
             {
                 foreach (string name in Names(c, "SELECT ergonomie_Nom FROM ergonomie_fonctionnelle WHERE ergonomie_Id NOT IN (71, 72)"))
                 {

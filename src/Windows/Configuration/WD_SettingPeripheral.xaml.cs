@@ -177,17 +177,15 @@ namespace Product_Configuration_Tool.Windows.Configuration
                   uc_setting.LA_Type.Margin = new Thickness(0, -35, 0, 0);
                   uc_setting.CB_Type.Margin = new Thickness(0, -35, 0, 0);
                   // The database type_Id minus 7 gives the index, so ids 7 and 8 map to
-                  // 0 and 1; the index found here is then used for both inputs and the
-                  // keycard object list, which assumes both lists share the same order.
+                  // 0 and 1; the index found here is then used for the inputs.
                   int index = (int.Parse(reader["type_Id"].ToString())) - 7;
                   uc_setting.CB_Type.SelectedIndex = index;
                   uc_setting.CB_Type.Height = 28;
                   uc_setting.CB_Type.VerticalAlignment = VerticalAlignment.Top;
 
-                  // The polarity UpdatePolarity saves on the controller's aux input. If index is -1,
-                  // this throws and the whole tab loading stops in the catch below; any value other
-                  // than "0" shows normally closed.
-                  if (listObjectSCS[index].listeProperties.Find(o => o.name == "PROP_AUX_POLARITY").value == "0")
+                  // The polarity UpdatePolarity saves on the controller's aux input at this channel's
+                  // position; any value other than "0" shows normally closed.
+                  if (listObjectSCS[Convert.ToInt32(this.peripheral.listPositionInRc[j].numInstance)].listeProperties.Find(o => o.name == "PROP_AUX_POLARITY").value == "0")
                   {
                     uc_setting.UC_SettingPropertyMecanical.RB_NormallyOpen.IsChecked = true;
                     uc_setting.UC_SettingPropertyMecanical.RB_NormallyClose.IsChecked = false;

@@ -606,7 +606,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
         }
 
         /// <summary>
-        /// Writes name into property index 1 of the 7th to 11th "Binary Output" objects (indices
+        /// Writes name into property index 1 of the 7th to 11th "OBJECT_BINARY_OUTPUT" objects (indices
         /// 6–10) of peripherals[0]. The list must contain at least 11 such objects. With fewer than
         /// 11 (but more than 0), the index throws and the catch logs it.
         /// </summary>
@@ -614,7 +614,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
         {
             try
             {
-                List<ObjectSCS> lsitObjectBinaryOutput = MainWindow.listRoomController.room.peripherals[0].listObjectObi.FindAll(o => o.objectName == "Binary Output");
+                List<ObjectSCS> lsitObjectBinaryOutput = MainWindow.listRoomController.room.peripherals[0].listObjectObi.FindAll(o => o.objectName == "OBJECT_BINARY_OUTPUT");
                 if (lsitObjectBinaryOutput.Count > 0)
                 {
                     // i runs from 6 to 10 inclusive, which is five outputs, one per external
@@ -633,12 +633,12 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         objectSCS.listeProperties.Insert(1, propertyUpdate);
                         DataAccessTool.UpdateObjectObiProperty(propertyUpdate.propertyId, propertyUpdate.name, propertyUpdate.value, propertyUpdate.objectObiId, propertyUpdate.isUpdate);
 
-                        // j counts only the "Binary Output" objects in the full list, so that the
+                        // j counts only the "OBJECT_BINARY_OUTPUT" objects in the full list, so that the
                         // i-th one found by FindAll is written back to its real position l.
                         int j = 0;
                         for (int l = 0; l < MainWindow.listRoomController.room.peripherals[0].listObjectObi.Count; l++)
                         {
-                            if (MainWindow.listRoomController.room.peripherals[0].listObjectObi[l].objectName == "Binary Output")
+                            if (MainWindow.listRoomController.room.peripherals[0].listObjectObi[l].objectName == "OBJECT_BINARY_OUTPUT")
                             {
                                 if (j == i)
                                 {

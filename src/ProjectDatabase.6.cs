@@ -186,6 +186,27 @@ namespace Product_Configuration_Tool
         }
 
         /// <summary>
+        /// Returns the Transfer row or rows of the flow controller, or an empty table when it has
+        /// none.
+        /// </summary>
+        public DataTable GetTransferByFlowControllerId(int flowControllerId)
+        {
+            List<System.Data.SQLite.SQLiteParameter> parameters = new List<System.Data.SQLite.SQLiteParameter>();
+            string command = "SELECT * FROM Transfer WHERE FlowController_Id=@FlowController_Id";
+
+            System.Data.SQLite.SQLiteParameter sqlFlowControllerId = new System.Data.SQLite.SQLiteParameter("@FlowController_Id");
+            sqlFlowControllerId.Value = flowControllerId;
+
+            parameters.Add(sqlFlowControllerId);
+
+            DataTable dt = new DataTable();
+            dt.Load(this.Command(command, parameters));
+            this.connection.Close();
+
+            return dt;
+        }
+
+        /// <summary>
         /// Overwrites every column of one transfer, including its flow controller. Parameters are
         /// matched to placeholders by name, so the order in which they are added to the list does
         /// not affect which column gets which value.

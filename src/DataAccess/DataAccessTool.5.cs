@@ -498,6 +498,28 @@ namespace Product_Configuration_Tool.DataAccess
             }
             return transfert;
         }
+
+        /// <summary>
+        /// Reads the flow controller's own Transfer row, found by its FlowController_Id, through
+        /// GetTransfer. As there, only the last row is kept, and a flow controller without a row
+        /// gets a default Transfert with transferId left unset.
+        /// </summary>
+        public static AProject.Transfert GetTransferByFlowControllerId(int flowControllerId)
+        {
+            AProject.Transfert transfert = new AProject.Transfert();
+            try
+            {
+                foreach (System.Data.DataRow row in dbProject.GetTransferByFlowControllerId(flowControllerId).Rows)
+                {
+                    transfert = GetTransfer(System.Convert.ToInt32(row["Transfer_Id"]));
+                }
+            }
+            catch (System.Exception e)
+            {
+                App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, e);
+            }
+            return transfert;
+        }
         
         #endregion
 

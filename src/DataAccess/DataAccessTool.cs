@@ -367,7 +367,7 @@ namespace Product_Configuration_Tool.DataAccess
                     result.peripherals = GetPeripherals(flowControllerId);
                     result.VirtualKeycard = GetVirtualKeycardByFlowControllerId(flowControllerId);
                     result.advancedLinks = GetAdvancedLinks(flowControllerId);
-                    result.TransferSynthesis = GetTransfer(flowControllerId);
+                    result.TransferSynthesis = GetTransferByFlowControllerId(flowControllerId);
                     result.SystemManagementSynthesis = GetSystemManagementFromFlowController(flowControllerId);
                     result.scenarios = GetScenarios(flowControllerId);
                     result.supervisions = GetSupervisions(flowControllerId);

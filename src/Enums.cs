@@ -3,11 +3,13 @@ using System.ComponentModel;
 namespace Product_Configuration_Tool
 {
     // Les noms sont stockes en base (type_Descriptor, Element.ElementType) : ne pas renommer.
+    // Le premier membre est le type d'un Peripheral par defaut (Find sans resultat : carte virtuelle,
+    // PMS), que WD_AddScenario et Scenarios ne veulent ni Sensor ni IndicatorMrDndRfid.
     public enum PeripheralType
     {
-        Sensor, Thermostat, ActuatorThermostat, ThermostatSlave, RoomController, IndicatorMrDnd,
-        IndicatorMrDndRfid, Interrupteur, Poussoir, Command, UserInterface, ReferenceFolder,
-        InputAlimented, Dimmer, Actuator, Shutter, Keycard, RelayControlBox
+        Command, Sensor, Keycard, Actuator, Dimmer, Shutter, IndicatorMrDnd, Thermostat, ActuatorThermostat,
+        IndicatorMrDndRfid, Luminosity, Probe, UserInterface, ThermostatSlave, ReferenceFolder, RoomController,
+        Interrupteur, Poussoir, InputAlimented, RelayControlBox
     }
 
     // Noms de media_Descriptor et de MediaType.Name.

@@ -86,17 +86,17 @@ INSERT INTO type VALUES
 
 -- 048412/048408: RoomControllerReference RCIP_12/RCIP_8; Push/Switch: TranslatorManager mechanical constants;
 -- Scheduler, Virtual keycard, ExternalScenario, PMS: virtual references; 168: output side of the information ergonomics;
--- 003579 ... F430V10: thermostat actuators
+-- 003579 ... F430V10: thermostat actuators, ko_no_config 4 as the other bus references (SCS_CONF.RC KO_NO_CONF)
 INSERT INTO reference VALUES
  (1,'048412','RC IP 12 modules',12,1,NULL,NULL),(2,'048408','RC IP 8 modules',8,1,NULL,NULL),
  (3,'Push1','Push button 1',1,1,NULL,NULL),(4,'Push2','Push button 2',2,1,NULL,NULL),
  (5,'Switch1','Switch 1',1,1,NULL,NULL),(6,'Switch2','Switch 2',2,1,NULL,NULL),
  (7,'Scheduler','Scheduler',1,0,NULL,NULL),(8,'Virtual keycard','Virtual keycard',1,0,NULL,NULL),
  (9,'ExternalScenario','External scenario',1,0,NULL,NULL),(10,'PMS','PMS',1,0,NULL,NULL),
- (11,'003579','Thermostat actuator 2 relays',2,1,1,NULL),(12,'F430/2','Thermostat actuator 2 relays',2,1,1,NULL),
- (13,'003580','Thermostat actuator 4 relays',4,1,2,NULL),(14,'F430/4','Thermostat actuator 4 relays',4,1,2,NULL),
- (15,'F430R8','Thermostat actuator 8 relays',8,1,3,NULL),(16,'F430R3V10','Thermostat actuator 3 relays 0-10V',5,1,4,NULL),
- (17,'F430V10','Thermostat actuator 0-10V',2,1,5,NULL),(168,'RC information','Room controller information',1,0,NULL,NULL);
+ (11,'003579','Thermostat actuator 2 relays',2,1,1,4),(12,'F430/2','Thermostat actuator 2 relays',2,1,1,4),
+ (13,'003580','Thermostat actuator 4 relays',4,1,2,4),(14,'F430/4','Thermostat actuator 4 relays',4,1,2,4),
+ (15,'F430R8','Thermostat actuator 8 relays',8,1,3,4),(16,'F430R3V10','Thermostat actuator 3 relays 0-10V',5,1,4,4),
+ (17,'F430V10','Thermostat actuator 0-10V',2,1,5,4),(168,'RC information','Room controller information',1,0,NULL,NULL);
 
 INSERT INTO product_scs VALUES (1,'F430/2',2),(2,'F430/4',4),(3,'F430R8',8),(4,'F430R3V10',5),(5,'F430V10',2);
 -- SCS_CONF.RC device models of the bus references below: placeholders, the reference and its units
@@ -153,20 +153,20 @@ INSERT INTO reference VALUES
  (30,'Probe','Temperature probe',1,1,15,4),(31,'048771 GUI','User interface',1,1,NULL,1),
  (32,'048773 THERMOSTAT SLAVE','Thermostat slave',1,1,NULL,2),(33,'048771','Reference folder',NULL,1,NULL,NULL);
 
--- Luminosity, Probe: asked for by the WD_AddPeripheral listing, no PeripheralType member (added as Sensor).
+-- Luminosity, Probe: asked for by the WD_AddPeripheral listing, their own PeripheralType members.
 -- Types 9 and 11 (thermostat, slave) are 'Out': the add path builds thermostat settings for 'Out' only.
 INSERT INTO type VALUES (21,'Luminosity','In',3),(22,'Probe','In',3);
 INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(16,25),(6,26),(9,27),(13,28),(21,29),(22,30),
  (12,31),(11,32),(18,33);
 
--- One object per reference. Sensor and Luminosity (added as a Sensor) take the detection object, then the luminosity
+-- One object per reference. Sensor takes the detection object, then the luminosity
 -- one: BuildingFile leaves it out of a sensor and the settings window adds it from this row, with the detection
 -- address. User interface, thermostat slave (BuildingFileThermostatSlave) and folder have none.
 -- ko_Id: the SCS_CONF.RC unit's ko (FilesObiRc.2 reads it and builds '... AND ko_Id = <ko_Id>', invalid SQL for
 -- NULL, which ends the whole product list): ko 40-44 of the command, actuator, dimmer, shutter and thermostat,
 -- the indicator's ko 31 for both indicators, 45-48 of the detection, keycard, luminosity and probe objects.
 INSERT INTO objet_has_reference VALUES (7,20,40,NULL),(16,21,45,NULL),(35,21,47,NULL),(15,22,46,NULL),(8,23,41,NULL),
- (9,24,42,NULL),(10,25,43,NULL),(32,26,31,NULL),(34,27,44,NULL),(32,28,31,NULL),(16,29,45,NULL),(35,29,47,NULL),(21,30,48,NULL);
+ (9,24,42,NULL),(10,25,43,NULL),(32,26,31,NULL),(34,27,44,NULL),(32,28,31,NULL),(35,29,47,NULL),(21,30,48,NULL);
 
 -- Inputs (GetInstanceInput), one per unit: a mechanical reference takes one controller position per unit
 -- (GetListPositionInRc) and FileMap picks position 1 or 2 by the digit of the input; H4652 '1'..'8'. Push buttons
@@ -489,16 +489,16 @@ INSERT INTO supervision VALUES
 INSERT INTO ergonomie_fonctionnelle VALUES (20,'Welcome Event','Scenario'),(21,'Goodbye Event','Scenario'),
  (22,'Open door Event','Scenario'),(23,'Check in','Scenario'),(24,'Check out','Scenario'),(25,'ExternalScenario','ExternalScenario');
 
--- 72: a keycard sensor's event (Sensor, Luminosity: detection; Push1, Switch1: the aux input) into FSM input 3;
+-- 72: a keycard sensor's event (Sensor: detection; Push1, Switch1: the aux input) into FSM input 3;
 -- 71: the door contact's (Switch1) two events into FSM inputs 1 and 2, the n-th 168 row with the n-th input row.
 -- Keycard events on FSM 0 (its instance), PMS check in/out the comparator 0 outputs, external scenario the
 -- binary output present value (instances 6-10).
 INSERT INTO ergonomie_has_propriete VALUES
- (72,168,600,10,0),(72,21,208,NULL,0),(72,29,208,NULL,0),(72,3,212,NULL,0),(72,5,212,NULL,0),
+ (72,168,600,10,0),(72,21,208,NULL,0),(72,3,212,NULL,0),(72,5,212,NULL,0),
  (71,168,23,10,0),(71,168,24,10,0),(71,5,212,NULL,0),(71,5,213,NULL,0),
  (20,8,602,NULL,0),(21,8,603,NULL,0),(22,8,604,NULL,0),(23,10,20,NULL,0),(24,10,21,NULL,0),(25,9,22,NULL,0);
--- 'Virtual keycard' and 'PMS' get no reference_has_ergonomie rows: for them WD_AddScenario.2 (653, 697) reads
--- listObjectObi.Count of the default Peripheral Find gives (a null list) and offers no ergonomic.
+-- The virtual keycard and PMS triggers offer these events (WD_AddScenario.2 GetErgonomie, by reference_Ref).
+INSERT INTO reference_has_ergonomie VALUES (42,8,20),(43,8,21),(44,8,22),(45,10,23),(46,10,24);
 
 
 COMMIT;

@@ -96,6 +96,9 @@ namespace Product_Configuration_Tool.Tests
                                       + Column(sql, "objet_Id").Single() + " AND ko_Id = " + Column(sql, "ko_Id").Single(), "NbParam").Single();
                 Assert.True(int.Parse(units) > 0, product);
             }
+            // A thermostat actuator's units (read by the heating type's ko) take their KO_NO_CONF the same way.
+            Assert.DoesNotContain("", Column("SELECT knc.ko_no_config_Value FROM reference r JOIN type_has_reference thr ON thr.reference_Id = r.reference_Id JOIN type t ON t.type_Id = thr.type_Id "
+                                             + "LEFT JOIN ko_no_config as knc ON knc.ko_no_config_Id = r.ko_no_config_Id WHERE t.type_Descriptor = 'ActuatorThermostat'", "ko_no_config_Value"));
         }
 
         // The transfer writes each OBI file from these properties, for every object a reference brings. The

@@ -103,8 +103,8 @@ namespace Product_Configuration_Tool.Tests
             }
         }
 
-        // Catalogue descriptors are parsed into the program's enums when a peripheral is added;
-        // Luminosity and Probe, listed by the add window, have no member and are added as the default.
+        // Catalogue descriptors are parsed into the program's enums when a peripheral is added: a
+        // descriptor with no member would be added as the default type.
         [Fact]
         public void CatalogueTypesAndMediaParseAsTheProgramEnums()
         {
@@ -114,7 +114,7 @@ namespace Product_Configuration_Tool.Tests
                 {
                     Assert.True(Enum.IsDefined(typeof(MediaType), media), media);
                 }
-                foreach (string type in Column(connection, "SELECT type_Descriptor FROM type WHERE type_Descriptor NOT IN ('Luminosity', 'Probe')"))
+                foreach (string type in Column(connection, "SELECT type_Descriptor FROM type"))
                 {
                     Assert.True(Enum.IsDefined(typeof(PeripheralType), type), type);
                 }

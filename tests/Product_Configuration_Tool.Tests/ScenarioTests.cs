@@ -105,6 +105,22 @@ namespace Product_Configuration_Tool.Tests
             }
         }
 
+        // Advanced mode: the virtual keycard and the PMS have no peripheral. The window reads the type
+        // of the default one Find gives them (a sensor's object list, which it would then read, is
+        // null; an RFID indicator is looked up under another mode) and offers their references' events.
+        [Fact]
+        public void VirtualKeycardAndPmsTriggersOfferTheirEvents()
+        {
+            AProject.Peripheral none = new List<AProject.Peripheral>().Find(p => p.info == "Virtual keycard");
+            Assert.DoesNotContain(none.type, new[] { PeripheralType.Sensor, PeripheralType.IndicatorMrDndRfid });
+            using (SQLiteConnection c = RoomJobsTests.OpenCatalogue())
+            {
+                List<string> triggers = Names(c, "Select ergonomie_Nom From ergonomie_fonctionnelle WHERE ergonomie_TypeOf ='Scenario'");
+                Assert.Equal(new[] { "Welcome Event", "Goodbye Event", "Open door Event" }, Names(c, Ergonomics + "Virtual keycard'").Where(triggers.Contains));
+                Assert.Equal(new[] { "Check in", "Check out" }, Names(c, Ergonomics + "PMS'").Where(triggers.Contains));
+            }
+        }
+
         // FileMap pairs the n-th output row of an ergonomic with the n-th input row: more output
         // rows than an input reference has throws, and the link's remaining outputs are lost.
         [Fact]

@@ -118,6 +118,15 @@ namespace Product_Configuration_Tool.Tests
                 List<string> triggers = Names(c, "Select ergonomie_Nom From ergonomie_fonctionnelle WHERE ergonomie_TypeOf ='Scenario'");
                 Assert.Equal(new[] { "Welcome Event", "Goodbye Event", "Open door Event" }, Names(c, Ergonomics + "Virtual keycard'").Where(triggers.Contains));
                 Assert.Equal(new[] { "Check in", "Check out" }, Names(c, Ergonomics + "PMS'").Where(triggers.Contains));
+
+                // FileMap's line for a welcome event switching a room controller relay ON: the
+                // keycard's FSM event (GetListInputVitualKeycard) into the relay's command.
+                DataRow input = Rows(c, "Select propriete_Nom,propriete_Num, objet_Nom, objet_TypeId, ehp.* FROM ergonomie_has_propriete as ehp LEFT JOIN reference as r ON r.reference_Id = ehp.reference_Id LEFT JOIN propriete as p ON p.propriete_Id = ehp.propriete_Id LEFT JOIN objet as o ON p.objet_Id = o.objet_Id "
+                                        + "LEFT JOIN ergonomie_fonctionnelle as e ON e.ergonomie_Id = ehp.ergonomie_Id WHERE ergonomie_Nom='Welcome Event' AND reference_Ref='Virtual keycard'").Single();
+                DataRow relay = Rows(c, ErgonomicObjects + "048412' AND ergonomie_Nom='ON' AND propriete_Nom LIKE '%Actuator%' LIMIT 0,1").Single();
+                DataRow command = Rows(c, Properties + relay["reference_Id"] + " AND ergonomie_Nom='ON' AND propriete_Nom NOT LIKE '%DALI%' AND p.objet_Id='" + relay["objet_Id"] + "'").Single();
+                Assert.Equal(new[] { "OBJECT_FSM", "PROP_FSM_WELCOME_EVENT", "OBJECT_RELAY", "PROP_OUTPUT_ACTUATOR_CDE_TO_VAL", "3" },
+                             new[] { input["objet_Nom"], input["propriete_Nom"], relay["objet_Nom"], command["propriete_Nom"], command["troc_Value"] }.Select(v => v.ToString()));
             }
         }
 

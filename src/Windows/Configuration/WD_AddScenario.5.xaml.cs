@@ -681,11 +681,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     {
                         UC.Tools.UC_RadioBoxCommand virtualKeycard = new UC.Tools.UC_RadioBoxCommand();
                         virtualKeycard.RB_Command.GroupName = GROUPNAMERADIOBOXCOMMAND;
-                        // The virtual keycard, PMS and external scenario are matched against fixed
-                        // English labels, while their buttons show translated names. Under another
-                        // language, saveCommandUsed holds the translated text, so these are not
-                        // re-checked. The scheduler is never re-checked.
-                        if (saveCommandUsed == "Virtual keycard")
+                        // The virtual keycard, PMS and external scenario are matched against the
+                        // translated names their buttons show. The scheduler is never re-checked.
+                        if (saveCommandUsed == MainWindow.translatorManager.translatorManagerVariables.virtualKeycard.name)
                             virtualKeycard.RB_Command.IsChecked = true;
                         virtualKeycard.RB_Command.Content = MainWindow.translatorManager.translatorManagerVariables.virtualKeycard.name;
                         virtualKeycard.RB_Command.Checked += RB_Command_Checked;
@@ -705,7 +703,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     {
                         UC.Tools.UC_RadioBoxCommand pms = new UC.Tools.UC_RadioBoxCommand();
                         pms.RB_Command.GroupName = GROUPNAMERADIOBOXCOMMAND;
-                        if (saveCommandUsed == "PMS")
+                        if (saveCommandUsed == MainWindow.translatorManager.translatorManagerVariables.pms.name)
                             pms.RB_Command.IsChecked = true;
                         pms.RB_Command.Content = MainWindow.translatorManager.translatorManagerVariables.pms.name;
                         pms.RB_Command.Checked += RB_Command_Checked;
@@ -715,7 +713,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     {
                         UC.Tools.UC_RadioBoxCommand externalScenario= new UC.Tools.UC_RadioBoxCommand();
                         externalScenario.RB_Command.GroupName = GROUPNAMERADIOBOXCOMMAND;
-                        if (saveCommandUsed == "ExternalScenario")
+                        if (saveCommandUsed == MainWindow.translatorManager.translatorManagerVariables.externalScenario.name)
                             externalScenario.RB_Command.IsChecked = true;
                         externalScenario.RB_Command.Content = MainWindow.translatorManager.translatorManagerVariables.externalScenario.name;
                         externalScenario.RB_Command.Checked += RB_Command_Checked;

@@ -82,7 +82,8 @@ namespace Product_Configuration_Tool.Tests
         // list by position (the unit, index 92, at 30), the same list on OBJECT_THERMOSTAT for the open, the
         // slave list by position 0-4 (indexes 1, 2, 5, 7, 8), the user interface the ids the program maps
         // to its reference, the indicator index 10. Step 2 shows no settings button for a reference with
-        // object 7 or 36: only the SCS command has one.
+        // object 7 or 36: only the SCS command has one. A luminosity or probe has one object: its tab is
+        // built for the first, its instances taken for the last (GetInstanceInput).
         [Fact]
         public void SettingsWindowsFindTheParametersOfTheirReference()
         {
@@ -105,6 +106,11 @@ namespace Product_Configuration_Tool.Tests
                 Assert.Equal(ids.Count, Column(connection, "SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.ko_Id = " + uiKo + " and ohp.objet_id is null", "parametre_Id").Count);
                 string indicator = Column(connection, "Select r.reference_Ref From reference as r INNER JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id INNER JOIN type as t ON t.type_Id = thr.type_Id Where t.type_Descriptor = 'IndicatorMrDnd'", "reference_Ref")[0];
                 Assert.Contains("10", Column(connection, byReference + "'" + indicator + "'", "parametre_Index"));
+                foreach (string[] kind in new[] { new[] { "Luminosity", "OBJECT_INPUT_LUMINOSITY_SCS" }, new[] { "Probe", "OBJECT_INPUT_TEMP_PROBE_SCS" } })
+                {
+                    string reference = Column(connection, "Select r.reference_Ref From reference as r INNER JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id INNER JOIN type as t ON t.type_Id = thr.type_Id Where t.type_Descriptor = '" + kind[0] + "'", "reference_Ref")[0];
+                    Assert.Equal(new List<string> { kind[1] }, Column(connection, "Select o.objet_Nom From objet_has_reference as ohr LEFT JOIN objet as o ON o.objet_Id = ohr.object_Id LEFT JOIN reference as r ON r.reference_Id = ohr.reference_Id WHERE reference_Ref='" + reference + "' AND object_Id!=''", "objet_Nom"));
+                }
             }
         }
 

@@ -342,7 +342,7 @@ INSERT INTO propriete VALUES (420,16,'PROP_SCS_DETECTION_OBJECT_IDENTIFIER',1420
  (424,16,'PROP_SCS_DETECTION_TIME_DELAY',1424,1,'Time delay','0'),(425,16,'PROP_SCS_DETECTION_TIME_BETWEEN',1425,1,'Time between','0'),
  (426,16,'PROP_SCS_DETECTION_HEAD1_SENSITIVITY',1426,1,'Head 1 sensitivity','0'),
  (427,16,'PROP_SCS_DETECTION_HEAD2_SENSITIVITY',1427,1,'Head 2 sensitivity','0'),(428,16,'PROP_SCS_DETECTION_SCHEME',1428,1,'Scheme','0');
--- Luminosity: 3 minimum, 4 maximum level; the address is the sensor's detection address
+-- Luminosity: 3 minimum, 4 maximum level; a sensor's luminosity takes the sensor's detection address
 INSERT INTO propriete VALUES (430,35,'PROP_SCS_LUMINOSITY_OBJECT_IDENTIFIER',1430,1,NULL,''),
  (431,35,'PROP_SCS_LUMINOSITY_OBJECT_NAME',1431,1,NULL,''),(432,35,'PROP_SCS_LUMINOSITY_OBJECT_TYPE',1432,1,NULL,''),
  (433,35,'PROP_SCS_LUMINOSITY_MIN_LEVEL',1433,1,'Minimum level','0'),(434,35,'PROP_SCS_LUMINOSITY_MAX_LEVEL',1434,1,'Maximum level','1000'),

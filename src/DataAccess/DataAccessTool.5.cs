@@ -476,20 +476,7 @@ namespace Product_Configuration_Tool.DataAccess
                 // with transferId left unset.
                 foreach (System.Data.DataRow row in dbProject.GetTransfer(transferId).Rows)
                 {
-                    int flowControllerId = System.Convert.ToInt32(row["FlowController_Id"]);
-                    bool isConnectionStatusOk = System.Convert.ToBoolean(row["IsConnectionStatusOK"]);
-                    bool isFileTransferOk = System.Convert.ToBoolean(row["IsFileTransferOK"]);
-                    bool isResetOk = System.Convert.ToBoolean(row["IsResetOK"]);
-                    bool isScsConfOk = System.Convert.ToBoolean(row["IsScsConfOK"]);
-                    bool isTestOk = System.Convert.ToBoolean(row["IsTestOK"]);
-                    
-                    transfert.transferId = transferId;
-                    transfert.flowControllerId = flowControllerId;
-                    transfert.connectionStatus = isConnectionStatusOk;
-                    transfert.fileTransfert = isFileTransferOk;
-                    transfert.reset = isResetOk;
-                    transfert.scsConf = isScsConfOk;
-                    transfert.test = isTestOk;
+                    transfert = TransferFromRow(row);
                 }
             }
             catch (System.Exception e)
@@ -500,9 +487,9 @@ namespace Product_Configuration_Tool.DataAccess
         }
 
         /// <summary>
-        /// Reads the flow controller's own Transfer row, found by its FlowController_Id, through
-        /// GetTransfer. As there, only the last row is kept, and a flow controller without a row
-        /// gets a default Transfert with transferId left unset.
+        /// Reads the flow controller's own Transfer row, found by its FlowController_Id. As in
+        /// GetTransfer, only the last row is kept, and a flow controller without a row gets a
+        /// default Transfert with transferId left unset.
         /// </summary>
         public static AProject.Transfert GetTransferByFlowControllerId(int flowControllerId)
         {
@@ -511,13 +498,36 @@ namespace Product_Configuration_Tool.DataAccess
             {
                 foreach (System.Data.DataRow row in dbProject.GetTransferByFlowControllerId(flowControllerId).Rows)
                 {
-                    transfert = GetTransfer(System.Convert.ToInt32(row["Transfer_Id"]));
+                    transfert = TransferFromRow(row);
                 }
             }
             catch (System.Exception e)
             {
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, e);
             }
+            return transfert;
+        }
+
+        /// <summary>
+        /// One Transfer row as a Transfert, with the row's own Transfer_Id.
+        /// </summary>
+        private static AProject.Transfert TransferFromRow(System.Data.DataRow row)
+        {
+            AProject.Transfert transfert = new AProject.Transfert();
+            int flowControllerId = System.Convert.ToInt32(row["FlowController_Id"]);
+            bool isConnectionStatusOk = System.Convert.ToBoolean(row["IsConnectionStatusOK"]);
+            bool isFileTransferOk = System.Convert.ToBoolean(row["IsFileTransferOK"]);
+            bool isResetOk = System.Convert.ToBoolean(row["IsResetOK"]);
+            bool isScsConfOk = System.Convert.ToBoolean(row["IsScsConfOK"]);
+            bool isTestOk = System.Convert.ToBoolean(row["IsTestOK"]);
+                    
+            transfert.transferId = System.Convert.ToInt32(row["Transfer_Id"]);
+            transfert.flowControllerId = flowControllerId;
+            transfert.connectionStatus = isConnectionStatusOk;
+            transfert.fileTransfert = isFileTransferOk;
+            transfert.reset = isResetOk;
+            transfert.scsConf = isScsConfOk;
+            transfert.test = isTestOk;
             return transfert;
         }
         

@@ -86,7 +86,8 @@ INSERT INTO type VALUES
 
 -- 048412/048408: RoomControllerReference RCIP_12/RCIP_8; Push/Switch: TranslatorManager mechanical constants;
 -- Scheduler, Virtual keycard, ExternalScenario, PMS: virtual references; 168: output side of the information ergonomics;
--- 003579 ... F430V10: thermostat actuators, ko_no_config 4 as the other bus references (SCS_CONF.RC KO_NO_CONF)
+-- 003579 ... F430V10: thermostat actuators, ko_no_config 4 as the other bus references (SCS_CONF.RC KO_NO_CONF),
+-- except F430R3V10: 504, the KO_NO_CONF FilesObiRc.2 adds its number of outputs used for (with KO_TO_CONF 140, ko 11)
 INSERT INTO reference VALUES
  (1,'048412','RC IP 12 modules',12,1,NULL,NULL),(2,'048408','RC IP 8 modules',8,1,NULL,NULL),
  (3,'Push1','Push button 1',1,1,NULL,NULL),(4,'Push2','Push button 2',2,1,NULL,NULL),
@@ -95,7 +96,7 @@ INSERT INTO reference VALUES
  (9,'ExternalScenario','External scenario',1,0,NULL,NULL),(10,'PMS','PMS',1,0,NULL,NULL),
  (11,'003579','Thermostat actuator 2 relays',2,1,1,4),(12,'F430/2','Thermostat actuator 2 relays',2,1,1,4),
  (13,'003580','Thermostat actuator 4 relays',4,1,2,4),(14,'F430/4','Thermostat actuator 4 relays',4,1,2,4),
- (15,'F430R8','Thermostat actuator 8 relays',8,1,3,4),(16,'F430R3V10','Thermostat actuator 3 relays 0-10V',5,1,4,4),
+ (15,'F430R8','Thermostat actuator 8 relays',8,1,3,4),(16,'F430R3V10','Thermostat actuator 3 relays 0-10V',5,1,4,5),
  (17,'F430V10','Thermostat actuator 0-10V',2,1,5,4),(168,'RC information','Room controller information',1,0,NULL,NULL);
 
 INSERT INTO product_scs VALUES (1,'F430/2',2),(2,'F430/4',4),(3,'F430R8',8),(4,'F430R3V10',5),(5,'F430V10',2);
@@ -114,7 +115,9 @@ INSERT INTO objet_has_reference VALUES (3,3,NULL,1),(3,4,NULL,2),(3,5,NULL,1),(3
 INSERT INTO objet_has_reference VALUES (3,1,NULL,16),(4,1,NULL,12),(3,2,NULL,8),(4,2,NULL,8),
  (8,11,1,2),(8,12,1,2),(8,13,2,4),(8,14,2,4),(8,15,2,8),(8,16,2,3),(8,17,12,2);
 
--- Thermostat actuator functions (WD_SettingThermostat); 14 is the pump, left out of heating and cooling lists
+-- Thermostat actuator functions (WD_SettingThermostat); 14 is the pump, left out of heating and cooling lists.
+-- ko_Value: the unit's KO_TO_CONF; 11, used by F430R3V10 alone, the 140 its outputs-used parameter is written for;
+-- 29, the thermostat slave, 144: SCS_CONF.RC gives the slave SYSTEM=3 and its master's values (FilesObiRc.6)
 INSERT INTO ko VALUES
  (1,'1','Thermo On/Off actuator',1),(2,'2','Thermo Open Close actuator',2),
  (3,'3','2 pipes fan coil actuator with ON-OFF valve',4),(14,'14','Thermo pump actuator',1),
@@ -124,9 +127,9 @@ INSERT INTO ko VALUES
  (8,'8','Temperature Control 2 pipes fan coil actuator with 0-10V valve',4),
  (9,'9','Temperature Control 2 pipes fan coil actuator with 0-10V speed',2),
  (10,'10','Temperature Control 4 pipes fan coil actuator with 0-10V valves',5),
- (11,'11','Temperature Control 4 pipes fan coil actuator with 0-10V speed',3),
+ (11,'140','Temperature Control 4 pipes fan coil actuator with 0-10V speed',3),
  (12,'12','Thermo 0-10V Valve Actuator',1),
- (29,'29','Thermostat slave',1),(30,'30','User interface',1);
+ (29,'144','Thermostat slave',1),(30,'30','User interface',1);
 -- Their other functions: ko only, no object (BuildingFile makes reference_Nb objects per row with an object)
 INSERT INTO objet_has_reference VALUES (NULL,11,14,2),(NULL,12,14,2),(NULL,11,2,2),(NULL,12,2,2),(NULL,11,4,2),(NULL,12,4,2),
  (NULL,13,14,4),(NULL,14,14,4),(NULL,13,3,4),(NULL,14,3,4),(NULL,13,6,4),(NULL,14,6,4),(NULL,15,14,8),(NULL,15,5,8),(NULL,15,7,8),
@@ -161,12 +164,16 @@ INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(16,25)
 
 -- One object per reference. Sensor takes the detection object, then the luminosity
 -- one: BuildingFile leaves it out of a sensor and the settings window adds it from this row, with the detection
--- address. User interface, thermostat slave (BuildingFileThermostatSlave) and folder have none.
+-- address. User interface and folder have none. The thermostat slave takes its slave interface (33, ko 29): its
+-- output is built through this row (GetListOutput), the OBI, wiring and report read it; getInstance has no case
+-- for 33, so it is instance 0 and takes no pool slot.
 -- ko_Id: the SCS_CONF.RC unit's ko (FilesObiRc.2 reads it and builds '... AND ko_Id = <ko_Id>', invalid SQL for
--- NULL, which ends the whole product list): ko 40-44 of the command, actuator, dimmer, shutter and thermostat,
+-- NULL, which ends the whole product list): ko 40-44 of the command, actuator, dimmer, shutter and thermostat
+-- (44's value 95: the unit a slave takes its master's values from),
 -- the indicator's ko 31 for both indicators, 45-48 of the detection, keycard, luminosity and probe objects.
 INSERT INTO objet_has_reference VALUES (7,20,40,NULL),(16,21,45,NULL),(35,21,47,NULL),(15,22,46,NULL),(8,23,41,NULL),
- (9,24,42,NULL),(10,25,43,NULL),(32,26,31,NULL),(34,27,44,NULL),(32,28,31,NULL),(35,29,47,NULL),(21,30,48,NULL);
+ (9,24,42,NULL),(10,25,43,NULL),(32,26,31,NULL),(34,27,44,NULL),(32,28,31,NULL),(35,29,47,NULL),(21,30,48,NULL),
+ (33,32,29,NULL);
 
 -- Inputs (GetInstanceInput), one per unit: a mechanical reference takes one controller position per unit
 -- (GetListPositionInRc) and FileMap picks position 1 or 2 by the digit of the input; H4652 '1'..'8'. Push buttons
@@ -178,13 +185,14 @@ INSERT INTO reference_has_instance VALUES (3,1),(4,1),(4,2),(5,11),(6,11),(6,12)
 
 -- Parameters through ko_no_config (KOParameters): 29 thermostat slave, 30 user interface (DataAccessTool), 31 indicator
 INSERT INTO ko VALUES (31,'31','DND/MUR indicator',1);
-INSERT INTO ko_no_config VALUES (1,'1'),(2,'2'),(3,'3');
+-- ko_no_config 2, the slave's alone, is its KO_NO_CONF 144 (SYSTEM=3 for its model 6 product).
+INSERT INTO ko_no_config VALUES (1,'1'),(2,'144'),(3,'3');
 INSERT INTO ko_has_ko_no_config VALUES (30,1),(29,2),(31,3);
 -- SCS_CONF.RC units (FilesObiRc.2): the ko written as the unit's KO, ko_no_config 4 its KO when not configured.
 -- Values are placeholders. ko_no_config 4 has no ko_has_ko_no_config row: these products bring no user settings.
-INSERT INTO ko VALUES (40,'40','SCS command',1),(41,'41','SCS actuator',1),(42,'42','SCS dimmer',1),(43,'43','SCS shutter',1),(44,'44','SCS thermostat',1),
+INSERT INTO ko VALUES (40,'40','SCS command',1),(41,'41','SCS actuator',1),(42,'42','SCS dimmer',1),(43,'43','SCS shutter',1),(44,'95','SCS thermostat',1),
  (45,'45','SCS detection',1),(46,'46','SCS keycard',1),(47,'47','SCS luminosity',1),(48,'48','SCS temperature probe',1);
-INSERT INTO ko_no_config VALUES (4,'0');
+INSERT INTO ko_no_config VALUES (4,'0'),(5,'504');
 
 -- Thermostat: the indexes WD_SettingThermostat reads and saves, in the order the add path lists them (link order):
 -- it reads the temperature unit (index 92) at position 30. Linked to the objet of its reference (WD_AddPeripheral)
@@ -231,13 +239,14 @@ INSERT INTO objetOrKo_has_parametre VALUES
 -- command's (506) indexes 0 and 1 take the local address and the address of its input, the dimmer's (508) index 0
 -- is the one written; actuator, shutter, detection, keycard, luminosity and probe: one parameter, index 0 (the
 -- keycard's 6 and 7 would take its address); the indicator its backlight (index 10), as 60
--- but not user-set (IsModified 0), so the ko 31 user settings keep one row per index. Names, values: placeholders.
+-- but not user-set (IsModified 0), so the ko 31 user settings keep one row per index; the thermostat's index 90,
+-- not user-set either, which FilesObiRc.2 fills with the room's slave count. Names, values: placeholders.
 INSERT INTO parametre VALUES (70,0,'Local address','0','0',NULL,NULL,0),(71,1,'Address','0','0',NULL,NULL,0),
  (72,0,'Actuator mode','0','0',NULL,NULL,0),(73,0,'Dimmer mode','0','0',NULL,NULL,0),(74,0,'Shutter mode','0','0',NULL,NULL,0),
  (75,10,'Backlight intensity','50','50','0','100',0),(76,0,'Detection mode','0','0',NULL,NULL,0),(77,0,'Keycard mode','0','0',NULL,NULL,0),
- (78,0,'Luminosity mode','0','0',NULL,NULL,0),(79,0,'Probe mode','0','0',NULL,NULL,0);
+ (78,0,'Luminosity mode','0','0',NULL,NULL,0),(79,0,'Probe mode','0','0',NULL,NULL,0),(80,90,'Number of slaves','0','0',NULL,NULL,0);
 INSERT INTO objetOrKo_has_parametre VALUES (70,7,40,70),(71,7,40,71),(72,8,41,72),(73,9,42,73),(74,10,43,74),(75,32,31,75),
- (76,16,45,76),(77,15,46,77),(78,35,47,78),(79,21,48,79);
+ (76,16,45,76),(77,15,46,77),(78,35,47,78),(79,21,48,79),(80,34,44,80);
 
 -- == Room controller objects, instance counts and OBI properties ==
 -- Objects of both controllers, one row each, with the count of instances the code indexes: device 1,

@@ -76,7 +76,7 @@ namespace Product_Configuration_Tool.Tests
         }
 
         // SCS_CONF.RC takes a product from every SCS peripheral, the media the code gives bus devices (thermostat actuators
-        // have a branch of their own); the other references are mechanical, the controllers and the folder. Each object of
+        // and slaves have a branch of their own); the other references are mechanical, the controllers and the folder. Each object of
         // such a product gives a model and a ko, and its unit parameters are read by objet and ko: a NULL ko makes that SQL
         // invalid and ends the whole list.
         [Fact]
@@ -85,7 +85,7 @@ namespace Product_Configuration_Tool.Tests
             Assert.Equal(new[] { "Interrupteur", "Poussoir", "ReferenceFolder", "RoomController" }, Column("SELECT DISTINCT type_Descriptor FROM type t JOIN media m ON m.media_Id = t.media_Id "
                          + "WHERE media_Descriptor != 'SCS' AND t.type_Id IN (SELECT type_Id FROM type_has_reference) ORDER BY 1", "type_Descriptor"));
             foreach (string product in Column("SELECT r.reference_Ref || '|' || o.objet_Nom AS x FROM reference r JOIN type_has_reference thr ON thr.reference_Id = r.reference_Id JOIN type t ON t.type_Id = thr.type_Id "
-                                              + "JOIN objet_has_reference ohr ON ohr.reference_Id = r.reference_Id JOIN objet o ON o.objet_Id = ohr.object_Id WHERE t.media_Id = 3 AND t.type_Descriptor != 'ActuatorThermostat'", "x"))
+                                              + "JOIN objet_has_reference ohr ON ohr.reference_Id = r.reference_Id JOIN objet o ON o.objet_Id = ohr.object_Id WHERE t.media_Id = 3 AND t.type_Descriptor NOT IN ('ActuatorThermostat', 'ThermostatSlave')", "x"))
             {
                 string[] at = product.Split('|');
                 string sql = "SELECT o.objet_Id, o.objet_TypeId, o.objet_Nom, o.objet_NbInstance, r.reference_Id, reference_description, ps.product_scs_DeviceModel, ps.product_scs_NbUnit, knc.ko_no_config_Value, k.ko_Value, k.ko_Id "
@@ -99,6 +99,25 @@ namespace Product_Configuration_Tool.Tests
             // A thermostat actuator's units (read by the heating type's ko) take their KO_NO_CONF the same way.
             Assert.DoesNotContain("", Column("SELECT knc.ko_no_config_Value FROM reference r JOIN type_has_reference thr ON thr.reference_Id = r.reference_Id JOIN type t ON t.type_Id = thr.type_Id "
                                              + "LEFT JOIN ko_no_config as knc ON knc.ko_no_config_Id = r.ko_no_config_Id WHERE t.type_Descriptor = 'ActuatorThermostat'", "ko_no_config_Value"));
+        }
+
+        // A thermostat slave gets its output through its object row (GetListOutput): BAC_AI/BAC_AV read every
+        // thermostat's first output. In SCS_CONF.RC its unit (ko by GetKoIdForType) is a model 6 KO_NO_CONF 144 for
+        // SYSTEM=3 and KO_TO_CONF 144 to take the values of its master's KO 95 unit, which carries index 90 for the
+        // slave count; the F430R3V10 unit of ko 11 gets its outputs used only as KO_NO_CONF 504, KO_TO_CONF 140.
+        [Fact]
+        public void ThermostatSlaveAndF430R3V10UnitsCarryWhatScsConfCompares()
+        {
+            Assert.Equal(new[] { "ThermostatSlave" }, Column("Select t.type_Descriptor FROM reference as r LEFT JOIN type_has_reference as thr ON thr.reference_Id = r.reference_Id LEFT JOIN type as t ON thr.type_Id = t.type_Id "
+                         + "LEFT JOIN objet_has_reference as ohr ON ohr.reference_Id = r.reference_Id LEFT JOIN objet as o ON ohr.object_Id = o.objet_Id WHERE reference_Ref='048773 THERMOSTAT SLAVE' AND object_Id!='' ORDER by t.type_Descriptor DESC LIMIT 0,1", "type_Descriptor"));
+            string slaveKo = Column("SELECT khknc.ko_Id FROM type as t INNER JOIN type_has_reference as thr ON thr.type_Id = t.type_Id INNER JOIN reference as r ON r.reference_Id = thr.reference_Id "
+                                    + "INNER JOIN ko_has_ko_no_config as khknc ON khknc.ko_no_config_Id = r.ko_no_config_Id WHERE t.type_Descriptor = 'ThermostatSlave'", "ko_Id").Single();
+            const string unit = "SELECT knc.ko_no_config_Value || '/' || k.ko_Value AS x FROM ko as k LEFT JOIN ko_has_ko_no_config as khknc ON khknc.ko_Id = k.ko_id LEFT JOIN ko_no_config as knc ON knc.ko_no_config_id = khknc.ko_no_config_Id WHERE k.ko_id=";
+            Assert.Equal("144/144", Column(unit + slaveKo, "x").Single());
+            Assert.Equal("95", Column("SELECT k.ko_Value FROM reference r JOIN objet_has_reference ohr ON ohr.reference_Id = r.reference_Id JOIN ko k ON k.ko_Id = ohr.ko_Id WHERE reference_Ref = 'KM4691' AND ohr.object_Id = 34", "ko_Value").Single());
+            Assert.Equal(new[] { "90" }, Column("SELECT p.* FROM objetOrKo_has_parametre as ohp LEFT JOIN parametre p ON ohp.parametre_Id= p.parametre_Id WHERE ohp.objet_Id =34 AND ko_Id = 44 AND p.IsModified=0", "parametre_Index"));
+            Assert.Equal("504/140", Column("SELECT knc.ko_no_config_Value || '/' || k.ko_Value AS x FROM reference as r LEFT JOIN product_scs as ps ON ps.product_scs_Id= r.product_scs_Id LEFT JOIN objet_has_reference as rhk ON rhk.reference_Id= r.reference_Id "
+                         + "LEFT JOIN ko_no_config as knc ON knc.ko_no_config_Id = r.ko_no_config_Id LEFT JOIN ko as k ON k.ko_Id = rhk.ko_Id WHERE reference_Ref = 'F430R3V10' AND k.description='Temperature Control 4 pipes fan coil actuator with 0-10V speed'", "x").Single());
         }
 
         // The transfer writes each OBI file from these properties, for every object a reference brings. The

@@ -143,7 +143,7 @@ INSERT INTO reference_has_ergonomie VALUES (1,168,71),(2,168,72);
 -- References named in the code for their kind: H4652 command (8 buttons '1'..'8', WD_AddScenario, WD_Report), F411/2 actuator, F411/2 Shutter, 002612 dimmer,
 -- KM4691 thermostat, the 048771 folder with its keycard, DND/MUR and GUI devices (FlexReference2ListOfDevices),
 -- 048773 THERMOSTAT SLAVE. Sensor, DND/MUR RFID, Luminosity and Probe: no reference in the code, placeholder names.
--- reference_Nb (units) and the ko_no_config values are placeholders, except 2 relays for F411/2 (F411/2 Shutter: 1 shutter)
+-- reference_Nb (units) and the ko_no_config values are placeholders (not the slave's 144), except 2 relays for F411/2 (F411/2 Shutter: 1 shutter)
 -- and H4652's 8: BuildingFile makes one input object per unit, its identifier the input at the same place.
 -- Every bus reference with an object names its product_scs model (the keycard holder the 048771 of its folder) and
 -- ko_no_config 4 (the DND/MUR one keeps 3, its parameters) for SCS_CONF.RC.
@@ -189,7 +189,7 @@ INSERT INTO ko VALUES (31,'31','DND/MUR indicator',1);
 INSERT INTO ko_no_config VALUES (1,'1'),(2,'144'),(3,'3');
 INSERT INTO ko_has_ko_no_config VALUES (30,1),(29,2),(31,3);
 -- SCS_CONF.RC units (FilesObiRc.2): the ko written as the unit's KO, ko_no_config 4 its KO when not configured.
--- Values are placeholders. ko_no_config 4 has no ko_has_ko_no_config row: these products bring no user settings.
+-- Values are placeholders but 44's 95 and 504 (FilesObiRc.6, .2 compare them). ko_no_config 4 and 5 have no ko_has_ko_no_config row: these products bring no user settings.
 INSERT INTO ko VALUES (40,'40','SCS command',1),(41,'41','SCS actuator',1),(42,'42','SCS dimmer',1),(43,'43','SCS shutter',1),(44,'95','SCS thermostat',1),
  (45,'45','SCS detection',1),(46,'46','SCS keycard',1),(47,'47','SCS luminosity',1),(48,'48','SCS temperature probe',1);
 INSERT INTO ko_no_config VALUES (4,'0'),(5,'504');

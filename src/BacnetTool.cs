@@ -803,7 +803,11 @@ namespace Product_Configuration_Tool
                             string maccomplete = DeviceDetected[i5].MacAdress;
                             // Eight characters are the last three byte groups, e.g.
                             // "00:11:22:33:44:55" gives "33:44:55". A device left without a
-                            // MacAdress throws here and the method returns false.
+                            // MacAdress is skipped.
+                            if (maccomplete == null)
+                            {
+                                continue;
+                            }
                             string mac8 = maccomplete.Substring(maccomplete.Length - 8);
 
                             if (MACadress == mac8)
@@ -986,9 +990,8 @@ namespace Product_Configuration_Tool
                     {
                         for (int i5 = 0; i5 < DeviceDetected.Length; i5++)
                         {
-                            // A device without a MacAdress throws here, and the method then
-                            // returns "".
-                            if (DeviceDetected[i5].MacAdress.ToUpper() == adressMacDec.ToUpper())
+                            // A device without a MacAdress is skipped.
+                            if (DeviceDetected[i5].MacAdress != null && DeviceDetected[i5].MacAdress.ToUpper() == adressMacDec.ToUpper())
                             {
                                 result = DeviceDetected[i5].IpDevice.Address.ToString();
                             }
@@ -1151,7 +1154,8 @@ namespace Product_Configuration_Tool
                             // stops at the first match.
                             result = "";
 
-                            if (DeviceDetected[i5].MacAdress.ToUpper() == adressMacDec.ToUpper())
+                            // A device without a MacAdress is skipped.
+                            if (DeviceDetected[i5].MacAdress != null && DeviceDetected[i5].MacAdress.ToUpper() == adressMacDec.ToUpper())
                             {
                                 // TypeRC 8 selects the small object set; any other value selects
                                 // the larger one.
@@ -1445,10 +1449,9 @@ namespace Product_Configuration_Tool
 
                 Decodage(Reponse, "scanconnection");
                 listDevice = DeviceDetected.ToList();
-                // Find returns a default BacnetDevice, with IpDevice null, when no MAC matches. A
-                // device lacking a MacAdress throws instead, leaving the empty device set at the
-                // start. Either way, WaitForConnection tries again.
-                theDeviceDetected = listDevice.Find(bd => bd.MacAdress.ToUpper() == macAddress.ToUpper());
+                // Find returns a default BacnetDevice, with IpDevice null, when no MAC matches.
+                // Devices lacking a MacAdress are skipped. WaitForConnection then tries again.
+                theDeviceDetected = listDevice.Find(bd => bd.MacAdress != null && bd.MacAdress.ToUpper() == macAddress.ToUpper());
             }
             catch (Exception ex)
             {

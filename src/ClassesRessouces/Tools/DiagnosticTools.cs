@@ -303,7 +303,7 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
                     adressServeur = _ipAdress;
 
                 // An address already held by the main window takes priority over the one passed
-                // in. With neither one, nothing is done.
+                // in. With neither one, nothing is done and false is returned.
                 if (MainWindow.AddressIp == "")
                 {
                     if (adressServeur != "")
@@ -314,6 +314,7 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
                     else
                     {
                         next = false;
+                        retour = false;
                     }
                 }
                 else
@@ -352,8 +353,9 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
                     B = MainWindow.listRoomController.room.peripherals[0].listOutput[1].choiceOfModeOfUse;
 
                     // Filled in parallel with listinput, so index i here is also index i in
-                    // traitementLigneBacnetInput. This list is never cleared, so a second
-                    // connection adds entries after the first ones.
+                    // traitementLigneBacnetInput. This list is cleared first, so a second
+                    // connection rebuilds it.
+                    listInputStateGiHiOccupied.Clear();
                     for (int i = 0; i < MainWindow.listRoomController.room.peripherals[0].listinput.Count; i++)
                         listInputStateGiHiOccupied.Add(MainWindow.listRoomController.room.peripherals[0].listinput[i].isOccupied);
 
@@ -397,6 +399,7 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
             catch (Exception e) 
             {
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, e, null);
+                retour = false;
             }
             return retour;
         }
@@ -727,8 +730,8 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
                                 // 00-11-22-33-44-55 becomes 00:11:22:33:44:55.
                                 mac = mac.Substring(0, 17).Replace("-", ":");
                                 // With search_mac set, only the device with that MAC gets an
-                                // address. Devices left without one make MacAdress.ToUpper throw
-                                // in the full-scan loop below.
+                                // address. Devices left without one never match in the
+                                // full-scan loop below.
                                 if (search_mac != null && search_mac != "")
                                 {
                                     if (search_mac.ToUpper() == mac.ToUpper())
@@ -743,7 +746,7 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
                     {
                         for (int y = 0; y < DeviceDetected.Length; y++)
                         {
-                            if (DeviceDetected[y].MacAdress.ToUpper() == adressMacDec.ToUpper())
+                            if (string.Equals(DeviceDetected[y].MacAdress, adressMacDec, StringComparison.OrdinalIgnoreCase))
                             {
                                 myIP_RC = DeviceDetected[y].IpDevice.Address.ToString();
                             }
@@ -1019,8 +1022,8 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
         /// Adds a status and a state for shutter output A or B. For Service mode, 0, 103 and 100
         /// map to positions 0, 1 and 2 of the Service list, and any other value maps to 1. For
         /// Shutter mode, 0, 100, 101, 102 and 103 map to 0 to 4 and set exactly one of the matching
-        /// flags; any other value counts as closed. In any other mode no state is added and the
-        /// lists fall out of step.
+        /// flags; any other value counts as closed. In any other mode state 0 is added so the
+        /// lists stay in step.
         /// </summary>
         public static void traitementLigneBacnetOutputShutter(string fileName, string choiceOfModeOfUse, string Sortie)
         {
@@ -1166,6 +1169,8 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
                         }
                     }
                 }
+                else
+                    listOutputsEtat.Add(0);
             }
             catch (Exception e) 
             {
@@ -1297,9 +1302,10 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
 
                         exist = middleFTP.UploadFileSYS(fileName, myIP_RC, MainWindow.user, MainWindow.password);
 
-                        // No address is set here; the reset goes to whatever address the static
-                        // telnet connection last held.
+                        // The address is set on the static telnet connection, so the reset goes
+                        // to the given controller.
                         MiddleTelnet telnet = new MiddleTelnet();
+                        MiddleTelnet.TelnetConnection.IPAdresse = myIP_RC;
                         telnet.Reset();
                         telnet.SuspendConnection();
                         middleFTP.MakePause(5000);

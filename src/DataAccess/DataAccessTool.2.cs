@@ -24,8 +24,12 @@ namespace Product_Configuration_Tool.DataAccess
             try
             {
                 // Every later step hangs off this new id. If creation fails, the wrapper returns
-                // -1 and the steps below still run against -1.
+                // -1 and nothing else is copied.
                 int newFlowControllerId = CreateFlowController(flowControllerToDuplicate.ElementName, spaceId, flowControllerToDuplicate.Note, flowControllerToDuplicate.TimeZone);
+                if (newFlowControllerId == -1)
+                {
+                    return;
+                }
 
                 // Thermostats whose actuator and pump links have been turned into list positions.
                 // They are resolved to new ids once the copies exist.
@@ -96,8 +100,7 @@ namespace Product_Configuration_Tool.DataAccess
                     foreach (int periphId in flowControllerToDuplicate.VirtualKeycard.listSensor)
                     {
                         // Unlike door contacts, sensors have no -5 case. An unknown id becomes -1
-                        // here, and indexing with -1 below throws, which ends the whole
-                        // duplication in the catch.
+                        // here, and it is dropped in the pass below.
                         int periphFlowControllerIndex = flowControllerToDuplicate.peripherals.ToList().FindIndex(p => p.peripheralId == periphId);
                         sensorList.Add(periphFlowControllerIndex);
                     }
@@ -133,14 +136,15 @@ namespace Product_Configuration_Tool.DataAccess
                     {
                         if (periphId == -5)
                             doorContactList.Add(-5);
-                        else
+                        else if (periphId != -1)
                             doorContactList.Add(listNewPeripheral[periphId].peripheralId);
                     }
                     flowControllerToDuplicate.VirtualKeycard.listDoorContact = doorContactList;
 
                     List<int> sensorList = new List<int>();
                     foreach (int periphId in flowControllerToDuplicate.VirtualKeycard.listSensor)
-                        sensorList.Add(listNewPeripheral[periphId].peripheralId);
+                        if (periphId != -1)
+                            sensorList.Add(listNewPeripheral[periphId].peripheralId);
                     flowControllerToDuplicate.VirtualKeycard.listSensor = sensorList;
 
                     // Written only after the ids are rewritten, so the new keycard points at the
@@ -154,10 +158,9 @@ namespace Product_Configuration_Tool.DataAccess
                     Peripheral theNewThermostat = new Peripheral();
                     theNewThermostat = listThermostatReformed[index];
 
-                    // The copied thermostat is found by name, and the first match wins. Two
-                    // thermostats with the same name both resolve to the first copy. A name not
-                    // found gives -1, and the indexer on the next line throws.
-                    int peripheralId = listNewPeripheral.FindIndex(p => p.info == theNewThermostat.info);
+                    // The copied thermostat sits at the same position as its source, which is
+                    // found by the source id still held here.
+                    int peripheralId = flowControllerToDuplicate.peripherals.FindIndex(p => p.peripheralId == theNewThermostat.peripheralId);
                     theNewThermostat.peripheralId = listNewPeripheral[peripheralId].peripheralId;
 
                     //Actuator

@@ -589,6 +589,7 @@ namespace Product_Configuration_Tool.DataAccess
                 }
 
                 //On effectue la requete de création des scenarios en bdd.
+                List<int> usedScenarioIds = GetSimpleScenarios(flowControllerId).ConvertAll(o => o.scenarioId);
                 CreateBulkScenario(scenariosClones);
                 //On récupère les scenarios ains créés en bdd.
                 List<AProject.Scenario> scenariosFromBdd = new List<AProject.Scenario>(GetScenarios(flowControllerId));
@@ -598,9 +599,10 @@ namespace Product_Configuration_Tool.DataAccess
                     //On recupere les scenarios a cloner.
                     AProject.Scenario scenarioToDuplicate = scenariosToDuplicate[i];
                     //On vérifie à quoi correspond chaque Scenario en bdd. Via recherche par comparaison de nom.
-                    AProject.Scenario scenarioClone = scenariosFromBdd.Find(o => o.name == scenarioToDuplicate.name);
+                    AProject.Scenario scenarioClone = scenariosFromBdd.Find(o => o.name == scenarioToDuplicate.name && !usedScenarioIds.Contains(o.scenarioId));
                     //On peut modifier les valeurs voulues du scenario cloné.
                     scenarioToDuplicate.scenarioId = scenarioClone.scenarioId;
+                    usedScenarioIds.Add(scenarioClone.scenarioId);
                     //ON recupere la liste des inputs selectionnes du scenario cloné
                     List<AProject.InputInstanceSelected> inputInstanceClone = new List<AProject.InputInstanceSelected>();
                     for (int j = 0; j < scenarioToDuplicate.selectedInputInstance.Count; j++)

@@ -730,9 +730,12 @@ namespace Product_Configuration_Tool.DataAccess
         {
             try
             {
-                // If creation fails, this returns -1, and every following duplicate call still
-                // runs with -1 as the owner id.
+                // If creation fails, this returns -1 and none of the attached objects are copied.
                 int flowControllerId = CreateFlowController(flowControllerToDuplicate.ElementName, spaceId, flowControllerToDuplicate.Note, flowControllerToDuplicate.TimeZone);
+                if (flowControllerId == -1)
+                {
+                    return;
+                }
                 foreach (Peripheral peripheralToDuplicate in flowControllerToDuplicate.peripherals)
                 {
                     DuplicatePeripheral(peripheralToDuplicate, flowControllerId, true);

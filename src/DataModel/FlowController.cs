@@ -60,10 +60,10 @@ namespace Product_Configuration_Tool.DataModel
             set
             {
                 _isOnline = value;
-                // The name raised here is "isOnline", lowercase, unlike the property IsOnline, so
-                // a binding to IsOnline does not refresh from this notification. Each set raises
+                // The name raised here is "IsOnline", matching the property IsOnline, so
+                // a binding to IsOnline refreshes from this notification. Each set raises
                 // it, even when the value has not changed.
-                OnPropertyChanged("isOnline");
+                OnPropertyChanged("IsOnline");
             }
         }
 

@@ -101,10 +101,11 @@ namespace Product_Configuration_Tool
                 command = connection.CreateCommand();
                 command.CommandText = cmdText;
                 connection.Open();
-                reader = command.ExecuteReader();
+                reader = command.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                reader = null;
                 App.managedError.Erreur(Priority_error.Priority_High, Code_error.CodeErreurGenerale, ex, command.CommandText);
             }
             return reader;
@@ -122,10 +123,11 @@ namespace Product_Configuration_Tool
                     command.Parameters.Add(parameter);
                 }
                 connection.Open();
-                reader = command.ExecuteReader();
+                reader = command.ExecuteReader(CommandBehavior.CloseConnection);
             }
             catch (Exception ex)
             {
+                reader = null;
                 App.managedError.Erreur(Priority_error.Priority_High, Code_error.CodeErreurGenerale, ex, command.CommandText);
             }
             return reader;
@@ -211,14 +213,16 @@ namespace Product_Configuration_Tool
                         command.ExecuteNonQuery();
 
                         result = System.Convert.ToInt32(command.Connection.LastInsertRowId);
+                        tran.Commit();
                     }
                     catch (Exception)
                     {
+                        result = -1;
                         tran.Rollback();
+                        throw;
                     }
                     finally
                     {
-                        tran.Commit();
                         command.Dispose();
                         conn.Close();
                         conn.Dispose();
@@ -286,14 +290,15 @@ namespace Product_Configuration_Tool
                     try
                     {
                         command.ExecuteNonQuery();
+                        tran.Commit();
                     }
                     catch (Exception)
                     {
                         tran.Rollback();
+                        throw;
                     }
                     finally
                     {
-                        tran.Commit();
                         command.Dispose();
                         conn.Close();
                         conn.Dispose();
@@ -366,12 +371,16 @@ namespace Product_Configuration_Tool
             List<int> idsReferences = new List<int>();
             SQLiteDataReader reader = Command("select reference_id from reference where reference_ref = @reference",
                 new List<SQLiteParameter> { new SQLiteParameter("@reference", reference ?? string.Empty) });
-            if (reader.HasRows)
+            if (reader != null && reader.HasRows)
             {
                 while (reader.Read())
                 {
                     idsReferences.Add(reader.GetInt32(0));
                 }
+            }
+            if (reader != null)
+            {
+                reader.Close();
             }
             if (!idsReferences.Any())
             {
@@ -389,12 +398,16 @@ namespace Product_Configuration_Tool
             string cmdText = "select reference_has_ergonomie_id from reference_has_ergonomie where reference_id = " +
                 referenceId + " and (ergonomie_id = " + EnableErgonomicId + " or ergonomie_id = " + DisableErgonomicId + ")";
             SQLiteDataReader reader = Command(cmdText);
-            if (reader.HasRows)
+            if (reader != null && reader.HasRows)
             {
                 while (reader.Read())
                 {
                     ergonomicIds.Add(reader.GetInt32(0));
                 }
+            }
+            if (reader != null)
+            {
+                reader.Close();
             }
             return ergonomicIds.Any();
         }

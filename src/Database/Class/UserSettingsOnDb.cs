@@ -78,6 +78,8 @@ namespace Product_Configuration_Tool.Database.Class
                         "INSERT INTO UserSettings(Element_Id, ParameterIndex, ParameterValue) VALUES (@Element_Id, @ParameterIndex, @ParameterValue)";
                     SQLiteCommand sqLiteCommand = _projectDatabase.SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+              try
+              {
               for (int i = 0; i < parameters.Count(); i++)
               {
                   // AddWithValue is called on every pass; this relies on a parameter with the same
@@ -87,6 +89,20 @@ namespace Product_Configuration_Tool.Database.Class
                   sqLiteCommand.Parameters.AddWithValue("@ParameterValue", parameters[i].parameterValue);
 
                   sqLiteCommand.ExecuteNonQuery();
+              }
+
+              }
+              catch
+              {
+              // A failed insert releases the connection opened for this batch, which rolls its
+              // rows back; a shared command stays open for its owner.
+              if (_projectDatabase.TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
+              {
+                  SQLiteConnection connection = sqLiteCommand.Connection;
+                  sqLiteCommand.Dispose();
+                  connection.Dispose();
+              }
+              throw;
               }
 
               // Must run even for an empty list so the transaction and connection are closed

@@ -319,6 +319,11 @@ namespace Product_Configuration_Tool
                 }
                 else
                 {
+                    if (threadTelnet.ThreadState != ThreadState.Unstarted)
+                    {
+                        threadTelnet = new Thread(new ThreadStart(ReadResponse));
+                        suspendThreadTelnet = false;
+                    }
                     threadTelnet.Start();
                     Console.WriteLine("--> Start thread telnet()...");
                 }

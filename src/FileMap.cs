@@ -3002,7 +3002,7 @@ namespace Product_Configuration_Tool
                         if (nameErgo == CONSTONOFF1BTN || nameErgo == CONSTONOFFDIM1BTN || nameErgo == CONSTUPSTOP1BTN || nameErgo == CONSTDOWNSTOP1BTN || nameErgo == CONSTDNDSTOP1BTN || nameErgo == CONSTMRSTOP1BTN || nameErgo.Contains(ACTION)
                             || nameErgo == CONSTCONFORTEVENT || nameErgo == CONSTCONFORT2EVENT || nameErgo == CONSTECOEVENT)
                         {
-                            if (link.selectedPosition.Contains("A") && tempProp2.objectName.Contains("A"))
+                            if (link.selectedPosition.Contains("A") && (tempProp2.objectName.EndsWith("_A") || tempProp2.objectName.Contains("_A_")))
                             {
                                 linkPropRef.Add(tempProp2);
                                 this.input.propertyIdentifier = tempProp2;

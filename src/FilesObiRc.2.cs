@@ -209,6 +209,7 @@ namespace Product_Configuration_Tool
 
                                                 if (reader2.HasRows)
                                                 {
+                                                    reader3.Read();
                                                     unitPart.NumberParameter = Convert.ToInt32(reader3["NbParam"]);
                                                     var listParameter = new param[Convert.ToInt32(reader3["NbParam"])];
                                                     int a = 0;
@@ -301,6 +302,7 @@ namespace Product_Configuration_Tool
                                                 else
                                                 {
                                                     unitPump.PeriphUnit.nbOfUnits = unitsCount;
+                                                    unitPump.PeriphUnit.unitOffset = item.unitOffest;
                                                 }
                                                 unitsCount++;
 
@@ -318,6 +320,7 @@ namespace Product_Configuration_Tool
 
                                                 if (reader2.HasRows)
                                                 {
+                                                    reader3.Read();
                                                     unitPump.NumberParameter = Convert.ToInt32(reader3["NbParam"]);
                                                     var listParameter = new param[Convert.ToInt32(reader3["NbParam"])];
                                                     int a = 0;
@@ -756,6 +759,7 @@ namespace Product_Configuration_Tool
 
                                                     unit.NumberParameter = nparam;
                                                     var listParameter = new param[nparam];
+                                                    paramsCount = 0;
 
 
                                                     while (reader2.Read())
@@ -917,6 +921,15 @@ namespace Product_Configuration_Tool
                                                                 param.indexParam = Convert.ToInt32(reader2["parametre_Index"]);
                                                                 param.writeFlag = 1;
                                                                 param.value = item.listObjectObi[0].listeProperties[8].value.ToString();
+                                                            }
+                                                            else
+                                                            {
+                                                                param.indexParam = Convert.ToInt32(reader2["parametre_Index"]);
+                                                                param.writeFlag = 1;
+                                                                param.value = GetUserSettingValueOrDefaultValueForPeripheral(
+                                                                    item.peripheralId,
+                                                                    param.indexParam,
+                                                                    (string)reader2["parametre_SetValue"]);
                                                             }
                                                         }
                                                         else if (adr.Equals(524) && item.type != PeripheralType.ThermostatSlave)// THERMOSTAT MASTER

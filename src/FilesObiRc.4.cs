@@ -202,11 +202,11 @@ namespace Product_Configuration_Tool
                                                         }
                                                         else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                         {
-                                                            // For instance 2, element3B is used even when only
-                                                            // 3A was found. In that case the index is -1 and the
-                                                            // lookup throws, which ends the build through the
-                                                            // catch.
-                                                            property.value = p.listinput[element3B].numInstance;
+                                                            // For instance 2, 3B is preferred over 3A.
+                                                            if (element3B != -1)
+                                                                property.value = p.listinput[element3B].numInstance;
+                                                            else
+                                                                property.value = p.listinput[element3A].numInstance;
                                                         }
                                                         else
                                                         {
@@ -368,7 +368,10 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        property.value = p.listinput[element3B].numInstance;
+                                                        if (element3B != -1)
+                                                            property.value = p.listinput[element3B].numInstance;
+                                                        else
+                                                            property.value = p.listinput[element3A].numInstance;
                                                     }
                                                     else
                                                     {
@@ -545,7 +548,10 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        property.value = p.listinput[element3B].numInstance;
+                                                        if (element3B != -1)
+                                                            property.value = p.listinput[element3B].numInstance;
+                                                        else
+                                                            property.value = p.listinput[element3A].numInstance;
                                                     }
                                                     else
                                                     {
@@ -692,7 +698,10 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        property.value = p.listinput[element3B].numInstance;
+                                                        if (element3B != -1)
+                                                            property.value = p.listinput[element3B].numInstance;
+                                                        else
+                                                            property.value = p.listinput[element3A].numInstance;
                                                     }
                                                     else
                                                     {
@@ -873,7 +882,10 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        property.value = p.listinput[element3B].numInstance;
+                                                        if (element3B != -1)
+                                                            property.value = p.listinput[element3B].numInstance;
+                                                        else
+                                                            property.value = p.listinput[element3A].numInstance;
                                                     }
                                                     else
                                                     {
@@ -1023,7 +1035,10 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        property.value = p.listinput[element3B].numInstance;
+                                                        if (element3B != -1)
+                                                            property.value = p.listinput[element3B].numInstance;
+                                                        else
+                                                            property.value = p.listinput[element3A].numInstance;
                                                     }
                                                     else
                                                     {

@@ -480,7 +480,7 @@ namespace Product_Configuration_Tool
                     {
                         file.WriteLine("SYSTEM=" + 7);
                     }
-                    else if (((product.productObjetModel == "6") && (product.units[0].koNoConf == "506")) || (product.productObjetModel == "6") && (product.units[0].koNoConf == "144") || product.productObjetModel == "5" || product.productObjetModel == "145" || product.productObjetModel == "144" || product.productObjetModel == "4" || product.productObjetModel == "21")
+                    else if (((product.productObjetModel == "6") && product.units.Length != 0 && (product.units[0].koNoConf == "506")) || (product.productObjetModel == "6") && product.units.Length != 0 && (product.units[0].koNoConf == "144") || product.productObjetModel == "5" || product.productObjetModel == "145" || product.productObjetModel == "144" || product.productObjetModel == "4" || product.productObjetModel == "21")
                     {
                         file.WriteLine("SYSTEM=" + 3);
                     }
@@ -517,7 +517,10 @@ namespace Product_Configuration_Tool
                         if (peripheral.type.IsThermostatSlave() && u.KoToConf == "144")
                         {
                             var unitThermoMaster = GetUnitsOfThermostatMaster(listProduct, peripheral);                           
-                            productUnit = GetUnitFromThermostatMaster(u, unitThermoMaster);
+                            if (unitThermoMaster != null)
+                            {
+                                productUnit = GetUnitFromThermostatMaster(u, unitThermoMaster);
+                            }
                         }
 
                         // Units without an address are skipped. UNIT_NUMBER above still counts

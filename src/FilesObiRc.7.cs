@@ -426,7 +426,7 @@ namespace Product_Configuration_Tool
 
                             //Get Id linked with the last element insert in the Database
                             objectScs.objectSCSId = id;
-                            objectScs.peripheralId = MainWindow.listRoomController.room.peripherals[0].peripheralId;
+                            objectScs.peripheralId = peripheral.peripheralId;
 
                             for (int j = 0; j < objectScs.listeProperties.Count; j++)
                             {
@@ -1090,16 +1090,8 @@ namespace Product_Configuration_Tool
 
             try
             {
-                //Calculate how many day in x week
-                int term = 0;
-
-                //Is the first day is a sunday don't calculate 1 time
-                if (theDay != 0)
-                {
-                    term = 1;
-                }
-
-                for (int week = term; week < nbWeek; week++)
+                //Calculate how many day in x week; the first Sunday already counts as the first week
+                for (int week = 1; week < nbWeek; week++)
                 {
                     // A week is added only while the next Sunday is still at least a week before
                     // the month end. So a week number of 5 ("last") stays inside the month.
@@ -1130,7 +1122,7 @@ namespace Product_Configuration_Tool
             {
                 // Turns the Sunday offset into a calendar day. Sunday adds 1 (offset 29 becomes
                 // the 30th), and other days add their distance from the previous Sunday plus 1.
-                // Saturday maps to 1, the same as Sunday.
+                // Saturday adds 7.
                 switch (theDay)
                 {
                     case DayOfWeek.Monday:
@@ -1149,7 +1141,7 @@ namespace Product_Configuration_Tool
                         value = 6;
                         break;
                     case DayOfWeek.Saturday:
-                        value = 1;
+                        value = 7;
                         break;
                     case DayOfWeek.Sunday:
                         value = 1;

@@ -16,7 +16,7 @@ namespace Product_Configuration_Tool
         {
             // FileMode.Open requires the file to exist. Exceptions propagate to the caller, unlike
             // the SHA-1 variant.
-            FileStream file = new FileStream(fileName, FileMode.Open);
+            FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             MD5 md5 = new MD5CryptoServiceProvider();
             byte[] retVal = md5.ComputeHash(file);
             file.Close();
@@ -39,7 +39,7 @@ namespace Product_Configuration_Tool
 
             try
             {
-                FileStream file = new FileStream(fileName, FileMode.Open);
+                FileStream file = new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 SHA1 sha1 = new SHA1CryptoServiceProvider();
 
                 byte[] retVal = sha1.ComputeHash(file);

@@ -277,12 +277,13 @@ namespace Product_Configuration_Tool
                     XmlElement eltListFlowController = (XmlElement)eltSpace.AppendChild(doc.CreateElement("ListFlowController"));
                     foreach (FlowController room in space.FlowControllers)
                     {
-                        // Rooms under building-level spaces are written as "Space" elements and
-                        // without TimeZone. ImportSpaceFromXmlToCollection reads room nodes
+                        // Rooms under building-level spaces are written as "Space" elements.
+                        // ImportSpaceFromXmlToCollection reads room nodes
                         // without checking their name and treats TimeZone as optional.
                         XmlElement eltRoom = (XmlElement)eltListFlowController.AppendChild(doc.CreateElement("Space"));
                         eltRoom.SetAttribute("Name", room.ElementName);
                         eltRoom.SetAttribute("Comment", room.Note);
+                        eltRoom.SetAttribute("TimeZone", room.TimeZone);
 
                         #region Export of peripherals 
                         XmlElement eltListPeripheral = (XmlElement)eltRoom.AppendChild(doc.CreateElement("ListPeripheral"));

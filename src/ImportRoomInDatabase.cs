@@ -46,7 +46,7 @@ namespace Product_Configuration_Tool
                 if (_currImportedCount != value)
                 {
                     _currImportedCount = value;
-                    OnCounterChanged(this, new PropertyChangedEventArgs("currImportedCount"));
+                    OnCounterChanged(this, new PropertyChangedEventArgs("CurrentImportedCount"));
                 }
             }
         }

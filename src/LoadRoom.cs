@@ -45,7 +45,7 @@ namespace Product_Configuration_Tool
 					if (peripheral.media == MediaType.ROOMCONTROLLER && peripheral.listObjectObi.Count == 0 && peripheral.listOutput.Count == 0 && peripheral.listinput.Count == 0 && peripheral.listPositionInRc.Count == 0)
 					{
 						peripheral = this.BuildRoomControllerInitialContext(peripheral);
-						MainWindow.listRoomController.room.peripherals[0] = peripheral;
+						MainWindow.listRoomController.room.peripherals[MainWindow.listRoomController.room.peripherals.Count - 1] = peripheral;
 					}
 					if (peripheral.media != MediaType.ROOMCONTROLLER)
 					{

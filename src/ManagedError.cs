@@ -118,8 +118,7 @@ namespace Product_Configuration_Tool
                     }
                     strException = StringClass.RemoveReturnCarriage(exception.Message);
 
-                    // Priority_Normal matches no case, so it writes at most the header line and
-                    // shows nothing.
+                    // Priority_Normal is handled like Priority_Low.
                     switch (priority)
                     {
                         // The field order must follow the header: the message goes under "Error
@@ -137,6 +136,7 @@ namespace Product_Configuration_Tool
 
                             break;
 
+                        case Priority_error.Priority_Normal:
                         case Priority_error.Priority_Low: //write data error in log file and the app different ways 
 
                             sw.WriteLine(EnumClass.GetEnumDescription(priority) + ";" +

@@ -270,8 +270,7 @@ namespace Product_Configuration_Tool
 
                 //Upload local files on server via FTP
                 ftpdrv.ChangeDir(@"/SYS/");
-                UploadSYS(file);
-                isFilesUploaded = true;
+                isFilesUploaded = UploadSYS(file);
                 ftpdrv.ChangeDir(@"/APPLI/");
 
                 MakePause(1000);

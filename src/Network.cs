@@ -72,9 +72,9 @@ namespace Product_Configuration_Tool
                     GetFirstInterface(networkInterfaces, out listInterfaces);
                 }
 
-                // A null IPAdress also passes this test, so a matched adapter without IPv4 can
-                // overwrite ipAddress with null.
-                if (listInterfaces.IPAdress != "")
+                // A null or empty IPAdress fails this test, so ipAddress is only overwritten
+                // when an IPv4 address was found.
+                if (!String.IsNullOrEmpty(listInterfaces.IPAdress))
                 {
                     BacnetTool.ipAddress = listInterfaces.IPAdress;
                     MainWindow.listRoomController.interfaceSelected = listInterfaces.Name;
@@ -95,20 +95,26 @@ namespace Product_Configuration_Tool
             an_Interface = new WD_UpdateParameters.Interfaces();
             try
             {
-                // Only the first adapter in the list is examined; if it is not wired or wireless,
-                // or is Bluetooth, the result stays empty and nothing is saved. An empty adapter
+                // The first wired or wireless adapter that is not Bluetooth is examined; if there
+                // is none, the result stays empty and nothing is saved. An empty adapter
                 // array throws here and is reported by the catch.
-                adapters[0].GetIPProperties();
+                int first = Array.FindIndex(adapters, a => (a.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || a.NetworkInterfaceType == NetworkInterfaceType.Ethernet)
+                    && a.Description.IndexOf("bluetooth", StringComparison.OrdinalIgnoreCase) < 0);
+                if (first < 0)
+                {
+                    first = 0;
+                }
+                adapters[first].GetIPProperties();
 
-                if (adapters[0].NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || adapters[0].NetworkInterfaceType == NetworkInterfaceType.Ethernet)
+                if (adapters[first].NetworkInterfaceType == NetworkInterfaceType.Wireless80211 || adapters[first].NetworkInterfaceType == NetworkInterfaceType.Ethernet)
                 {
                     // Bluetooth network adapters can report an Ethernet type, so they are excluded
                     // by description.
-                    if (adapters[0].Description.IndexOf("bluetooth", StringComparison.OrdinalIgnoreCase) < 0)
+                    if (adapters[first].Description.IndexOf("bluetooth", StringComparison.OrdinalIgnoreCase) < 0)
                     {
-                        an_Interface.Name = adapters[0].Description;
+                        an_Interface.Name = adapters[first].Description;
 
-                        foreach (UnicastIPAddressInformation ip in adapters[0].GetIPProperties().UnicastAddresses)
+                        foreach (UnicastIPAddressInformation ip in adapters[first].GetIPProperties().UnicastAddresses)
                         {
                             if (ip.Address.AddressFamily == AddressFamily.InterNetwork)
                             {

@@ -695,7 +695,7 @@ namespace Product_Configuration_Tool
                     // info as the supervision key.
                     MainWindow.listRoomController.supervision.DeleteSupervisionIfDeletePeriphOrScenario(MainWindow.listRoomController.room.peripherals[indexperiph].info);
                     if (MainWindow.listRoomController.room.peripherals[indexperiph].reference == "003844" || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "F411/4"
-                                                                                                          || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "003844 Shutter" || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "003844 Shutter"
+                                                                                                          || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "003844 Shutter" || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "F411/4 Shutter"
                                                                                                           || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "003842" || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "003842 Shutter"
                                                                                                           || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "F411/2 Shutter"
                                                                                                           || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "F411/2" || MainWindow.listRoomController.room.peripherals[indexperiph].reference == "F411U2"
@@ -889,11 +889,14 @@ namespace Product_Configuration_Tool
                         DataAccessTool.DeleteVirtualKeycard(MainWindow.listRoomController.room.VirtualKeycard.idVitualKeycard);
                         MainWindow.listRoomController.room.VirtualKeycard = new VitualKeycard();
 
-                        WD_ModuleHotel theModuleHotel = new WD_ModuleHotel();
-                        theModuleHotel.DeleteLinkVirtualKeycard();
+                        System.Windows.Application.Current.Dispatcher.Invoke(() =>
+                        {
+                            WD_ModuleHotel theModuleHotel = new WD_ModuleHotel();
+                            theModuleHotel.DeleteLinkVirtualKeycard();
 
-                        MainWindow.listRoomController.menu.stepsForARoom.validationConfig();
-                        MainWindow.listRoomController.menu.stepsForARoom.ScenarioSelected();
+                            MainWindow.listRoomController.menu.stepsForARoom.validationConfig();
+                            MainWindow.listRoomController.menu.stepsForARoom.ScenarioSelected();
+                        });
                     }
                 }
             }
@@ -1404,9 +1407,16 @@ namespace Product_Configuration_Tool
                         }
                         if (soSList.Count != 0)
                         {
-                            scenario = new Scenario { scenarioId = scen.scenarioId, ergonomics = scen.ergonomics, selectedInputInstance = scen.selectedInputInstance, scenarioOutputs = scen.scenarioOutputs, scenarioScenes = soSList, name = scen.name, selectedPosition = scen.selectedPosition, indexPeripheral = scen.indexPeripheral };
+                            scenario = new Scenario { scenarioId = scen.scenarioId, ergonomics = scen.ergonomics, selectedInputInstance = scen.selectedInputInstance, scenarioOutputs = soList, scenarioScenes = soSList, name = scen.name, selectedPosition = scen.selectedPosition, indexPeripheral = scen.indexPeripheral };
 
-                            lscenario.Add(scenario);
+                            if (soList.Count != 0)
+                            {
+                                lscenario[lscenario.Count - 1] = scenario;
+                            }
+                            else
+                            {
+                                lscenario.Add(scenario);
+                            }
                         }
                         else
                         {

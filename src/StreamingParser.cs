@@ -34,13 +34,20 @@ namespace Product_Configuration_Tool
             _fileName = fileName;
             _importSpaceMethod = importSpaceMethod ??
                     throw new ArgumentNullException("importSpaceMethod");
-            // The reader is created here and is never disposed by this class, so the file stays
-            // open for the parser's lifetime.
+            // The reader is created here and is disposed once parsing ends or the initial read fails.
             _reader = XmlReader.Create(_fileName);
             // Consumes the document up to and including the Project start tag, so ParseProjectFile
             // continues from the project's children. If no Project tag exists, the reader reaches
             // the end and parsing returns an empty project.
-            GetProjectAttributes();
+            try
+            {
+                GetProjectAttributes();
+            }
+            catch
+            {
+                _reader.Dispose();
+                throw;
+            }
         }
 
 
@@ -87,16 +94,23 @@ namespace Product_Configuration_Tool
             // reader is forward-only, so a second call finds nothing left to read.
             _project.Buildings = new System.Collections.ObjectModel.ObservableCollection<Building>();
 
-            while (_reader.Read())
+            try
             {
-                if (_reader.NodeType == XmlNodeType.Element)
+                while (_reader.Read())
                 {
-                    processOpeningTag();
+                    if (_reader.NodeType == XmlNodeType.Element)
+                    {
+                        processOpeningTag();
+                    }
+                    else if (_reader.NodeType == XmlNodeType.EndElement)
+                    {
+                        processClosingTag();
+                    }
                 }
-                else if (_reader.NodeType == XmlNodeType.EndElement)
-                {
-                    processClosingTag();
-                }
+            }
+            finally
+            {
+                _reader.Dispose();
             }
 
             streamingParserStopWatch.printTotal("At the end of ParseProjectFile");
@@ -211,9 +225,9 @@ namespace Product_Configuration_Tool
         private int CountFlowControllers(XmlNode spaceNode)
         {
             // Counts the children of the Space node's first child only; a Space with no child
-            // nodes throws here, and text or comment nodes under that child are counted as flow
+            // nodes counts zero, and text or comment nodes under that child are counted as flow
             // controllers too.
-            return spaceNode.ChildNodes[0].ChildNodes.Count;
+            return spaceNode.HasChildNodes ? spaceNode.ChildNodes[0].ChildNodes.Count : 0;
         }
 
 

@@ -2003,6 +2003,7 @@ namespace Product_Configuration_Tool
                         {
                             line = new MAP_DATA_LINE();
                             uint nbParameter = Convert.ToUInt32(result2["troc_Value"]);
+                            uint trocValueProperty = trocValue;
                             string choicePriority = "";
 
                             fileMap.GetPriority(out choicePriority, scene.setting.priority);
@@ -2024,15 +2025,14 @@ namespace Product_Configuration_Tool
                               || result2["propriete_Nom"].ToString().Equals("PROP_SCS_THERMOSTAT_INT_MODE_CDE"))
                             {
                                 // For the listed level and state properties, the database default
-                                // replaces the troc worked out above. Because trocValue is not
-                                // reset inside this loop, the properties read after one of these
-                                // also use that default.
-                                trocValue = Convert.ToUInt32(result2["ergonomie_has_propriete_DefaultValue"].ToString());
+                                // replaces the troc worked out above, for this property only.
+                                // The properties read after one of these keep the scene's troc.
+                                trocValueProperty = Convert.ToUInt32(result2["ergonomie_has_propriete_DefaultValue"].ToString());
                             }
 
                             // The argument order here is: parameter count from troc_Value,
                             // priority, then the troc value.
-                            deviceObject.TrocGeneratorBdd(out trocGenerator, nbParameter, priority, trocValue);
+                            deviceObject.TrocGeneratorBdd(out trocGenerator, nbParameter, priority, trocValueProperty);
 
                             output.trocValue = trocGenerator;
 

@@ -379,8 +379,8 @@ namespace Product_Configuration_Tool
             // differ from the stored text. ToUpper is called on the lookup result, so these three
             // lookups must return a string.
             labelNameAccess = Translator.Translate("UI_Label", "IDS_ACCESS").ToUpper();
-            labelNameAssistance = Translator.Translate("UI_Label", "IDS_SYSTEM").ToUpper();
-            labelNameSystem = Translator.Translate("UI_Label", "IDS_ASSISTANCE").ToUpper();
+            labelNameAssistance = Translator.Translate("UI_Label", "IDS_ASSISTANCE").ToUpper();
+            labelNameSystem = Translator.Translate("UI_Label", "IDS_SYSTEM").ToUpper();
 
             // The five step captions are assigned out of order, which has no effect: each key is
             // independent.
@@ -493,8 +493,8 @@ namespace Product_Configuration_Tool
             labelTimeBetween = Translator.Translate("UI_Label", "IDS_TIMEBETWEEN");
             // The head sensitivity labels take the keys as written here. Changing one key does not
             // touch the other field.
-            labelHead1Sensitivity = Translator.Translate("UI_Label", "IDS_HEAD12SENSITIVITY");
-            labelHead2Sensitivity = Translator.Translate("UI_Label", "IDS_HEAD1SENSITIVITY");
+            labelHead1Sensitivity = Translator.Translate("UI_Label", "IDS_HEAD1SENSITIVITY");
+            labelHead2Sensitivity = Translator.Translate("UI_Label", "IDS_HEAD12SENSITIVITY");
             labelScheme = Translator.Translate("UI_Label", "IDS_SCHEME");
             labelLoadType = Translator.Translate("UI_Label", "IDS_LOADTYPE");
             labelInsertTime = Translator.Translate("UI_Label", "IDS_INSERTTIME");

@@ -799,9 +799,15 @@ namespace Product_Configuration_Tool.UC.Configuration.Avanced
                 // through information.LoadMap.
                 if (File.Exists(fileName) && fileName.Contains(".BIN"))
                 {
-                    // The stored advanced links of this room are removed before the file is read,
-                    // so they are gone even if parsing fails part way through.
-                    DataAccess.DataAccessTool.DeleteAdvancedLinksInFlowController(MainWindow.listRoomController.room.ElementId);     
+                    // The stored advanced links of this room are queued for deletion before the
+                    // file is read, so UpdateMap removes them only when the user finishes.
+                    foreach (var stored in listLineOnLoading)
+                    {
+                        if (stored.advancedLinkId != 0 && !listLineToDelete.Any(l => l.advancedLinkId == stored.advancedLinkId))
+                        {
+                            listLineToDelete.Add(stored);
+                        }
+                    }
                     
                     byte[] text = File.ReadAllBytes(fileName);
                     

@@ -168,7 +168,7 @@ namespace Product_Configuration_Tool.UC.Configuration
             try
             {
                 // Pour la première tâche
-                if (MainWindow.listRoomController.room.peripherals[0].id.LongCount() == 17)
+                if (MainWindow.listRoomController.room.peripherals[0].id?.LongCount() == 17)
                 {
                     IdRoom.LA_StepState.Content = MainWindow.translatorManager.translatorManagerVariables.complete.name;
                 }
@@ -444,7 +444,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                 // The three pairs sit at offsets 9, 12 and 15, two characters each. For a
                 // 17-character id "AA:BB:CC:DD:EE:FF", that gives "DD", "EE" and "FF". Any other
                 // length leaves the three fields empty.
-                if (MainWindow.listRoomController.room.peripherals[0].id.LongCount() == 17)
+                if (MainWindow.listRoomController.room.peripherals[0].id?.LongCount() == 17)
                 {
                     data.TheIdRoomControllerMac1 = MainWindow.listRoomController.room.peripherals[0].id.Substring(9, 2);
                     data.TheIdRoomControllerMac2 = MainWindow.listRoomController.room.peripherals[0].id.Substring(12, 2);

@@ -1838,7 +1838,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                         tempModuleValueSupervision = module;
                         tempModuleValueSupervision.value = null;
                         tempModuleValueSupervision.modeName = SupervisionStruct.ModuleSupervision.greenSensitiveRc;
-                        listtempModuleValueSupervision.Add(tempModuleValueSupervision);
+                        AddOrReplaceTempModuleValueSupervision();
                     }
                     else if (aSupervision.Label == MainWindow.translatorManager.translatorManagerLabels.supervisionRoomService)
                     {
@@ -1846,7 +1846,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                         tempModuleValueSupervision = module;
                         tempModuleValueSupervision.value = null;
                         tempModuleValueSupervision.modeName = SupervisionStruct.ModuleSupervision.roomServiceScs;
-                        listtempModuleValueSupervision.Add(tempModuleValueSupervision);
+                        AddOrReplaceTempModuleValueSupervision();
                     }
                     else if (aSupervision.Label == MainWindow.translatorManager.translatorManagerLabels.supervisionSOSAlarm)
                     {
@@ -1854,13 +1854,26 @@ namespace Product_Configuration_Tool.UC.Configuration
                         tempModuleValueSupervision = module;
                         tempModuleValueSupervision.value = null;
                         tempModuleValueSupervision.modeName = SupervisionStruct.ModuleSupervision.alarmeSosScs;
-                        listtempModuleValueSupervision.Add(tempModuleValueSupervision);
+                        AddOrReplaceTempModuleValueSupervision();
                     }
                 }
             }
             catch (Exception ex)
             {
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, ex);
+            }
+        }
+
+        private void AddOrReplaceTempModuleValueSupervision()
+        {
+            int index = listtempModuleValueSupervision.FindIndex(mod => mod.modeName == tempModuleValueSupervision.modeName);
+            if (index == -1)
+            {
+                listtempModuleValueSupervision.Add(tempModuleValueSupervision);
+            }
+            else
+            {
+                listtempModuleValueSupervision[index] = tempModuleValueSupervision;
             }
         }
 

@@ -143,6 +143,10 @@ namespace Product_Configuration_Tool.UC.List
 				CreateNextButtonPagination();
 
 				//case your on diffrent page and view refresh
+				if (_currentPageIndex >= _totalPages)
+				{
+					_currentPageIndex = (int)_totalPages - 1;
+				}
 				if (_currentPageIndex != 0)
 				{
 					// A non-zero page is kept by writing the styles directly instead of through

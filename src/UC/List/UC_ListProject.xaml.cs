@@ -32,8 +32,7 @@ namespace Product_Configuration_Tool.UC.List
         private ObservableCollection<Projet> _ProjetCollection = new ObservableCollection<Projet>();
         /// <summary>
         /// Project id shared by the duplicate, export and device description handlers. The export
-        /// worker reads this field rather than the id it is passed, so it must not change while an
-        /// export runs.
+        /// worker uses the id it is passed rather than this field.
         /// </summary>
         private int _SelectedProjectId;
         private ImportExportProject exportClass = new ImportExportProject();
@@ -545,13 +544,13 @@ namespace Product_Configuration_Tool.UC.List
             try
             {
                 List<Object> arg_list = e.Argument as List<Object>;
-                // The cast checks that slot 1 holds an int. The id actually used is the field.
-                _ = (int)arg_list[1];
-                Collection<FlowController> totalFlowControllerCount2 = DataAccessTool.GetFlowControllerListInProject(this._SelectedProjectId);
+                // Slot 1 holds the project id captured when the export was started.
+                int projectId = (int)arg_list[1];
+                Collection<FlowController> totalFlowControllerCount2 = DataAccessTool.GetFlowControllerListInProject(projectId);
                 this.totalFlowControllerCount = totalFlowControllerCount2.Count;
                 // Reset so the export percentage counts from zero.
                 DataAccess.DataAccessTool.ConfigurationCount = 0;
-                Projet project = DataAccess.DataAccessTool.GetProjectFullConfiguration(_SelectedProjectId);
+                Projet project = DataAccess.DataAccessTool.GetProjectFullConfiguration(projectId);
                 // The completion handler expects "Ok" or "Fail". If an exception occurs, e.Result
                 // stays null.
                 e.Result = exportClass.ExportProject((string)arg_list[0], project, (string)arg_list[2]);

@@ -34,7 +34,7 @@ namespace Product_Configuration_Tool.UC.SystemConfiguration.Management
                 // out of the constructor, which has no catch.
                 if(MainWindow.listRoomController.room.peripherals[0].id != null)
                 {
-                    if (MainWindow.listRoomController.room.peripherals[0].id.ToString() != "" && MainWindow.listRoomController.systemManagement.bacnetInstance != 0)
+                    if (MainWindow.listRoomController.room.peripherals[0].id.ToString() != "" && MainWindow.listRoomController.room.peripherals[0].id != "00:04:74:::" && MainWindow.listRoomController.systemManagement.bacnetInstance == 0)
                     {
                         //on initialise le numéro d'instance en fonction de la dernière partie du a MAC du changeover. l'id du changeover se trouve toujours à la position 0 dans la liste des peripheriques
 

@@ -641,7 +641,7 @@ namespace Product_Configuration_Tool.UC.Tools.Configuration
                                         //Test pour savoir si le périphérique possède des positions dans le RC0
                                         if (MainWindow.listRoomController.room.peripherals[p.indexPeripheral].listPositionInRc.Any())
                                         {
-                                            indexOutput = MainWindow.listRoomController.room.peripherals[p.indexPeripheral].listPositionInRc.FindIndex(Inst => Inst.name == listInstanceRC0[k].name);
+                                            indexOutput = MainWindow.listRoomController.room.peripherals[p.indexPeripheral].listPositionInRc.FindIndex(Inst => Inst.name == p.listPositionInRc[k].name);
                                         }
                                         else
                                         {
@@ -878,7 +878,7 @@ namespace Product_Configuration_Tool.UC.Tools.Configuration
                 {
                     if (isStateMode)
                     {
-                        IEnumerable<ScenarioScene> enablingScenarios = scenarios.Where(i => i.nameIdsState.ToUpper() == "IDS_DISABLE" || i.nameIdsState.ToUpper() == "IDS_ENABLE");
+                        IEnumerable<ScenarioScene> enablingScenarios = scenarios.Where(i => i.nameIdsState != null && (i.nameIdsState.ToUpper() == "IDS_DISABLE" || i.nameIdsState.ToUpper() == "IDS_ENABLE"));
                         if (enablingScenarios.Any())
                         {
                             return listScene.IndexOf(enablingScenarios.First());
@@ -886,7 +886,7 @@ namespace Product_Configuration_Tool.UC.Tools.Configuration
                     }
                     else
                     {
-                        IEnumerable<ScenarioScene> activationScenarios = scenarios.Where(i => i.nameIdsState.ToUpper() != "IDS_DISABLE" && i.nameIdsState.ToUpper() != "IDS_ENABLE");
+                        IEnumerable<ScenarioScene> activationScenarios = scenarios.Where(i => i.nameIdsState == null || (i.nameIdsState.ToUpper() != "IDS_DISABLE" && i.nameIdsState.ToUpper() != "IDS_ENABLE"));
                         if (activationScenarios.Any())
                         {
                             return listScene.IndexOf(activationScenarios.First());

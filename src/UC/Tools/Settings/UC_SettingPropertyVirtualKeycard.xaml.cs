@@ -108,6 +108,7 @@ namespace Product_Configuration_Tool.UC.Tools.Settings
                 ActiveTextBoxTempo();
 
                 // Pour les comboBox sensor on remet la listSensorAvailable a jour
+                InitialisationListSensorUsedNotUsed();
                 InitialiseCBListSensor();
                 ActiveComboSensor();
             }
@@ -186,7 +187,9 @@ namespace Product_Configuration_Tool.UC.Tools.Settings
         {
             try
             {
+                CK_ActiveVirtual.Checked -= CK_ActiveVirtual_Checked;
                 CK_ActiveVirtual.IsChecked = true;
+                CK_ActiveVirtual.Checked += CK_ActiveVirtual_Checked;
                 WarningVK.CloseWindow();
             }
             catch (Exception ex)

@@ -53,22 +53,42 @@ namespace Product_Configuration_Tool.UC
         }
         private void UpdateInstallation(object sender, RoutedEventArgs e)
         {
+            Window owner = null;
+            Brush previousBackground = null;
+            double previousOpacity = 1.0;
+            IntPtr mainHandle = IntPtr.Zero;
             try
             {
                 this.Focus();
                 // The owner window is darkened and the main window disabled so the user can do
                 // nothing else while the update is installed.
                 windowsMessage.Owner = Window.GetWindow(MainWindow.listRoomController);
+                owner = windowsMessage.Owner;
+                previousBackground = owner.Background;
+                previousOpacity = owner.Opacity;
                 windowsMessage.Owner.Background = (Brush)bc.ConvertFrom("#000000");
                 windowsMessage.Owner.Opacity = 0.6;
-                // The main window is never re-enabled here, so it stays locked if
+                // The main window is re-enabled and the owner restored if
                 // UpdateInstallation returns or throws.
-                MouseUtilities.SetWindowEnabled(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, false);
+                mainHandle = System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle;
+                MouseUtilities.SetWindowEnabled(mainHandle, false);
                 updater.UpdateInstallation();
             }
             catch (Exception exp)
             {
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Normal, ManagedError.Code_error.CodeErreurGenerale, exp);
+            }
+            finally
+            {
+                if (mainHandle != IntPtr.Zero)
+                {
+                    MouseUtilities.SetWindowEnabled(mainHandle, true);
+                }
+                if (owner != null)
+                {
+                    owner.Background = previousBackground;
+                    owner.Opacity = previousOpacity;
+                }
             }
         }
 

@@ -25,6 +25,7 @@ namespace Product_Configuration_Tool.UC
         private WD_Message windowsMessage;
         private bool isSavedNeeded = false;
         private string defaultRoomControllerPrefix = "RC IP ";
+        private TreeViewItem addControllerRoomItem;
 
         public event RoutedEventHandler SaveNeeded;
         public delegate void ProjectTreeViewEventHandler(string text, string datatype, out bool isAlreadyExisting);
@@ -503,13 +504,14 @@ namespace Product_Configuration_Tool.UC
 
         #region Handle Room Controller
         /// <summary>
-        /// The Add button sits inside each room's template, but BT_Ok_Click reads the room from the
-        /// tree's SelectedItem, not from the room whose button was clicked.
+        /// The Add button sits inside each room's template, and BT_Ok_Click uses the room whose
+        /// button was clicked.
         /// </summary>
         private void BT_AddRoomController_Click(object sender, RoutedEventArgs e)
         {
             try
             {
+                addControllerRoomItem = GetTreeViewItemContainer(sender as UIElement);
                 wdAddRoomController = new WD_AddRoomController();
                 wdAddRoomController.BT_Cancel.Click += new RoutedEventHandler(BT_Cancel_Click);
                 wdAddRoomController.BT_Ok.Click += new RoutedEventHandler(BT_Ok_Click);
@@ -530,7 +532,7 @@ namespace Product_Configuration_Tool.UC
                 if (wdAddRoomController.CB_Reference.Text == EnumClass.GetEnumDescription(RoomControllerReference.RCIP_12) ||
                     wdAddRoomController.CB_Reference.Text == EnumClass.GetEnumDescription(RoomControllerReference.RCIP_8))
                 {
-                    Space currentRoom = MainWindow.treeProject.TV_TreeProject.SelectedItem as Space;
+                    Space currentRoom = addControllerRoomItem.Header as Space;
                     var count = MainWindow.listRoomController.RoomControllerCollection.Count;
                     // The default name is built from the "RC IP " prefix and the current project.
                     // The flow controller row is written first, because its id becomes the room
@@ -550,7 +552,7 @@ namespace Product_Configuration_Tool.UC
                     // The controller is added to the room's collection, and that collection is the
                     // room's child list in the tree.
                     currentRoom.AddFlowController(newFlowController);
-                    MainWindow.treeProject.ExpandSelectedTreeViewItem(true);
+                    addControllerRoomItem.IsExpanded = true;
                     MainWindow.treeProject.IsSavedNeeded = true;
                     MainWindow.listRoomController.AddPeripheral(rc);
                     wdAddRoomController.CloseWindow();
@@ -1000,12 +1002,8 @@ namespace Product_Configuration_Tool.UC
                 FlowController FlowController = (FlowController)((Button)sender).DataContext;
                 DataAccessTool.DeleteFlowControllerTreeData(FlowController.ElementId);
                 DataAccessTool.UpdateDateInProjet(MainWindow.SelectedProjectId);
-                FrameworkElement selectedElement = MainWindow.treeProject.SelectedTreeViewItem as FrameworkElement;
-                // The owning room is found from the selected container's visual parent, so the
-                // flow controller's item must be the selected one.
-                TreeViewItem ParentItem = GetControlParent(selectedElement) as TreeViewItem;
-                Space ItemSpace = ParentItem.Header as Space;
-                ItemSpace.RemoveFlowController(FlowController);
+                // The owning room is found by searching the tree data for the flow controller's id.
+                UnlinkRoom(FlowController, e);
                 foreach (RoomController rc in (MainWindow.listRoomController.DG_RoomController.Items))
                 {
                     if (rc.FlowControllerId == FlowController.ElementId)

@@ -341,6 +341,9 @@ namespace Product_Configuration_Tool.UC
             {
                 foreach (BacnetTool.BacnetDevice device in bacnetDeviceList)
                 {
+                    // A device whose MAC address was not resolved is skipped, as in the filters.
+                    if (device.MacAdress == null)
+                        continue;
                     AProject.Peripheral p = new AProject.Peripheral();
                     p.id = device.MacAdress.ToUpper();
                     p.ipAddress = device.IpDevice.Address.ToString();
@@ -549,7 +552,7 @@ namespace Product_Configuration_Tool.UC
                 // The MAC filter is a case-insensitive substring match, so "44:55" keeps
                 // "00:11:22:33:44:55".
                 var devicesDetectedList = !string.IsNullOrEmpty(macAddressFilter) ?
-                    devicesToDisplay.Where(d => d.MacAdress.ToUpper().Contains(macAddressFilter.ToUpper())).ToArray()
+                    devicesToDisplay.Where(d => d.MacAdress != null && d.MacAdress.ToUpper().Contains(macAddressFilter.ToUpper())).ToArray()
                     : devicesToDisplay.ToArray();
 
                 // Stored for bgBuildingTabItem_DoWork, which looks up the selected controller's IP
@@ -911,7 +914,7 @@ namespace Product_Configuration_Tool.UC
                     BacnetTool.BacnetDevice myDevice = BacnetTool.DeviceDetected.ToList().Find(
                         delegate (BacnetTool.BacnetDevice aDevice)
                         {
-                            return aDevice.MacAdress.ToUpper() == theRc.id.ToUpper();
+                            return aDevice.MacAdress != null && aDevice.MacAdress.ToUpper() == theRc.id.ToUpper();
                         }
                      );
 
@@ -1077,7 +1080,7 @@ namespace Product_Configuration_Tool.UC
         {
             try
             {
-                ObservableCollection<Building> buildingOC = (ObservableCollection<Building>)MainWindow.treeProject.TV_TreeProject.ItemsSource;
+                ObservableCollection<Building> buildingOC = Application.Current.Dispatcher.Invoke(() => (ObservableCollection<Building>)MainWindow.treeProject.TV_TreeProject.ItemsSource);
                 MainWindow.listRoomController.room.infoProject = new AProject.InfoProject();
                 MainWindow.listRoomController.room.infoProject.nameProject = MainWindow.nameProject;
 

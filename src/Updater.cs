@@ -545,6 +545,7 @@ namespace Product_Configuration_Tool
                         }
 
                         //Extraction of the zipped file 
+                        if (unZipperEntry.IsFile)
                         using (FileStream streamWriter = File.Create(unZippedNameFile))
                         {
                             StreamUtils.Copy(unZipper, streamWriter, buffer);

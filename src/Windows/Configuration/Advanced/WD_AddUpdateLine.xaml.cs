@@ -178,14 +178,12 @@ namespace Product_Configuration_Tool.Windows.Configuration.Advanced
 
                 // An "add" window first duplicates the line at index into index+1; the new line
                 // then replaces the entry at index, so the old line ends up just after it. This
-                // insert happens before Validate, so a failed validation still leaves the
-                // duplicate in the list.
+                // insert happens only once the new line has been fully built.
                 if(winName.Contains(NAMEWINDOWADD))
                 {
                     // Convert.ToInt32 throws if the text after the prefix is not a number; the
                     // catch below logs it and nothing is saved.
                     index = System.Convert.ToInt32(winName.Replace(NAMEWINDOWADD, ""));
-                    MainWindow.listRoomController.room.advancedLinks.Insert(index+1,MainWindow.listRoomController.room.advancedLinks[index]);
                 }
                 else if(winName.Contains(NAMEWINDOWUPDATE))
                 {
@@ -261,6 +259,11 @@ namespace Product_Configuration_Tool.Windows.Configuration.Advanced
 
                         line.mapInput = input;
                         line.mapOutput = output;
+
+                        if(winName.Contains(NAMEWINDOWADD))
+                        {
+                            MainWindow.listRoomController.room.advancedLinks.Insert(index+1,MainWindow.listRoomController.room.advancedLinks[index]);
+                        }
 
                         // On a null list the index is ignored and the line becomes the only entry.
                         if(MainWindow.listRoomController.room.advancedLinks == null)

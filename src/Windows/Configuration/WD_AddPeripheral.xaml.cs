@@ -623,6 +623,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             {
                                 System.Data.SQLite.SQLiteDataReader reader = MainWindow.bddProducts.Command("Select t.type_In, media_Descriptor,reference_Nb From reference as r LEFT JOIN type_has_reference as thr ON r.reference_Id = thr.reference_Id LEFT JOIN type as t ON t.type_Id = thr.type_Id LEFT JOIN media as m ON m.media_Id = t.media_Id Where reference_Ref='" + nomMontRH.Replace("'", "''") + "'");
                                 System.Data.SQLite.SQLiteDataReader reader2 = MainWindow.bddProducts.Command("Select i.* From reference_has_instance as rhi LEFT JOIN reference as r ON r.reference_Id = rhi.reference_Id LEFT JOIN instance as i ON i.instance_Id = rhi.instance_Id Where reference_Ref='" + nomMontRH.Replace("'", "''") + "'");
+                                reader.Read();
                                 List<string> listInstance = new List<string>();
                                 bool theuseCase = true;
                                 // The existing inputs can be kept only when the device is not
@@ -685,7 +686,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                 // this check.
                                 bool theUse = false;
 
-                                Enum.TryParse(MainWindow.bddProducts.Command("Select t.type_In, t.type_Descriptor, media_Descriptor,reference_Nb From reference as r LEFT JOIN type_has_reference as thr ON r.reference_Id = thr.reference_Id LEFT JOIN type as t ON t.type_Id = thr.type_Id LEFT JOIN media as m ON m.media_Id = t.media_Id Where reference_Ref='" + nomMontRH.Replace("'", "''") + "'")["type_Descriptor"].ToString(), out peripheral.type);
+                                System.Data.SQLite.SQLiteDataReader readerTypeRef = MainWindow.bddProducts.Command("Select t.type_In, t.type_Descriptor, media_Descriptor,reference_Nb From reference as r LEFT JOIN type_has_reference as thr ON r.reference_Id = thr.reference_Id LEFT JOIN type as t ON t.type_Id = thr.type_Id LEFT JOIN media as m ON m.media_Id = t.media_Id Where reference_Ref='" + nomMontRH.Replace("'", "''") + "'");
+                                readerTypeRef.Read();
+                                Enum.TryParse(readerTypeRef["type_Descriptor"].ToString(), out peripheral.type);
                                 int theRefNb = -1;
                                 if (reader["reference_Nb"].ToString() != "")
                                 {
@@ -1215,7 +1218,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 }
                 else
                 {
-                    info.Invoke(type.Name, new object[] { per, i });
+                    info.Invoke(constructor.Invoke(null), new object[] { per, i });
                 }
 
                 #endregion

@@ -295,9 +295,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     }
 
                     // Positions 7 and 8 only exist on 8-entry devices. They test
-                    // isOccupiedToggle2, not Toggle1, and compare selectedPosition without the
+                    // isOccupiedToggle1 like the others, but compare selectedPosition without the
                     // FlexTouch mapping.
-                    if (inst.name == "7" && inst.isOccupiedToggle2 && selectedPosition == "7")
+                    if (inst.name == "7" && inst.isOccupiedToggle1 && selectedPosition == "7")
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBG8SV", out item);
@@ -305,7 +305,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             GetUserControlListBoxLocationScenario("BtnHG8S", out item);
                         itemSelected = item;
                     }
-                    if (inst.name == "8" && inst.isOccupiedToggle2 && selectedPosition == "8")
+                    if (inst.name == "8" && inst.isOccupiedToggle1 && selectedPosition == "8")
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBD8SV", out item);

@@ -409,10 +409,10 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         itemSelected = itemSelectedTemp;
                     }
 
-                    // Positions 7 and 8 test isOccupiedToggle2 instead of isOccupiedRelease and do
-                    // not check the instance count. They compare selectedPosition with the raw
-                    // name, without going through MapFlexTouch2StdDevice.
-                    if (i.name == "7" && i.isOccupiedToggle2 && selectedPosition == "7" )
+                    // Positions 7 and 8 do not check the instance count. They compare
+                    // selectedPosition with the raw name, without going through
+                    // MapFlexTouch2StdDevice.
+                    if (i.name == "7" && i.isOccupiedRelease && selectedPosition == "7" )
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                         {
@@ -425,7 +425,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         itemSelected = itemSelectedTemp;
                     }
 
-                    if (i.name == "8" && i.isOccupiedToggle2 && selectedPosition == "8")
+                    if (i.name == "8" && i.isOccupiedRelease && selectedPosition == "8")
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                         {

@@ -249,12 +249,11 @@ namespace Product_Configuration_Tool.Windows.Configuration
 
                 }
 
-                // With no checked scenes left, the typology list is rebuilt from the unticked
-                // peripheral's index. Otherwise CommandChecked maps the current trigger to its
-                // code: -1 to -4 for special triggers, 0 for a normal peripheral.
+                // In both cases CommandChecked maps the current trigger to its code: -1 to -4
+                // for special triggers, 0 for a normal peripheral.
                 if (MainWindow.listRoomController.menu.stepsForARoom.scenarios.listSceneCheck.Count == 0)
                 {
-                    GetErgonomie(reference, indexPeripheral, MainWindow.listRoomController.menu.stepsForARoom.scenarios.listOutputHearderTabCheck, MainWindow.listRoomController.menu.stepsForARoom.scenarios.listErgoSelected);
+                    GetErgonomie(reference, CommandChecked(reference), MainWindow.listRoomController.menu.stepsForARoom.scenarios.listOutputHearderTabCheck, MainWindow.listRoomController.menu.stepsForARoom.scenarios.listErgoSelected);
                 }
                 else
                 {
@@ -517,8 +516,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         ergoSelected = listErgoSelected[0].ToString();
 
                     var peripheral = MainWindow.listRoomController.room.peripherals.Find((Peripheral p) => (p.info == namePeriph));
-                    // namePeriph must be the info of a room peripheral. If Find returns null,
-                    // reading reference throws, and the error is logged by the catch.
+                    // namePeriph is normally the info of a room peripheral. Keycard and PMS
+                    // triggers have none: Peripheral is a struct, so Find returns a default one
+                    // (reference null, type Command) and nothing throws here.
                     var referencePeriphInput = peripheral.reference;
 
                     if (ergoSelected == MODESCENARIO)

@@ -38,8 +38,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     UC_ListBoxLocationScenario obj = new UC_ListBoxLocationScenario();
 
                     // A position counts as free for this action only while isOccupiedToggle1 is
-                    // false. Other occupancy flags are ignored here, except for positions 7 and 8
-                    // below.
+                    // false. Other occupancy flags are ignored here.
                     if (item.name == "1A" && item.isOccupiedToggle1 == false)
                     {
                         // The number of positions picks the picture layout. For example, 1A on a
@@ -393,9 +392,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             }
                         }
                     }
-                    // Positions 7 and 8 test isOccupiedToggle2 instead of isOccupiedToggle1. They
-                    // also do not check the count, because only the reference decides the picture.
-                    if (item.name == "7" && item.isOccupiedToggle2 == false)
+                    // Positions 7 and 8 do not check the count, because only the reference decides
+                    // the picture.
+                    if (item.name == "7" && item.isOccupiedToggle1 == false)
                     {
                         if (input.reference == "067592"
                                 || input.reference == "H4652"
@@ -408,7 +407,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             GetUserControlListBoxLocationScenario("BtnHG8S", out obj);
                         }
                     }
-                    if (item.name == "8" && item.isOccupiedToggle2 == false)
+                    if (item.name == "8" && item.isOccupiedToggle1 == false)
                     {
                         if (input.reference == "067592"
                                 || input.reference == "H4652"

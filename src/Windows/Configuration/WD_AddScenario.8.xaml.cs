@@ -389,10 +389,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         }
                     }
 
-                    // Keys 7 and 8 check isOccupiedToggle2 rather than isOccupiedRelease, so
-                    // release availability for these keys follows the toggle flag. They are also
+                    // Keys 7 and 8 check isOccupiedRelease like the other keys. They are also
                     // offered whatever the key count is.
-                    if (instance.name == "7" && !instance.isOccupiedToggle2)
+                    if (instance.name == "7" && !instance.isOccupiedRelease)
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBG8SV", out item); // cas particulier
@@ -400,7 +399,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             GetUserControlListBoxLocationScenario("BtnHG8S", out item);
                     }
 
-                    if (instance.name == "8" && !instance.isOccupiedToggle2)
+                    if (instance.name == "8" && !instance.isOccupiedRelease)
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBD8SV", out item);// cas particulier
@@ -764,9 +763,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         }
                     }
 
-                    // Keys 7 and 8 check isOccupiedToggle2 here as well, not isOccupiedLong, so
-                    // their long-press availability follows the toggle flag.
-                    if (instance.name == "7" && !instance.isOccupiedToggle2)
+                    // Keys 7 and 8 check isOccupiedLong here as well, like the other keys.
+                    if (instance.name == "7" && !instance.isOccupiedLong)
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBG8SV", out item); // cas particulier
@@ -774,7 +772,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             GetUserControlListBoxLocationScenario("BtnHG8S", out item);
                     }
 
-                    if (instance.name == "8" && !instance.isOccupiedToggle2)
+                    if (instance.name == "8" && !instance.isOccupiedLong)
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBD8SV", out item); // cas particulier

@@ -246,16 +246,16 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                 GetUserControlListBoxLocationScenario("BtnBMG8S", out item);
                         }
                     }
-                    // Positions "7" and "8" check isOccupiedToggle2 instead of isOccupiedShort.
+                    // Positions "7" and "8" check isOccupiedShort like the others.
                     // They only take eight-button images and do not check the count.
-                    if (instance.name == "7" && !instance.isOccupiedToggle2)
+                    if (instance.name == "7" && !instance.isOccupiedShort)
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBG8SV", out item);
                         else
                             GetUserControlListBoxLocationScenario("BtnHG8S", out item);
                     }
-                    if (instance.name == "8" && !instance.isOccupiedToggle2)
+                    if (instance.name == "8" && !instance.isOccupiedShort)
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBD8SV", out item);

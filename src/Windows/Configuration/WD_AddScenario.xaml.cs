@@ -312,6 +312,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                 // on the output list, then the name on the input list. Mechanical
                                 // peripherals use their remote-control positions instead.
                                 var indexOutputChoise = 0;
+                                bool indexFromInput = false;
                                 if (inOutput.media.ToString() == "MECHANICAL")
                                 {
                                     indexOutputChoise = inOutput.listPositionInRc.FindIndex(Inst => Inst.name == ckBox.Uid);
@@ -325,6 +326,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                         if (indexOutputChoise == -1)
                                         {
                                             indexOutputChoise = inOutput.listinput.FindIndex(aOutput => aOutput.name == ckBox.Uid && aOutput.peripheralId == MainWindow.listRoomController.room.peripherals[indexPeripheral].peripheralId);
+                                            indexFromInput = true;
                                         }
                                     }
                                 }
@@ -335,8 +337,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                 {
                                     itemCbox.CB_StateValueMinutes.Visibility = Visibility.Visible;
                                     // This test is a substring match of the output index against
-                                    // the state combo's name.
-                                    if (itemCbox.CB_State.Name.Contains(indexOutputChoise.ToString()))
+                                    // the state combo's name. It is skipped when the index is a
+                                    // remote-control position or an input index, not an output one.
+                                    if (inOutput.media.ToString() != "MECHANICAL" && !indexFromInput && itemCbox.CB_State.Name.Contains(indexOutputChoise.ToString()))
                                     {
                                         // Only timed or delayed level states on a Dimmer output
                                         // also need a level, so only they get the dimmer selector
@@ -390,10 +393,10 @@ namespace Product_Configuration_Tool.Windows.Configuration
 
                                             if (inOutput.media.ToString() != "MECHANICAL")
                                             {
-                                                // The output list takes precedence over the input
-                                                // list. The index may come from either lookup above,
-                                                // so it is used against whichever list is not empty.
-                                                if (inOutput.listOutput.Any())
+                                                // The index is read on the list it came from: the
+                                                // output list, or the input list when the lookup
+                                                // above fell back to it.
+                                                if (inOutput.listOutput.Any() && !indexFromInput)
                                                 {
                                                     SoOutput.numInstance = inOutput.listOutput[indexOutputChoise].instance.numInstance;
                                                 }

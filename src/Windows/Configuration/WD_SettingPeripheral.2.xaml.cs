@@ -67,12 +67,11 @@ namespace Product_Configuration_Tool.Windows.Configuration
             {
                 (sender as Slider).ToolTip = ee.NewValue.ToString();
                 uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.TB_ValueSetting.Text = ee.NewValue.ToString() + "°";
-                // Max is read from its text box rather than its slider. The clamp applies only
-                // while max sits strictly inside the min slider's range; with max at a bound, min
-                // is left where it is.
+                // Max is read from its text box rather than its slider. The clamp applies while
+                // max sits inside the min slider's range, bounds included.
                 if (Convert.ToDouble(ee.NewValue.ToString().Replace("°","")) > Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) 
-                    && Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) < uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.SL_Setting.Maximum
-                    && Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) > uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.SL_Setting.Minimum)
+                    && Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) <= uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.SL_Setting.Maximum
+                    && Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) >= uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.SL_Setting.Minimum)
                 {
                     uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.TB_ValueSetting.Text = uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.TB_ValueSetting.Text+"°";
                     // Setting Value here raises this handler again with the value equal to max, so
@@ -97,10 +96,10 @@ namespace Product_Configuration_Tool.Windows.Configuration
             {
                 (sender as Slider).ToolTip = ee.NewValue.ToString();
                 uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.TB_ValueSetting.Text = ee.NewValue.ToString() + "°";
-                // The clamp applies only while min sits strictly inside the max slider's range.
+                // The clamp applies while min sits inside the max slider's range, bounds included.
                 if (Convert.ToDouble(ee.NewValue.ToString().Replace("°", "")) < Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.TB_ValueSetting.Text.Replace("°", ""))
-                    && Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) < uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.SL_Setting.Maximum
-                    && Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) > uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.SL_Setting.Minimum)
+                    && Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) <= uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.SL_Setting.Maximum
+                    && Convert.ToDouble(uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.TB_ValueSetting.Text.Replace("°", "")) >= uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.SL_Setting.Minimum)
                 {
                     uc_setting.UC_SettingPropertyPhobe.UC_SliderMaxTemperatureLevel.TB_ValueSetting.Text = uc_setting.UC_SettingPropertyPhobe.UC_SliderMinTemperatureLevel.TB_ValueSetting.Text + "°";
                     // Re-entry with the value equal to min makes the condition false, which ends

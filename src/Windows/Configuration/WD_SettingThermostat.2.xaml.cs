@@ -280,12 +280,12 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     {
                         // Settings at index 1000 or above hold the number of outputs used on an
                         // F430R3V10 actuator, one per actuator, with index = 1000 * idActuator.
-                        // Such a setting is not copied as it is: it is rebuilt for every F430R3V10
-                        // actuator in the list, using the value now chosen in
-                        // CB_NumberOfOutputOnActuator.
+                        // Such a setting is not copied as it is: it is rebuilt for its own actuator
+                        // when that actuator is an F430R3V10 in the list, using the value now
+                        // chosen in CB_NumberOfOutputOnActuator.
                         foreach (InfoActuatorThermo infoAct in listInfoActuatorThermo)
                         {
-                            if (IsF430R3V10Actuator(infoAct.idActuator))
+                            if (IsF430R3V10Actuator(infoAct.idActuator) && setting.index == 1000 * infoAct.idActuator)
                             {
                                 ThermoSetting newSetting = CreateNewSettingForNumberOfOutputUsedOnF430R3V10(setting.idThermo, setting.idThermoSetting, infoAct.idActuator, CB_NumberOfOutputOnActuator.SelectedItem.ToString());
                                 thePeriph.infoThermo.settingThermo.Add(newSetting);

@@ -106,7 +106,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
             this.UC_SliderMinHeatingSetpoint.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
             this.UC_SliderConfortHeatingSetpoint.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
             this.UC_SliderEcoHeatingSetpoint.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
-            this.UC_SliderThermalProtectionSetpoint.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
+            this.UC_SliderAntifreeze.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
             Degree.ConvertCelsiusToFarenheit(40, out valx);
             Degree.ConvertCelsiusToFarenheit(10, out valy);
             Degree.ConvertCelsiusToFarenheit(maxHeatingPreviousValue, out saveValue);
@@ -152,7 +152,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
             this.UC_SliderMinHeatingSetpoint.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
             this.UC_SliderConfortHeatingSetpoint.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
             this.UC_SliderEcoHeatingSetpoint.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
-            this.UC_SliderThermalProtectionSetpoint.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
+            this.UC_SliderAntifreeze.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 this.UC_SliderMinHeatingSetpoint.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
                 this.UC_SliderConfortHeatingSetpoint.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
                 this.UC_SliderEcoHeatingSetpoint.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
-                this.UC_SliderThermalProtectionSetpoint.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
+                this.UC_SliderAntifreeze.SL_Setting.ValueChanged -= this.SL_SettingHeating_ValueChanged;
                
                 Degree.ConvertFarenheitToCelsius(104, out valx);
                 Degree.ConvertFarenheitToCelsius(50, out valy);
@@ -298,7 +298,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 this.UC_SliderMinHeatingSetpoint.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
                 this.UC_SliderConfortHeatingSetpoint.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
                 this.UC_SliderEcoHeatingSetpoint.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
-                this.UC_SliderThermalProtectionSetpoint.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
+                this.UC_SliderAntifreeze.SL_Setting.ValueChanged += this.SL_SettingHeating_ValueChanged;
             }
             catch (Exception exc)
             {

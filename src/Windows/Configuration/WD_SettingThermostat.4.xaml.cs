@@ -75,11 +75,11 @@ namespace Product_Configuration_Tool.Windows.Configuration
             UC_CoolingFanDelay.SL_Setting.TickFrequency = 5;
             UC_CoolingFanDelay.SL_Setting.IsSnapToTickEnabled = true;
 
-            // The display is computed from the stored value times 5 seconds. For example, a stored
-            // 12 gives 60 s, shown as "01:00 min".
+            // The slider holds seconds, the stored value times 5. For example, a stored 12 gives
+            // 60 s, shown as "01:00 min".
             int intValue = GetValueForIndexSetting(thePeripheralSelect.infoThermo.settingThermo.FindIndex(th => th.index == 26));
-            UC_CoolingFanDelay.SL_Setting.Value = intValue;
-            UC_CoolingFanDelay.TB_ValueSetting.Text = ConvertValueToMinOrSeconds(UC_CoolingFanDelay.SL_Setting.Value * 5);
+            UC_CoolingFanDelay.SL_Setting.Value = intValue * 5;
+            UC_CoolingFanDelay.TB_ValueSetting.Text = ConvertValueToMinOrSeconds(UC_CoolingFanDelay.SL_Setting.Value);
         }
         #endregion
 
@@ -212,7 +212,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 else if (Convert.ToDouble(UC_SliderConfortCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "")) > Convert.ToDouble(UC_SliderMaxCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "")) - 1)
                 {
                     UC_SliderConfortCoolingSetpoint.SL_Setting.Value = Convert.ToDouble(UC_SliderMaxCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "")) - 1;
-                    UC_SliderConfortCoolingSetpoint.TB_ValueSetting.Text = UC_SliderConfortCoolingSetpoint.TB_ValueSetting.Text;
+                    UC_SliderConfortCoolingSetpoint.TB_ValueSetting.Text = UC_SliderConfortCoolingSetpoint.SL_Setting.Value.ToString() + "°";
                 }
                 else if (Convert.ToDouble(UC_SliderConfortCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "")) >= Convert.ToDouble(UC_SliderEcoCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "")))
                 {
@@ -442,8 +442,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
             UC_HeatingFanDelay.SL_Setting.IsSnapToTickEnabled = true;
 
             int intValue = GetValueForIndexSetting(thePeripheralSelect.infoThermo.settingThermo.FindIndex(th => th.index == 6));
-            UC_HeatingFanDelay.SL_Setting.Value = intValue;
-            UC_HeatingFanDelay.TB_ValueSetting.Text = ConvertValueToMinOrSeconds(UC_HeatingFanDelay.SL_Setting.Value * 5);
+            UC_HeatingFanDelay.SL_Setting.Value = intValue * 5;
+            UC_HeatingFanDelay.TB_ValueSetting.Text = ConvertValueToMinOrSeconds(UC_HeatingFanDelay.SL_Setting.Value);
         }
         #endregion
 

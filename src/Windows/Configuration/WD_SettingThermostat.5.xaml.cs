@@ -52,9 +52,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 }
                 else if (Convert.ToDouble(this.UC_SliderConfortHeatingSetpoint.TB_ValueSetting.Text.Replace("°", "")) < Convert.ToDouble(this.UC_SliderEcoHeatingSetpoint.TB_ValueSetting.Text.Replace("°", "")) + 1)
                 {
-                    // Only the slider is set here. The text box keeps its current text.
+                    // The slider is set first, then the text box is set from the slider value.
                     this.UC_SliderConfortHeatingSetpoint.SL_Setting.Value = Convert.ToDouble(this.UC_SliderEcoHeatingSetpoint.TB_ValueSetting.Text.Replace("°", "")) + 1;
-                    this.UC_SliderConfortHeatingSetpoint.TB_ValueSetting.Text = this.UC_SliderConfortHeatingSetpoint.TB_ValueSetting.Text;
+                    this.UC_SliderConfortHeatingSetpoint.TB_ValueSetting.Text = this.UC_SliderConfortHeatingSetpoint.SL_Setting.Value.ToString() + (this.UC_SliderEcoHeatingSetpoint.TB_ValueSetting.Text.Contains("°") ? "°" : "");
                 }
                 else if (Convert.ToDouble(this.UC_SliderEcoHeatingSetpoint.TB_ValueSetting.Text.Replace("°", "")) < Convert.ToDouble(this.UC_SliderMinHeatingSetpoint.TB_ValueSetting.Text.Replace("°", "")))
                 {

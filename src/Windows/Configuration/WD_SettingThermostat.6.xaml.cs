@@ -68,8 +68,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         // When heating leaves a 4-pipe fan-coil control but cooling still shows
                         // one, cooling is reset to index 0, since a 4-pipe control on only one
                         // side is not kept. The first test reads Text and the second SelectedItem;
-                        // SelectedItem can be null here and would throw into the catch.
-                        if (CB_CoolingType.Text.ToString() == MainWindow.translatorManager.translatorManagerVariables.temperaturecontrol4pipesfancoilactuator.name || CB_CoolingType.SelectedItem.ToString() == MainWindow.translatorManager.translatorManagerVariables.temperaturecontrol4pipesfancoilactuatoronoff.name)
+                        // a null SelectedItem simply does not match.
+                        if (CB_CoolingType.Text.ToString() == MainWindow.translatorManager.translatorManagerVariables.temperaturecontrol4pipesfancoilactuator.name || CB_CoolingType.SelectedItem?.ToString() == MainWindow.translatorManager.translatorManagerVariables.temperaturecontrol4pipesfancoilactuatoronoff.name)
                         {
                             // Detached so resetting cooling to index 0 does not re-enter the
                             // cooling handler and rebuild the lists a second time.
@@ -103,7 +103,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             // The combined heating-and-cooling function is offered only when both
                             // sides use the same control, because one actuator cannot serve two
                             // different control types.
-                            if (CB_HeatingType.SelectedItem.ToString() == CB_CoolingType.SelectedItem.ToString())
+                            if (CB_HeatingType.SelectedItem.ToString() == CB_CoolingType.SelectedItem?.ToString())
                             {
                                 BuildComboBoxPumpFunctionAndActuatorFunction(MainWindow.translatorManager.translatorManagerVariables.heatingandcooling.name);
                             }
@@ -266,8 +266,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     else
                     {
                         // Same mixed Text/SelectedItem test as in the heating handler; a null
-                        // heating selection throws into the catch.
-                        if (CB_HeatingType.Text.ToString() == MainWindow.translatorManager.translatorManagerVariables.temperaturecontrol4pipesfancoilactuator.name || CB_HeatingType.SelectedItem.ToString() == MainWindow.translatorManager.translatorManagerVariables.temperaturecontrol4pipesfancoilactuatoronoff.name)
+                        // heating selection simply does not match.
+                        if (CB_HeatingType.Text.ToString() == MainWindow.translatorManager.translatorManagerVariables.temperaturecontrol4pipesfancoilactuator.name || CB_HeatingType.SelectedItem?.ToString() == MainWindow.translatorManager.translatorManagerVariables.temperaturecontrol4pipesfancoilactuatoronoff.name)
                         {
                             this.CB_HeatingType.SelectionChanged -= CB_HeatingType_SelectionChanged;
                             this.CB_HeatingType.SelectedIndex = 0;
@@ -293,7 +293,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             BuildComboBoxPumpFunctionAndActuatorFunction(MainWindow.translatorManager.translatorManagerVariables.cooling.name);
 
                             // Combined function only when both sides use the same control.
-                            if (CB_HeatingType.SelectedItem.ToString() == CB_CoolingType.SelectedItem.ToString())
+                            if (CB_HeatingType.SelectedItem?.ToString() == CB_CoolingType.SelectedItem.ToString())
                             {
                                 BuildComboBoxPumpFunctionAndActuatorFunction(MainWindow.translatorManager.translatorManagerVariables.heatingandcooling.name);
                             }

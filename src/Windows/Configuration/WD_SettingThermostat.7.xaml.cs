@@ -435,7 +435,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             }
 
                             // The actuator changed. The old actuator gets its outputs back, the
-                            // row falls back to the saved thermostat setting, and the function
+                            // row is cleared to actuatorId -1 and an empty function, and the function
                             // list is rebuilt for the new actuator with the placeholder selected.
                             if(currentChildrenThermostat.CB_Function.SelectedItem.ToString() != MainWindow.translatorManager.translatorManagerVariables.selectFunction && listTempActuator[i - 1].actuatorId != listInfoActuatorThermo[indexInfo].idActuator)
                             {
@@ -461,6 +461,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                 listInfoActuatorThermo.Insert(indexInfo, elementReplace);
 
                                 newActuate = thePeripheralSelect.infoThermo.listActuatorSetting[i - 1];
+                                newActuate.actuatorId = -1;
+                                newActuate.nameFunction = "";
                                 if (currentChildrenThermostat.CB_Actionneur.SelectedItem.ToString() == MainWindow.translatorManager.translatorManagerVariables.selectActuator || currentChildrenThermostat.CB_Function.SelectedItem.ToString() == MainWindow.translatorManager.translatorManagerVariables.selectFunction)
                                 {
                                     newActuate.actuatorId = -1;

@@ -839,14 +839,14 @@ namespace Product_Configuration_Tool.Windows.Configuration
 					}
 					// No count test for 7 and 8. The reference alone chooses between the SV and 8S
 					// pictures.
-					if (instance.name == "7" && instance.isOccupiedToggle2 && selectedPosition == "7")
+					if (instance.name == "7" && instance.isOccupiedToggle1 && selectedPosition == "7")
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBG8SV.png", IM_Command.Source);
 						else
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnHG8S.png", IM_Command.Source);
 					}
-					if (instance.name == "8" && instance.isOccupiedToggle2 && selectedPosition == "8")
+					if (instance.name == "8" && instance.isOccupiedToggle1 && selectedPosition == "8")
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBD8SV.png", IM_Command.Source);
@@ -1058,14 +1058,14 @@ namespace Product_Configuration_Tool.Windows.Configuration
 						}
 					}
 					// No count test for 7 and 8. The reference alone picks the picture.
-					if (instance.name == "7" && instance.isOccupiedToggle2 && selectedPosition == "7")
+					if (instance.name == "7" && instance.isOccupied && selectedPosition == "7")
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBG8SV.png", IM_Command.Source);
 						else
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnHG8S.png", IM_Command.Source);
 					}
-					if (instance.name == "8" && instance.isOccupiedToggle2 && selectedPosition == "8")
+					if (instance.name == "8" && instance.isOccupied && selectedPosition == "8")
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBD8SV.png", IM_Command.Source);
@@ -1491,14 +1491,14 @@ namespace Product_Configuration_Tool.Windows.Configuration
 						}
 					}
 					// No count test for 7 and 8. The reference alone picks the picture.
-					if (instance.name == "7" && instance.isOccupiedToggle2 && selectedPosition == CommonHelpers.MapFlexTouch2StdDevice(input, "7"))
+					if (instance.name == "7" && instance.isOccupiedShort && selectedPosition == CommonHelpers.MapFlexTouch2StdDevice(input, "7"))
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBG8SV.png", IM_Command.Source);
 						else
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnHG8S.png", IM_Command.Source);
 					}
-					if (instance.name == "8" && instance.isOccupiedToggle2 && selectedPosition == CommonHelpers.MapFlexTouch2StdDevice(input, "8"))
+					if (instance.name == "8" && instance.isOccupiedShort && selectedPosition == CommonHelpers.MapFlexTouch2StdDevice(input, "8"))
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBD8SV.png", IM_Command.Source);
@@ -1715,14 +1715,14 @@ namespace Product_Configuration_Tool.Windows.Configuration
 								IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBMG8S.png", IM_Command.Source);
 						}
 					}
-					if (instance.name == "7" && instance.isOccupiedToggle2 && selectedPosition == "7")
+					if (instance.name == "7" && instance.isOccupiedLong && selectedPosition == "7")
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBG8SV.png", IM_Command.Source);
 						else
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnHG8S.png", IM_Command.Source);
 					}
-					if (instance.name == "8" && instance.isOccupiedToggle2 && selectedPosition == "8")
+					if (instance.name == "8" && instance.isOccupiedLong && selectedPosition == "8")
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBD8SV.png", IM_Command.Source);
@@ -1939,14 +1939,14 @@ namespace Product_Configuration_Tool.Windows.Configuration
 								IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBMG8S.png", IM_Command.Source);
 						}
 					}
-					if (instance.name == "7" && instance.isOccupiedToggle2 && selectedPosition == "7")
+					if (instance.name == "7" && instance.isOccupiedRelease && selectedPosition == "7")
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBG8SV.png", IM_Command.Source);
 						else
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnHG8S.png", IM_Command.Source);
 					}
-					if (instance.name == "8" && instance.isOccupiedToggle2 && selectedPosition == "8")
+					if (instance.name == "8" && instance.isOccupiedRelease && selectedPosition == "8")
 					{
 						if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
 							IM_Command.Source = images.ReturnBuildingImages("Btn/Location/BtnBD8SV.png", IM_Command.Source);

@@ -51,9 +51,11 @@ namespace Product_Configuration_Tool.Windows.Firmware
         {
             try
             {
-                // Owner is null if none was set at open, and the resulting exception skips
-                // re-enabling the main window.
-                this.Owner.Opacity = 1;
+                // Owner is null if none was set at open.
+                if (this.Owner != null)
+                {
+                    this.Owner.Opacity = 1;
+                }
                 MouseUtilities.SetWindowEnabled(System.Diagnostics.Process.GetCurrentProcess().MainWindowHandle, true);
                 Close();
             }

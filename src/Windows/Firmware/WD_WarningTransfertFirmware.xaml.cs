@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using Microsoft.Win32;
 using System.Windows.Media.Animation;
+using System.Linq;
 
 namespace Product_Configuration_Tool.Windows.Firmware
 {
@@ -25,9 +26,9 @@ namespace Product_Configuration_Tool.Windows.Firmware
             LA_TitleWindow.Content = MainWindow.translatorManager.translatorManagerTitle.titleFirmware;
 
             TB_Title.Text = MainWindow.translatorManager.translatorManagerTitle.attention;
-            // Assumes the room has at least one peripheral; an empty list throws here, in the
-            // constructor, before any error handling runs.
-            TB_MessageUpdate.Text = MainWindow.translatorManager.translatorManagerMessages.messageUpdateFirmwareTransfert1 + " " + MainWindow.listRoomController.room.peripherals[0].id + " ?";
+            // The id of the first peripheral is shown when a room with peripherals is available.
+            var room = MainWindow.listRoomController != null ? MainWindow.listRoomController.room : null;
+            TB_MessageUpdate.Text = MainWindow.translatorManager.translatorManagerMessages.messageUpdateFirmwareTransfert1 + " " + ((room != null && room.peripherals != null && room.peripherals.Any()) ? room.peripherals[0].id + "" : "") + " ?";
             TB_MessageUpdateAnswer.Text = MainWindow.translatorManager.translatorManagerMessages.messageUpdateFirmwareTransfert;
             LA_NoOrRetry.Content = MainWindow.translatorManager.translatorManagerVariables.no;
             LA_LibBtnCloseOrIgnoreOrYes.Content = MainWindow.translatorManager.translatorManagerVariables.yes;
@@ -65,7 +66,8 @@ namespace Product_Configuration_Tool.Windows.Firmware
             try
             {
                 /// dé-assombrir WD ListRoomControler
-                Owner.Opacity = 1;
+                if (Owner != null)
+                    Owner.Opacity = 1;
                  MouseUtilities.SetWindowEnabled(Process.GetCurrentProcess().MainWindowHandle, true);
 
                 this.Close();

@@ -318,12 +318,19 @@ namespace Product_Configuration_Tool.Windows.Transfert
                 {
                     this.StartCheckConnection();
                 }
+                else
+                {
+                    this.AfterTestConnexion(false);
+                }
 
             }
             catch (Exception e1)
             {
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Normal, ManagedError.Code_error.CodeErreurGenerale, e1);
                 TB_enunciate.Visibility = Visibility.Hidden;
+                this.GIF_ConnectionStatus.HideAndStopAnimate();
+                this.BT_Menu.IsEnabled = true;
+                this.BT_OK.IsEnabled = true;
             }
         }
 
@@ -413,7 +420,7 @@ namespace Product_Configuration_Tool.Windows.Transfert
                 {
                     devicesToDisplay = devicesDetected.ToList();
                 }
-                IEnumerable<BacnetTool.BacnetDevice> query = from d in devicesToDisplay where d.MacAdress.ToUpper().Contains(macAddressFilter.ToUpper()) select d;
+                IEnumerable<BacnetTool.BacnetDevice> query = from d in devicesToDisplay where d.MacAdress != null && d.MacAdress.ToUpper().Contains(macAddressFilter.ToUpper()) select d;
 
                 if (query.Any())
                 {
@@ -770,7 +777,7 @@ namespace Product_Configuration_Tool.Windows.Transfert
             catch (Exception e1)
             {
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Normal, ManagedError.Code_error.CodeErreurGenerale, e1);
-                TB_enunciate.Visibility = Visibility.Hidden;
+                this.Dispatcher.BeginInvoke((Action)(() => { TB_enunciate.Visibility = Visibility.Hidden; }));
             }
         }
 

@@ -436,9 +436,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                 }
                 else
                 {
-                    // For an instance method, the target passed is the type name string rather
-                    // than an instance of this window.
-                    mInfo.Invoke(thisType.Name, new object[] { per, i });
+                    // For an instance method, the target passed is a new instance of this
+                    // window, built with the parameterless constructor.
+                    mInfo.Invoke(cInfo.Invoke(null), new object[] { per, i });
                 }
             }
             catch (Exception ex)

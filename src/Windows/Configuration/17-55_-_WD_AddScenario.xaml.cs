@@ -434,9 +434,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
 						}
 					}
 
-					// Positions 7 and 8 test isOccupiedToggle2 instead of isOccupied and do not
-					// look at the instance count.
-					if (instance.name == "7" && !instance.isOccupiedToggle2)
+					// Positions 7 and 8 test isOccupied like the others but do not look at the
+					// instance count.
+					if (instance.name == "7" && !instance.isOccupied)
 					{
 						if (input.reference == "067592" || input.reference == "H4652"
 						                                || input.reference == "LN4652")
@@ -449,7 +449,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
 						}
 					}
 
-					if (instance.name == "8" && !instance.isOccupiedToggle2)
+					if (instance.name == "8" && !instance.isOccupied)
 					{
 						if (input.reference == "067592" || input.reference == "H4652"
 						                                || input.reference == "LN4652")

@@ -280,7 +280,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
 					}
 
 					// Flex Switch - device 7
-					if (instance.name == "7" && instance.isOccupiedToggle2 && selectedPosition == "7")
+					if (instance.name == "7" && instance.isOccupiedLong && selectedPosition == "7")
 					{
 						// There is no count test here: any instance named 7 is assumed to sit on
 						// an 8-button panel, and the reference alone chooses the vertical or
@@ -294,7 +294,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
 					}
 
 					// Flex Switch - device 8
-					if (instance.name == "8" && instance.isOccupiedToggle2 && selectedPosition == "8")
+					if (instance.name == "8" && instance.isOccupiedLong && selectedPosition == "8")
 					{
 						if (input.reference == "067592" || input.reference == "H4652"
 							|| input.reference == "LN4652")

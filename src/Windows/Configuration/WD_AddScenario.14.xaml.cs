@@ -17,9 +17,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
         #region METHODS
         /// <summary>
         /// Fills CB_Location with at most one entry per instance. An instance adds an entry only
-        /// when its name matches selectedPosition and its short-push flag is set; instances 7 and 8
-        /// use isOccupiedToggle2 instead. Because of the selectedPosition test, normally only the
-        /// chosen location is listed. The ergonomie parameter is never read here.
+        /// when its name matches selectedPosition and its short-push flag is set. Because of the
+        /// selectedPosition test, normally only the chosen location is listed. The ergonomie
+        /// parameter is never read here.
         /// </summary>
         private void GetPositionForErgoActionShortPushSelected(AProject.Peripheral input, List<AProject.Instance> listinput, string ergonomie, out UC_ListBoxLocationScenario itemSelected)
         {
@@ -302,10 +302,10 @@ namespace Product_Configuration_Tool.Windows.Configuration
 
                         itemSelected = item;
                     }
-                    else if (instanceDb.name == "7" && (instanceDb.isOccupiedToggle2) && selectedPosition == "7")
+                    else if (instanceDb.name == "7" && (instanceDb.isOccupiedShort) && selectedPosition == "7")
                     {
                         // Touches 7 and 8 appear only on eight-button devices. They are tested
-                        // with isOccupiedToggle2, not isOccupiedShort, and compared with
+                        // with isOccupiedShort like the others, and compared with
                         // selectedPosition directly, without the Flex mapping.
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBG8SV", out item);
@@ -315,7 +315,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         itemSelected = item;
                     }
 
-                    else if (instanceDb.name == "8" && (instanceDb.isOccupiedToggle2) && selectedPosition == "8")
+                    else if (instanceDb.name == "8" && (instanceDb.isOccupiedShort) && selectedPosition == "8")
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBD8SV", out item);

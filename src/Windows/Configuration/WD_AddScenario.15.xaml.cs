@@ -247,9 +247,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         }
                         itemSelected = item;
                     }
-                    // Slots "7" and "8" are tested on isOccupiedToggle2 instead of isOccupied, and
+                    // Slots "7" and "8" are tested on isOccupied like the others, but
                     // they do not check the slot count at all.
-                    if (instance.name == "7" && instance.isOccupiedToggle2 && selectedPosition == "7")
+                    if (instance.name == "7" && instance.isOccupied && selectedPosition == "7")
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBG8SV", out item);
@@ -257,7 +257,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             GetUserControlListBoxLocationScenario("BtnHG8S", out item);
                         itemSelected = item;
                     }
-                    if (instance.name == "8" && instance.isOccupiedToggle2 && selectedPosition == "8")
+                    if (instance.name == "8" && instance.isOccupied && selectedPosition == "8")
                     {
                         if (input.reference == "067592" || input.reference == "H4652" || input.reference == "LN4652")
                             GetUserControlListBoxLocationScenario("BtnBD8SV", out item);

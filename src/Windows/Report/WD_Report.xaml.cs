@@ -2961,9 +2961,9 @@ namespace Product_Configuration_Tool.Windows.Report
                     // Push button 7
                     if (instance.name == "7")
                     {
-                        // Positions 7 and 8 test the second-toggle flag here, as they do in every
-                        // image helper.
-                        if (instance.isOccupiedToggle2 && selectedPosition == "7")
+                        // Positions 7 and 8 test the first-toggle flag like the other positions; no
+                        // count test is made.
+                        if (instance.isOccupiedToggle1 && selectedPosition == "7")
                         {
                             if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                             {
@@ -2978,7 +2978,7 @@ namespace Product_Configuration_Tool.Windows.Report
                     // Push button 8
                     if (instance.name == "8")
                     {
-                        if (instance.isOccupiedToggle2 && selectedPosition == "8")
+                        if (instance.isOccupiedToggle1 && selectedPosition == "8")
                         {
                             if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                             {
@@ -3290,7 +3290,7 @@ namespace Product_Configuration_Tool.Windows.Report
                     // Push button 7
                     if (instance.name == "7")
                     {
-                        if (instance.isOccupiedToggle2 && selectedPosition == "7")
+                        if (instance.isOccupied && selectedPosition == "7")
                         {
                             if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                             {
@@ -3305,7 +3305,7 @@ namespace Product_Configuration_Tool.Windows.Report
                     // Push button 8
                     if (instance.name == "8")
                     {
-                        if (instance.isOccupiedToggle2 && selectedPosition == "8")
+                        if (instance.isOccupied && selectedPosition == "8")
                         {
                             if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                             {
@@ -3863,7 +3863,7 @@ namespace Product_Configuration_Tool.Windows.Report
                     // Push button 7
                     if (instance.name == "7")
                     {
-                        if (instance.isOccupiedToggle2 && selectedPosition == "7")
+                        if (instance.isOccupiedShort && selectedPosition == "7")
                         {
                             if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                             {
@@ -3878,7 +3878,7 @@ namespace Product_Configuration_Tool.Windows.Report
                     // Push button 8
                     if (instance.name == "8")
                     {
-                        if (instance.isOccupiedToggle2 && selectedPosition == "8")
+                        if (instance.isOccupiedShort && selectedPosition == "8")
                         {
                             if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                             {
@@ -4183,7 +4183,7 @@ namespace Product_Configuration_Tool.Windows.Report
                 // Push button 7
                 if (instance.name == "7")
                 {
-                    if (instance.isOccupiedToggle2 && selectedPosition == "7")
+                    if (instance.isOccupiedLong && selectedPosition == "7")
                     {
                         if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                         {
@@ -4198,7 +4198,7 @@ namespace Product_Configuration_Tool.Windows.Report
                 // Push button 8
                 if (instance.name == "8")
                 {
-                    if (instance.isOccupiedToggle2 && selectedPosition == "8")
+                    if (instance.isOccupiedLong && selectedPosition == "8")
                     {
                         if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                         {
@@ -4500,7 +4500,7 @@ namespace Product_Configuration_Tool.Windows.Report
                     // Push button 7
                     if (instance.name == "7")
                     {
-                        if (instance.isOccupiedToggle2 && selectedPosition == "7")
+                        if (instance.isOccupiedRelease && selectedPosition == "7")
                         {
                             if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                             {
@@ -4515,7 +4515,7 @@ namespace Product_Configuration_Tool.Windows.Report
                     // Push button 8
                     if (instance.name == "8")
                     {
-                        if (instance.isOccupiedToggle2 && selectedPosition == "8")
+                        if (instance.isOccupiedRelease && selectedPosition == "8")
                         {
                             if (reference == "067592" || reference == "H4652" || reference == "LN4652")
                             {

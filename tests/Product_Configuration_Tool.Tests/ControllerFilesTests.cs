@@ -164,5 +164,21 @@ namespace Product_Configuration_Tool.Tests
                 Assert.Contains(name.Groups[1].Value, Obi("39"));
             }
         }
+
+        // A project import (StreamingParser) lets the .HRC file go once parsed, and a space written
+        // without a room list is read as an empty space rather than ending the import.
+        [Fact]
+        public void ProjectImportReleasesItsFileAndReadsAnEmptySpace()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".HRC");
+            File.WriteAllText(file, "<Project Name=\"Hotel\" SoftVersion=\"2.0.0.0\" Language=\"en\"><ListBuilding><Building Name=\"B\"><ListSpace><Space Name=\"Room\"/></ListSpace></Building></ListBuilding></Project>");
+            Type parserType = typeof(ImportExportProject).Assembly.GetType("Product_Configuration_Tool.StreamingParser");
+            object parser = Activator.CreateInstance(parserType, file, (ImportSpaceDelegate)((node, pertinent) => new DataModel.Space(node.Attributes["Name"].Value)));
+            DataModel.Projet read = (DataModel.Projet)parserType.GetMethod("ParseProjectFile").Invoke(parser, null);
+
+            Assert.Equal(new[] { "Room" }, read.Buildings.Single().Spaces.Select(s => s.ElementName));
+            new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            File.Delete(file);
+        }
     }
 }

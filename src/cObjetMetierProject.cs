@@ -146,6 +146,8 @@ namespace Product_Configuration_Tool
             // caller keeps ownership of that connection and transaction.
             var cmd = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(sqlCommand);
 
+            try
+            {
             // With an empty list no row is written, but under OneTransactionForEachWrite the
             // transaction is still opened and committed.
             for (int i = 0; i < daysMonths.Count(); i++)
@@ -154,10 +156,18 @@ namespace Product_Configuration_Tool
                 cmd.Parameters.AddWithValue("@IsDay", daysMonths[i].IsDay);
                 cmd.Parameters.AddWithValue("@Scheduler_Id", daysMonths[i].schedulerId);
                 // If a row fails, the exception leaves the method before the commit below, so
-                // under OneTransactionForEachWrite none of this batch's rows are committed.
+                // under OneTransactionForEachWrite none of this batch's rows are committed, and
+                // the catch below releases the connection, which rolls them back.
                 cmd.ExecuteNonQuery();
             }
             
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(cmd);
+                throw;
+            }
+
             // Must run after the loop. Under OneTransactionForEachWrite it commits every insert at
             // once; otherwise it does nothing and the caller commits later.
             this.CloseTransactionAndConnectionAccordingToPolicy(cmd);
@@ -216,6 +226,21 @@ namespace Product_Configuration_Tool
             }
         }
 
+        /// <summary>
+        /// Call instead of CloseTransactionAndConnectionAccordingToPolicy when a write fails. Under
+        /// OneTransactionForEachWrite it disposes cmd, then its connection, which rolls the batch
+        /// back and frees the lock. Under other policies the shared command stays with its owner.
+        /// </summary>
+        public void ReleaseFailedWriteAccordingToPolicy(SQLiteCommand cmd)
+        {
+            if (TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
+            {
+                SQLiteConnection connection = cmd.Connection;
+                cmd.Dispose();
+                connection.Dispose();
+            }
+        }
+
         public DataTable GetDaysMonthsList(int schedulerId, int isDay)
         {
             // The ids are ints, so the concatenated text can hold only digits and a sign. isDay is
@@ -237,6 +262,8 @@ namespace Product_Configuration_Tool
             // ownership and the empty list.
             var cmd = SetupConnectionAndGetCommandBasedOnTransactionPolicy(sqlCommand);
             
+            try
+            {
             for (int i = 0; i < daysMonths.Count(); i++)
             {
                 // DayMonth_Id picks the row. The other three columns are overwritten with the
@@ -246,6 +273,13 @@ namespace Product_Configuration_Tool
                 cmd.Parameters.AddWithValue("@IsDay", daysMonths[i].IsDay);
                 cmd.Parameters.AddWithValue("@Scheduler_Id", daysMonths[i].schedulerId);
                 cmd.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(cmd);
+                throw;
             }
 
             // Commits the updates under OneTransactionForEachWrite; otherwise the caller commits.

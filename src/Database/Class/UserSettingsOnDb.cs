@@ -96,12 +96,7 @@ namespace Product_Configuration_Tool.Database.Class
               {
               // A failed insert releases the connection opened for this batch, which rolls its
               // rows back; a shared command stays open for its owner.
-              if (_projectDatabase.TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
-              {
-                  SQLiteConnection connection = sqLiteCommand.Connection;
-                  sqLiteCommand.Dispose();
-                  connection.Dispose();
-              }
+              _projectDatabase.ReleaseFailedWriteAccordingToPolicy(sqLiteCommand);
               throw;
               }
 

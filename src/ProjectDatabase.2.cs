@@ -275,6 +275,8 @@ namespace Product_Configuration_Tool
             // Opening, and any transaction, follow the class's transaction policy. The matching
             // close below must stay after the loop so all rows share that policy.
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
+            try
+            {
             for (int i = 0; i < positionInRCInstances.Count; ++i)
             {
                 command.Parameters.AddWithValue("@Name", positionInRCInstances[i].name);
@@ -289,6 +291,13 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@IsToggle1", positionInRCInstances[i].isOccupiedToggle1);
                 command.Parameters.AddWithValue("@IsToggle2", positionInRCInstances[i].isOccupiedToggle2);
                 command.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
 
             CloseTransactionAndConnectionAccordingToPolicy(command);
@@ -396,6 +405,8 @@ namespace Product_Configuration_Tool
             string query = "INSERT INTO InputInstance(Name, Element_Id, IsOccupied, NumInstance, IsOccupiedShort, IsOccupiedLong, IsOccupiedRelease, IsToggle1, IsToggle2, IsInScenario) VALUES(@Name, @Element_Id, @IsOccupied, @NumInstance, @IsOccupiedShort, @IsOccupiedLong, @IsOccupiedRelease, @IsToggle1, @IsToggle2, @IsInScenario)";
 
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
+            try
+            {
             for (int i = 0; i < inputInstances.Count; ++i)
             {
                 command.Parameters.AddWithValue("@Name", inputInstances[i].name);
@@ -409,6 +420,13 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@IsToggle2", inputInstances[i].isOccupiedToggle2);
                 command.Parameters.AddWithValue("@IsInScenario", inputInstances[i].IsInScenario);
                 command.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
 
             CloseTransactionAndConnectionAccordingToPolicy(command);

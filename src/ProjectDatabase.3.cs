@@ -107,6 +107,8 @@ namespace Product_Configuration_Tool
            // change from one pass to the next.
            SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+           try
+           {
            // Each item becomes one UPDATE. An id that matches no row changes nothing and raises no
            // error.
            for (int i = 0; i < inputInstances.Count(); i++)
@@ -123,6 +125,12 @@ namespace Product_Configuration_Tool
                command.Parameters.AddWithValue("@IsToggle2", inputInstances[i].isOccupiedToggle2);
                command.Parameters.AddWithValue("@IsInScenario", inputInstances[i].IsInScenario);
                command.ExecuteNonQuery();
+           }
+           }
+           catch
+           {
+               ReleaseFailedWriteAccordingToPolicy(command);
+               throw;
            }
            // This call must be reached after the loop so that whatever
            // SetupConnectionAndGetCommandBasedOnTransactionPolicy opened is finished according to
@@ -330,6 +338,8 @@ namespace Product_Configuration_Tool
             // close after the loop must stay paired.
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < outputInstances.Count(); i++)
             {
                 command.Parameters.AddWithValue("@OutputName", outputInstances[i].name);
@@ -347,6 +357,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@IsToggle1", outputInstances[i].instance.isOccupiedToggle1);
                 command.Parameters.AddWithValue("@IsToggle2", outputInstances[i].instance.isOccupiedToggle2);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -374,6 +390,8 @@ namespace Product_Configuration_Tool
 
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < outputInstances.Count(); i++)
             {
                 command.Parameters.AddWithValue("@OutputInstance_Id", outputInstances[i].outputId);
@@ -393,6 +411,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@IsToggle1", outputInstances[i].instance.isOccupiedToggle1);
                 command.Parameters.AddWithValue("@IsToggle2", outputInstances[i].instance.isOccupiedToggle2);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -606,12 +630,20 @@ namespace Product_Configuration_Tool
             // Setup and the close after the loop must stay paired.
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < objObis.Count(); i++)
             {
                 command.Parameters.AddWithValue("@ObjectName", objObis[i].objectName);
                 command.Parameters.AddWithValue("@Element_Id", objObis[i].peripheralId);
                 command.Parameters.AddWithValue("@IsActive", objObis[i].isActif);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -662,6 +694,8 @@ namespace Product_Configuration_Tool
             // Setup here pairs with the close after the loop.
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < objObis.Count(); i++)
             {
                 command.Parameters.AddWithValue("@ObjectObi_Id", objObis[i].objectSCSId);
@@ -669,6 +703,13 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@Element_Id", objObis[i].peripheralId);
                 command.Parameters.AddWithValue("@IsActive", objObis[i].isActif);
                 command.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
 
             CloseTransactionAndConnectionAccordingToPolicy(command);

@@ -154,6 +154,8 @@ namespace Product_Configuration_Tool
             string commandString = "INSERT INTO ObjectObiProperty(PropertyName, PropertyValue, ObjectObi_Id, IsUpdate) VALUES(@PropertyName, @PropertyValue, @ObjectObi_Id, @IsUpdate)";
             SQLiteCommand com = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             // Parameters are added again on each pass. The command binds by name, and the
             // statement runs once per element in list order.
             for (int i = 0; i < objectObiProperties.Count(); ++i)
@@ -166,6 +168,13 @@ namespace Product_Configuration_Tool
                 com.Parameters.AddWithValue("@IsUpdate", objectObiProperties[i].isUpdate);
 
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -242,6 +251,8 @@ namespace Product_Configuration_Tool
             string commandString = "UPDATE ObjectObiProperty SET PropertyName=@PropertyName, ObjectObi_Id=@ObjectObi_Id, PropertyValue=@PropertyValue, IsUpdate=@IsUpdate WHERE ObjectObiProperty_Id=@ObjectObiProperty_Id";
             SQLiteCommand com = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < objectObiProperties.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@ObjectObiProperty_Id", objectObiProperties[i].propertyId);
@@ -251,6 +262,13 @@ namespace Product_Configuration_Tool
                 com.Parameters.AddWithValue("@IsUpdate", objectObiProperties[i].isUpdate);
 
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -267,10 +285,19 @@ namespace Product_Configuration_Tool
             string commandString = "DELETE FROM ObjectObiProperty WHERE ObjectObiProperty_Id=@ObjectObiProperty_Id";
             SQLiteCommand com = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < objectObiPropertyIds.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@ObjectObiProperty_Id", objectObiPropertyIds[i]);
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -302,10 +329,19 @@ namespace Product_Configuration_Tool
             string commandString = "DELETE FROM ObjectObiProperty WHERE ObjectObi_Id=@ObjectObi_Id";
             SQLiteCommand com = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for(int i = 0; i < objectObiIds.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@ObjectObi_Id", objectObiIds[i]);
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -394,6 +430,8 @@ namespace Product_Configuration_Tool
                             VALUES(@Name, @FlowController_Id, @IndexPeripheral, @Ergonomics, @SelectedPosition, @NameIdsErgonomics,@NameModuleErgonomics)";
             SQLiteCommand com = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for(int i = 0; i < scenarios.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@Name", scenarios[i].name);
@@ -405,6 +443,13 @@ namespace Product_Configuration_Tool
                 com.Parameters.AddWithValue("@NameModuleErgonomics", scenarios[i].nameModuleErgonomics);
 
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -475,6 +520,8 @@ namespace Product_Configuration_Tool
             string commandString = "UPDATE Scenario SET Name=@Name, FlowController_Id=@FlowController_Id, IndexPeripheral=@IndexPeripheral, Ergonomics=@Ergonomics, SelectedPosition=@SelectedPosition, NameIdsErgonomics=@NameIdsErgonomics, NameModuleErgonomics=@NameModuleErgonomics WHERE Scenario_Id=@Scenario_Id";
             SQLiteCommand com = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < scenarios.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@Scenario_Id", scenarios[i].scenarioId);
@@ -487,6 +534,13 @@ namespace Product_Configuration_Tool
                 com.Parameters.AddWithValue("@NameModuleErgonomics", scenarios[i].nameModuleErgonomics);
 
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -519,10 +573,19 @@ namespace Product_Configuration_Tool
             string commandString = "DELETE FROM Scenario WHERE Scenario_Id=@Scenario_Id";
             SQLiteCommand com = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < scenarioIds.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@Scenario_Id", scenarioIds[i]);
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -585,12 +648,21 @@ namespace Product_Configuration_Tool
                                 VALUES(@Name, @Scenario_Id)";
             SQLiteCommand com = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < scenarioInstances.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@Name", scenarioInstances[i].inputInstanceName);
                 com.Parameters.AddWithValue("@Scenario_Id", scenarioInstances[i].scenarioId);
 
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -607,6 +679,8 @@ namespace Product_Configuration_Tool
             string commandString = "UPDATE ScenarioInstance SET Name=@Name, Scenario_Id=@Scenario_Id WHERE ScenarioInstance_Id=@ScenarioInstance_Id";
             SQLiteCommand com = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < scenarioInstances.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@ScenarioInstance_Id", scenarioInstances[i].inputInstanceSelectedId);
@@ -614,6 +688,13 @@ namespace Product_Configuration_Tool
                 com.Parameters.AddWithValue("@Scenario_Id", scenarioInstances[i].scenarioId);
 
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);
@@ -661,10 +742,19 @@ namespace Product_Configuration_Tool
             string commandString = "DELETE FROM ScenarioInstance WHERE Scenario_Id=@Scenario_Id";
             SQLiteCommand com = SetupConnectionAndGetCommandBasedOnTransactionPolicy(commandString);
 
+            try
+            {
             for (int i = 0; i < scenarioIds.Count(); ++i)
             {
                 com.Parameters.AddWithValue("@Scenario_Id", scenarioIds[i]);
                 com.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(com);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(com);

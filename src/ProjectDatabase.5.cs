@@ -69,6 +69,8 @@ namespace Product_Configuration_Tool
             // each loop pass executes it once.
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(stringCommand);
 
+            try
+            {
             // A null element, or a null setting on an element, throws before its row is sent; rows
             // already executed stay unless the policy rolls them back.
             for (int scenarioSceneIndex = 0; scenarioSceneIndex < scenarioScenes.Count(); scenarioSceneIndex++)
@@ -95,6 +97,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@NameModulePriority", scenarioScenes[scenarioSceneIndex].setting.nameModulePriority);
                 command.ExecuteNonQuery();
 
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             // This must run after the loop so the policy can commit or close once for the whole
             // batch, not once per row.
@@ -166,6 +174,8 @@ namespace Product_Configuration_Tool
             Console.WriteLine("UpdateBulkScenarioScene, policy = {0}", TransactionPolicy.ToString());
             string stringCommand = @"UPDATE ScenarioScene SET State=@State, Scenario_Id=@Scenario_Id, IndexPeripheral=@IndexPeripheral, NumInstance=@NumInstance, IndexOutput=@IndexOutput, Priority=@Priority, TrocValue=@TrocValue, TrocValueDim=@TrocValueDim, NameIdsState=@NameIdsState, NameModuleState=@NameModuleState, NameIdsPriority=@NameIdsPriority, NameModulePriority=@NameModulePriority  WHERE ScenarioScene_Id=@ScenarioScene_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(stringCommand);
+            try
+            {
             for (int scenarioSceneIndex = 0; scenarioSceneIndex < scenarioScenes.Count(); scenarioSceneIndex++)
             {
                 command.Parameters.AddWithValue("@ScenarioScene_Id", scenarioScenes[scenarioSceneIndex].sceneId);
@@ -190,6 +200,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@NameIdsPriority", scenarioScenes[scenarioSceneIndex].setting.nameIdsPriority);
                 command.Parameters.AddWithValue("@NameModulePriority", scenarioScenes[scenarioSceneIndex].setting.nameModulePriority);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             // Runs once after all rows, so a batch policy can commit the whole set together.
             CloseTransactionAndConnectionAccordingToPolicy(command);
@@ -219,10 +235,18 @@ namespace Product_Configuration_Tool
             Console.WriteLine("DeleteBulkScenarioScene, policy = {0}", TransactionPolicy.ToString());
             string stringCommand = "DELETE FROM ScenarioScene WHERE ScenarioScene_Id=@ScenarioScene_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(stringCommand);
+            try
+            {
             for (int scenarioSceneIndex = 0; scenarioSceneIndex < scenarioSceneIds.Count(); scenarioSceneIndex++)
             {
                 command.Parameters.AddWithValue("@ScenarioScene_Id", scenarioSceneIds[scenarioSceneIndex]);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -247,10 +271,18 @@ namespace Product_Configuration_Tool
             Console.WriteLine("DeleteBulkScenarioScenesFromScenario, policy = {0}", TransactionPolicy.ToString());
             string stringCommand = "DELETE FROM ScenarioScene WHERE Scenario_Id=@Scenario_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(stringCommand);
+            try
+            {
             for (int scenarioIndex = 0; scenarioIndex < scenarioIds.Count(); scenarioIndex++)
             {
                 command.Parameters.AddWithValue("@Scenario_Id", scenarioIds[scenarioIndex]);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -363,6 +395,8 @@ namespace Product_Configuration_Tool
                                 VALUES(@OutputName, @OutputNumber, @OutputModeOfUse, @IndexPeripheral, @Scenario_Id, @Name, @IsOccupied, @NumInstance, @IsOccupiedShort, @IsOccupiedLong, @IsOccupiedRelease, @IsToggle1, @IsToggle2)";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(stringCommand);
 
+            try
+            {
             // The Toggle1 and Toggle2 columns are filled from the isOccupiedToggle fields of the
             // instance.
             for (int scenarioOutputIndex = 0; scenarioOutputIndex < scenarioOutputInstances.Count(); scenarioOutputIndex++) {
@@ -384,6 +418,12 @@ namespace Product_Configuration_Tool
 
                 command.ExecuteNonQuery();
             } 
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
+            }
             // Closing after the loop lets one transaction cover every inserted row when the policy
             // asks for it.
             CloseTransactionAndConnectionAccordingToPolicy(command);
@@ -448,6 +488,8 @@ namespace Product_Configuration_Tool
                 "Name=@Name, Scenario_Id=@Scenario_Id, IsOccupied=@IsOccupied, NumInstance=@NumInstance, IsOccupiedShort=@IsOccupiedShort, IsOccupiedLong=@IsOccupiedLong, " +
                 "IsOccupiedRelease=@IsOccupiedRelease, IsToggle1=@IsToggle1, IsToggle2=@IsToggle2 WHERE ScenarioOutputInstance_Id=@ScenarioOutputInstance_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(stringCommand);
+            try
+            {
             for (int scenarioOutputIndex = 0; scenarioOutputIndex < scenarioOutputInstances.Count(); scenarioOutputIndex++)
             {
                 // The instance row id is taken from the nested output object, not from the
@@ -467,6 +509,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@IsToggle1", scenarioOutputInstances[scenarioOutputIndex].output.instance.isOccupiedToggle1);
                 command.Parameters.AddWithValue("@IsToggle2", scenarioOutputInstances[scenarioOutputIndex].output.instance.isOccupiedToggle2);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             // Runs once after the loop so the policy decides commit and close for the whole batch.
             CloseTransactionAndConnectionAccordingToPolicy(command);

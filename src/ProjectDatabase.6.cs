@@ -38,9 +38,11 @@ namespace Product_Configuration_Tool
 
             // The connection and any transaction are opened here and must be released by
             // CloseTransactionAndConnectionAccordingToPolicy below. An exception inside the loop
-            // leaves this method before that call.
+            // skips that call, so the catch releases them by ReleaseFailedWriteAccordingToPolicy.
             System.Data.SQLite.SQLiteCommand sqlCommand = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(command);
 
+            try
+            {
             for (int i = 0; i < scenarioOutputInstanceIds.Count(); i++)
             {
                 // The parameter is bound by name, so the value for this iteration is looked up
@@ -48,6 +50,13 @@ namespace Product_Configuration_Tool
                 sqlCommand.Parameters.AddWithValue("@ScenarioOutputInstance_Id", scenarioOutputInstanceIds[i]);
 
                 sqlCommand.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(sqlCommand);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(sqlCommand);
@@ -65,11 +74,20 @@ namespace Product_Configuration_Tool
 
             System.Data.SQLite.SQLiteCommand sqlCommand = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(command);
 
+            try
+            {
             for (int i = 0; i < scenarioOutputInstances.Count(); i++)
             {
                 sqlCommand.Parameters.AddWithValue("@ScenarioOutputInstance_Id", scenarioOutputInstances[i].output.outputId);
 
                 sqlCommand.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(sqlCommand);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(sqlCommand);
@@ -103,11 +121,20 @@ namespace Product_Configuration_Tool
 
             System.Data.SQLite.SQLiteCommand sqlCommand = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(command);
 
+            try
+            {
             for (int i = 0; i < scenarioIds.Count(); i++)
             {
                 sqlCommand.Parameters.AddWithValue("@Scenario_Id", scenarioIds[i]);
 
                 sqlCommand.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(sqlCommand);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(sqlCommand);
@@ -447,6 +474,8 @@ namespace Product_Configuration_Tool
 
             System.Data.SQLite.SQLiteCommand sqlCommand = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(command);
 
+            try
+            {
             for (int i = 0; i < advancedLinks.Count(); i++)
             {
                 // All fourteen values are rebound on every iteration, so each row gets only the
@@ -474,6 +503,13 @@ namespace Product_Configuration_Tool
                 sqlCommand.ExecuteNonQuery();
             }
 
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(sqlCommand);
+                throw;
+            }
+
             this.CloseTransactionAndConnectionAccordingToPolicy(sqlCommand);
         }
 
@@ -489,6 +525,8 @@ namespace Product_Configuration_Tool
 
             System.Data.SQLite.SQLiteCommand sqlCommand = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(command);
 
+            try
+            {
             for (int i = 0; i < advancedLinks.Count(); i++)
             {
                 // The row key is bound first, and every other column, including FlowController_Id,
@@ -513,6 +551,13 @@ namespace Product_Configuration_Tool
                 sqlCommand.ExecuteNonQuery();
             }
 
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(sqlCommand);
+                throw;
+            }
+
             this.CloseTransactionAndConnectionAccordingToPolicy(sqlCommand);
         }
 
@@ -527,11 +572,20 @@ namespace Product_Configuration_Tool
 
             System.Data.SQLite.SQLiteCommand sqlCommand = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(command);
 
+            try
+            {
             for (int i = 0; i < advancedLinkIds.Count(); i++)
             {
                 sqlCommand.Parameters.AddWithValue("@AdvancedLink_Id", advancedLinkIds[i]);
 
                 sqlCommand.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(sqlCommand);
+                throw;
             }
 
             this.CloseTransactionAndConnectionAccordingToPolicy(sqlCommand);
@@ -579,6 +633,8 @@ namespace Product_Configuration_Tool
 
             System.Data.SQLite.SQLiteCommand sqlCommand = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(command);
 
+            try
+            {
             for (int i = 0; i < supervisions.Count(); i++)
             {
                 sqlCommand.Parameters.AddWithValue("@FlowController_Id", supervisions[i].flowControllerId);
@@ -598,6 +654,13 @@ namespace Product_Configuration_Tool
                 sqlCommand.Parameters.AddWithValue("@ReleaseSelectedPosition", supervisions[i].eventTriggerRelease.releaseSelectedPosition == null ? "" : supervisions[i].eventTriggerRelease.releaseSelectedPosition);
 
                 sqlCommand.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(sqlCommand);
+                throw;
             }
 
             // Releases the transaction and connection that were opened for the whole batch, in the

@@ -55,6 +55,8 @@ namespace Product_Configuration_Tool
             string query = "UPDATE Supervision SET FlowController_Id=@FlowController_Id, ModuleName=@ModuleName, ModuleValue=@ModuleValue, TriggerEventName=@TriggerEventName, TriggerEventNameIds=@TriggerEventNameIds, TriggerEventNameModule=@TriggerEventNameModule, TriggerSelectedPosition=@TriggerSelectedPosition, ReleaseEventName=@ReleaseEventName, ReleaseEventNameIds=@ReleaseEventNameIds,  ReleaseEventNameModule=@ReleaseEventNameModule, ReleaseSelectedPosition=@ReleaseSelectedPosition WHERE Supervision_Id=@Supervision_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+            try
+            {
             // Each item runs as its own UPDATE, keyed on Supervision_Id. An id with no matching
             // row updates nothing and raises no error.
             for (int u = 0; u < supervisions.Count(); u++)
@@ -78,6 +80,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@ReleaseSelectedPosition", (supervisions[u].eventTriggerRelease.releaseSelectedPosition == null) ? "" : supervisions[u].eventTriggerRelease.releaseSelectedPosition);
                 command.ExecuteNonQuery();
             }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
+            }
             // This must run after the loop so that the policy-driven commit and close cover every
             // row written above.
             CloseTransactionAndConnectionAccordingToPolicy(command);
@@ -89,12 +97,20 @@ namespace Product_Configuration_Tool
             string query = "DELETE FROM Supervision WHERE Supervision_Id=@Supervision_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+            try
+            {
             // Each id gets its own DELETE, all on the command prepared for the current transaction
             // policy. An empty list runs no statement but still reaches the close call.
             for (int u = 0; u < supervisionIds.Count(); u++)
             {
                 command.Parameters.AddWithValue("@Supervision_Id", supervisionIds[u]);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -182,6 +198,8 @@ namespace Product_Configuration_Tool
                 mycommand.CommandText = query;
 
                 
+                try
+                {
                 for (int u = 0; u < listActuatorPumpSetting.Count(); u++)
                 {
                     mycommand.Parameters.AddWithValue("@Thermo_Id", thermoId);
@@ -201,13 +219,19 @@ namespace Product_Configuration_Tool
 
                     mycommand.ExecuteNonQuery();
                 }
+                }
+                catch
+                {
+                    ReleaseFailedWriteAccordingToPolicy(mycommand);
+                    throw;
+                }
 
                 // The commit happens only when the bulk policy opened the transaction above. Under
                 // the other policy, whoever owns cmdOnce decides when its work ends.
                 if (TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
                 {
-                    // If an insert throws, this line is never reached. The using block then
-                    // disposes the connection with the transaction still open.
+                    // If an insert throws, this line is never reached. The catch above then
+                    // disposes the command and the connection, which rolls the inserts back.
                     mycommand.CommandText = "end";
                     mycommand.ExecuteNonQuery();
                 }
@@ -224,6 +248,8 @@ namespace Product_Configuration_Tool
                                 VALUES(@Thermo_Id, @IndexParam, @Value)";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+            try
+            {
             for (int u = 0; u < listThermoSetting.Count(); u++)
             {
                 // thermoId is the same on every pass, so only the index and value vary per row.
@@ -231,6 +257,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@IndexParam", listThermoSetting[u].index);
                 command.Parameters.AddWithValue("@Value", listThermoSetting[u].value);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -243,12 +275,20 @@ namespace Product_Configuration_Tool
                                 VALUES(@Thermo_Id, @IndexParam, @Value)";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+            try
+            {
             for (int u = 0; u < listThermoSetting.Count(); u++)
             {
                 command.Parameters.AddWithValue("@Thermo_Id", thermoId);
                 command.Parameters.AddWithValue("@IndexParam", listThermoSetting[u].index);
                 command.Parameters.AddWithValue("@Value", listThermoSetting[u].value);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -335,6 +375,8 @@ namespace Product_Configuration_Tool
             string query = @"UPDATE ActuatorPumpSetting SET Thermo_Id=@Thermo_Id, Actuator_Id=@Actuator_Id, NameFunction=@NameFunction, Number=@Number, TypeActuatorPump=@TypeActuatorPump, NameIdsNameFunction=@NameIdsNameFunction, NameModuleNameFunction=@NameModuleNameFunction WHERE ActuatorPumpSetting_Id=@ActuatorPumpSetting_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+            try
+            {
             for (int u = 0; u < listActuatorPumpSetting.Count(); u++)
             {
                 command.Parameters.AddWithValue("@ActuatorPumpSetting_Id", listActuatorPumpSetting[u].idActuatorPumpSetting);
@@ -352,6 +394,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@NameModuleNameFunction", nameModuleNameFunction);
                 command.ExecuteNonQuery();
             }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
+            }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
         public void UpdateBulkThermoSetting(List<ThermoSetting> listThermoSetting)
@@ -363,6 +411,8 @@ namespace Product_Configuration_Tool
             string query = @"UPDATE ThermoSetting SET Thermo_Id=@Thermo_Id, IndexParam=@IndexParam, Value=@Value WHERE ThermoSetting_Id=@ThermoSetting_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
             
+            try
+            {
             for (int u = 0; u < listThermoSetting.Count(); u++)
             {
                 command.Parameters.AddWithValue("@ThermoSetting_Id", listThermoSetting[u].idThermoSetting);
@@ -370,6 +420,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@IndexParam", listThermoSetting[u].index);
                 command.Parameters.AddWithValue("@Value", listThermoSetting[u].value);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }
@@ -382,6 +438,8 @@ namespace Product_Configuration_Tool
             string query = @"UPDATE ThermoSlaveSetting SET Thermo_Id=@Thermo_Id, IndexParam=@IndexParam, Value=@Value WHERE ThermoSetting_Id=@ThermoSetting_Id";
             SQLiteCommand command = SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+            try
+            {
             for (int u = 0; u < listThermoSetting.Count(); u++)
             {
                 command.Parameters.AddWithValue("@ThermoSetting_Id", listThermoSetting[u].idThermoSetting);
@@ -389,6 +447,12 @@ namespace Product_Configuration_Tool
                 command.Parameters.AddWithValue("@IndexParam", listThermoSetting[u].index);
                 command.Parameters.AddWithValue("@Value", listThermoSetting[u].value);
                 command.ExecuteNonQuery();
+            }
+            }
+            catch
+            {
+                ReleaseFailedWriteAccordingToPolicy(command);
+                throw;
             }
             CloseTransactionAndConnectionAccordingToPolicy(command);
         }

@@ -392,6 +392,8 @@ namespace Product_Configuration_Tool
             // command at the end.
             System.Data.SQLite.SQLiteCommand cmd = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+            try
+            {
 
             // With an empty list no row is written, but the connection and transaction are still
             // set up and then closed.
@@ -426,8 +428,16 @@ namespace Product_Configuration_Tool
                 cmd.Parameters.AddWithValue("@IsOccupiedRelease", schedulers[i].instance.isOccupiedRelease);
                 cmd.Parameters.AddWithValue("@IsToggle1", schedulers[i].instance.isOccupiedToggle1);
                 cmd.Parameters.AddWithValue("@IsToggle2", schedulers[i].instance.isOccupiedToggle2);
-                // Each row runs immediately. A failure here leaves the close call below unreached.
+                // Each row runs immediately. A failure here skips the close call below; the catch
+                // releases the batch according to the policy instead.
                 cmd.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(cmd);
+                throw;
             }
 
             // This commits, or only closes, depending on TransactionPolicy. It must run once after
@@ -462,6 +472,8 @@ namespace Product_Configuration_Tool
             // matching call after the loop.
             System.Data.SQLite.SQLiteCommand cmd = this.SetupConnectionAndGetCommandBasedOnTransactionPolicy(query);
 
+            try
+            {
             // An unknown schedulerId updates nothing and raises no error, so missing rows are not
             // created here.
             for (int i = 0; i < schedulers.Count(); ++i)
@@ -481,6 +493,13 @@ namespace Product_Configuration_Tool
                 cmd.Parameters.AddWithValue("@IsToggle1", schedulers[i].instance.isOccupiedToggle1);
                 cmd.Parameters.AddWithValue("@IsToggle2", schedulers[i].instance.isOccupiedToggle2);
                 cmd.ExecuteNonQuery();
+            }
+
+            }
+            catch
+            {
+                this.ReleaseFailedWriteAccordingToPolicy(cmd);
+                throw;
             }
 
             // This runs only if every row succeeded. It commits or closes according to

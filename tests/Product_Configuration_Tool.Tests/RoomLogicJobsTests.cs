@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
+using Product_Configuration_Tool.Database.Class;
 using Xunit;
 using static Product_Configuration_Tool.AProject;
 using static Product_Configuration_Tool.Device_Object;
@@ -151,6 +152,18 @@ namespace Product_Configuration_Tool.Tests
             {
                 Assert.Equal(new[] { kept.ToString() }, Rows(db, "SELECT Scenario_Id FROM " + table));
             }
+        }
+
+        // A bulk insert that fails on its second row (a null setting) keeps none of its rows and
+        // leaves the database free: the next write does not wait on a lock.
+        [Fact]
+        public void AFailedBulkWriteKeepsNoRowAndFreesTheDatabase()
+        {
+            ProjectDatabase db = NewDatabase();
+            UserSettingsOnDb settings = new UserSettingsOnDb(db);
+            Assert.Throws<NullReferenceException>(() => settings.CreateBulkParameterSettings(5, new List<ParameterSetting> { new ParameterSetting { parameterIndex = 1, parameterValue = "A" }, null }));
+            settings.CreateBulkParameterSettings(5, new List<ParameterSetting> { new ParameterSetting { parameterIndex = 2, parameterValue = "B" } });
+            Assert.Equal(new[] { "2|B" }, Rows(db, "SELECT ParameterIndex, ParameterValue FROM UserSettings WHERE Element_Id = 5"));
         }
     }
 }

@@ -151,7 +151,7 @@ namespace Product_Configuration_Tool.Tests
 
             foreach (string builder in new[] { "private void CreateObiClock|private void GetDay", "public void BuildingObjectObiScheduler|private void BuildingDayValue" })
             {
-                string code = Method("FilesObiRc.7.cs", builder.Split('|')[0], builder.Split('|')[1]);
+                string code = Method("FilesObiRc.ClockAndScheduler.cs", builder.Split('|')[0], builder.Split('|')[1]);
                 List<string> obi = Obi(Regex.Match(code, "objet_Id ='(\\d+)'").Groups[1].Value);
                 foreach (Match part in Regex.Matches(code, "Contains\\s*\\(\"(\\w+)\"\\)"))
                 {
@@ -159,7 +159,7 @@ namespace Product_Configuration_Tool.Tests
                 }
                 Assert.Single(obi, p => p.Contains("IDENTIFIER"));
             }
-            foreach (Match name in Regex.Matches(Method("FilesObiRc.6.cs", "private void UpdateObiArthmetique", "public void WriteFileRc"), "prop.name == \"(\\w+)\""))
+            foreach (Match name in Regex.Matches(Method("FilesObiRc.FileWriting.cs", "private void UpdateObiArthmetique", "public void WriteFileRc"), "prop.name == \"(\\w+)\""))
             {
                 Assert.Contains(name.Groups[1].Value, Obi("39"));
             }

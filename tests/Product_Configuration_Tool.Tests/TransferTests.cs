@@ -16,7 +16,7 @@ namespace Product_Configuration_Tool.Tests
         [Fact]
         public void EachRoomReadsItsOwnTransferRow()
         {
-            string code = File.ReadAllText(Path.Combine(DatabaseTests.SrcDir(), "ProjectDatabase.6.cs"));
+            string code = File.ReadAllText(Path.Combine(DatabaseTests.SrcDir(), "ProjectDatabase.TransferAndSupervision.cs"));
             string sql = Regex.Match(code.Substring(code.IndexOf("DataTable GetTransferByFlowControllerId(")), "string command = \"([^\"]*)\"").Groups[1].Value;
             string[] flags = { "IsResetOK", "IsFileTransferOK", "IsConnectionStatusOK" };
             using (SQLiteConnection connection = DatabaseTests.OpenCopy("Project.db"))

@@ -28,8 +28,8 @@ CREATE TABLE parametre (parametre_Id INTEGER PRIMARY KEY, parametre_Index INTEGE
 CREATE TABLE supervision (nameFonction VARCHAR, objetInput_Id INTEGER, objetOutput_Id INTEGER, proprieteInput_Id INTEGER, proprieteOutput_Id INTEGER, troc_Id INTEGER, trocValue INTEGER);
 
 -- objet_TypeId: the object number of the MAP lines and OBI files. FileMap.cs writes 501 (as OBJET_AUX_INPUT),
--- 505, 506, 507, 508, 515, 521, 524, 540 with their names; FilesObiRc.3.cs gives 511 to the keycard;
--- standard BACnet types take their numbers (analog input 0 ... multistate value 19, the type 19 of FilesObiRc.3.cs).
+-- 505, 506, 507, 508, 515, 521, 524, 540 with their names; FilesObiRc.PeripheralObjects.cs gives 511 to the keycard;
+-- standard BACnet types take their numbers (analog input 0 ... multistate value 19, the type 19 of FilesObiRc.PeripheralObjects.cs).
 -- The code states no number for the others: placeholder 1000 + objet_Id. ids 8, 10, 26, 35, 38, 39, 40 are written in the code,
 -- and 7 and 36: references with either object get no settings button (Peripherals.LoadList) unless they have an
 -- enable/disable ergonomic. 7 is the SCS input; the code says nothing more of 36, left unused. The thermostat
@@ -87,7 +87,7 @@ INSERT INTO type VALUES
 -- 048412/048408: RoomControllerReference RCIP_12/RCIP_8; Push/Switch: TranslatorManager mechanical constants;
 -- Scheduler, Virtual keycard, ExternalScenario, PMS: virtual references; 168: output side of the information ergonomics;
 -- 003579 ... F430V10: thermostat actuators, ko_no_config 4 as the other bus references (SCS_CONF.RC KO_NO_CONF),
--- except F430R3V10: 504, the KO_NO_CONF FilesObiRc.2 adds its number of outputs used for (with KO_TO_CONF 140, ko 11)
+-- except F430R3V10: 504, the KO_NO_CONF FilesObiRc.BuildingFiles adds its number of outputs used for (with KO_TO_CONF 140, ko 11)
 INSERT INTO reference VALUES
  (1,'048412','RC IP 12 modules',12,1,NULL,NULL),(2,'048408','RC IP 8 modules',8,1,NULL,NULL),
  (3,'Push1','Push button 1',1,1,NULL,NULL),(4,'Push2','Push button 2',2,1,NULL,NULL),
@@ -117,7 +117,7 @@ INSERT INTO objet_has_reference VALUES (3,1,NULL,16),(4,1,NULL,12),(3,2,NULL,8),
 
 -- Thermostat actuator functions (WD_SettingThermostat); 14 is the pump, left out of heating and cooling lists.
 -- ko_Value: the unit's KO_TO_CONF; 11, used by F430R3V10 alone, the 140 its outputs-used parameter is written for;
--- 29, the thermostat slave, 144: SCS_CONF.RC gives the slave SYSTEM=3 and its master's values (FilesObiRc.6)
+-- 29, the thermostat slave, 144: SCS_CONF.RC gives the slave SYSTEM=3 and its master's values (FilesObiRc.FileWriting)
 INSERT INTO ko VALUES
  (1,'1','Thermo On/Off actuator',1),(2,'2','Thermo Open Close actuator',2),
  (3,'3','2 pipes fan coil actuator with ON-OFF valve',4),(14,'14','Thermo pump actuator',1),
@@ -167,7 +167,7 @@ INSERT INTO type_has_reference VALUES (1,20),(2,21),(3,22),(4,23),(5,24),(16,25)
 -- address. User interface and folder have none. The thermostat slave takes its slave interface (33, ko 29): its
 -- output is built through this row (GetListOutput), the OBI, wiring and report read it; getInstance has no case
 -- for 33, so it is instance 0 and takes no pool slot.
--- ko_Id: the SCS_CONF.RC unit's ko (FilesObiRc.2 reads it and builds '... AND ko_Id = <ko_Id>', invalid SQL for
+-- ko_Id: the SCS_CONF.RC unit's ko (FilesObiRc.BuildingFiles reads it and builds '... AND ko_Id = <ko_Id>', invalid SQL for
 -- NULL, which ends the whole product list): ko 40-44 of the command, actuator, dimmer, shutter and thermostat
 -- (44's value 95: the unit a slave takes its master's values from),
 -- the indicator's ko 31 for both indicators, 45-48 of the detection, keycard, luminosity and probe objects.
@@ -188,8 +188,8 @@ INSERT INTO ko VALUES (31,'31','DND/MUR indicator',1);
 -- ko_no_config 2, the slave's alone, is its KO_NO_CONF 144 (SYSTEM=3 for its model 6 product).
 INSERT INTO ko_no_config VALUES (1,'1'),(2,'144'),(3,'3');
 INSERT INTO ko_has_ko_no_config VALUES (30,1),(29,2),(31,3);
--- SCS_CONF.RC units (FilesObiRc.2): the ko written as the unit's KO, ko_no_config 4 its KO when not configured.
--- Values are placeholders but 44's 95 and 504 (FilesObiRc.6, .2 compare them). ko_no_config 4 and 5 have no ko_has_ko_no_config row: these products bring no user settings.
+-- SCS_CONF.RC units (FilesObiRc.BuildingFiles): the ko written as the unit's KO, ko_no_config 4 its KO when not configured.
+-- Values are placeholders but 44's 95 and 504 (FilesObiRc.FileWriting, .BuildingFiles compare them). ko_no_config 4 and 5 have no ko_has_ko_no_config row: these products bring no user settings.
 INSERT INTO ko VALUES (40,'40','SCS command',1),(41,'41','SCS actuator',1),(42,'42','SCS dimmer',1),(43,'43','SCS shutter',1),(44,'95','SCS thermostat',1),
  (45,'45','SCS detection',1),(46,'46','SCS keycard',1),(47,'47','SCS luminosity',1),(48,'48','SCS temperature probe',1);
 INSERT INTO ko_no_config VALUES (4,'0'),(5,'504');
@@ -235,12 +235,12 @@ INSERT INTO objetOrKo_has_parametre VALUES
  (241,38,NULL,41),(242,38,NULL,42),(243,38,NULL,43),(244,38,NULL,44),
  (51,NULL,29,51),(52,NULL,29,52),(53,NULL,29,53),(54,NULL,29,54),(55,NULL,29,55),(60,NULL,31,60),
  (144,NULL,30,144),(146,NULL,30,146),(148,NULL,30,148),(149,NULL,30,149),(150,NULL,30,150);
--- SCS_CONF.RC unit parameters, by objet and ko (FilesObiRc.2 fills no unit without one): the
+-- SCS_CONF.RC unit parameters, by objet and ko (FilesObiRc.BuildingFiles fills no unit without one): the
 -- command's (506) indexes 0 and 1 take the local address and the address of its input, the dimmer's (508) index 0
 -- is the one written; actuator, shutter, detection, keycard, luminosity and probe: one parameter, index 0 (the
 -- keycard's 6 and 7 would take its address); the indicator its backlight (index 10), as 60
 -- but not user-set (IsModified 0), so the ko 31 user settings keep one row per index; the thermostat's index 90,
--- not user-set either, which FilesObiRc.2 fills with the room's slave count. Names, values: placeholders.
+-- not user-set either, which FilesObiRc.BuildingFiles fills with the room's slave count. Names, values: placeholders.
 INSERT INTO parametre VALUES (70,0,'Local address','0','0',NULL,NULL,0),(71,1,'Address','0','0',NULL,NULL,0),
  (72,0,'Actuator mode','0','0',NULL,NULL,0),(73,0,'Dimmer mode','0','0',NULL,NULL,0),(74,0,'Shutter mode','0','0',NULL,NULL,0),
  (75,10,'Backlight intensity','50','50','0','100',0),(76,0,'Detection mode','0','0',NULL,NULL,0),(77,0,'Keycard mode','0','0',NULL,NULL,0),
@@ -331,7 +331,7 @@ INSERT INTO propriete VALUES (172,40,'PROP_CLOCK_OBJECT_IDENTIFIER',1172,1,NULL,
 
 
 -- Objects the peripheral references bring (BuildingFile, BuildingFileShutter, BuildingObjectObiLuminosity): identifier,
--- name and type first, then what the settings windows read by position (WD_SettingPeripheral.2-4) or by name, and the
+-- name and type first, then what the settings windows read by position (WD_SettingPeripheral.ProbeLuminositySettings, .DaliShutterSettings, .DimmerRelaySettings) or by name, and the
 -- ADDRESS FilesObiRc fills. Numbers are placeholders 1000 + propriete_Id except the DALI pair FileMap writes.
 -- SCS shutter: 3-4 the commands FileMap writes, 5 recall, 6 the address (BuildingObiActShutter)
 INSERT INTO propriete VALUES (400,10,'PROP_SCS_OUTPUT_SHUTTER_OBJECT_IDENTIFIER',1400,1,NULL,''),
@@ -382,7 +382,7 @@ INSERT INTO propriete VALUES (470,31,'PROP_SCS_DNDMUR_CDE_OBJECT_IDENTIFIER',147
 INSERT INTO propriete VALUES (510,7,'PROP_SCS_INPUT_OBJECT_IDENTIFIER',1510,1,NULL,''),(511,7,'PROP_SCS_INPUT_OBJECT_NAME',1511,1,NULL,''),
  (512,7,'PROP_SCS_INPUT_OBJECT_TYPE',1512,1,NULL,''),(513,7,'PROP_SCS_INPUT_ADDRESS',1513,1,NULL,'');
 -- DALI dimmer: 3-4 the command pair FileMap writes, 5 recall, 6-12 levels, fade rates, physical minimum and
--- addressing (WD_SettingPeripheral.3, 254: broadcast), then the address FilesObiRc numbers by name
+-- addressing (WD_SettingPeripheral.DaliShutterSettings, 254: broadcast), then the address FilesObiRc numbers by name
 INSERT INTO propriete VALUES (490,19,'PROP_DALI_OUTPUT_DIMMER_OBJECT_IDENTIFIER',1490,1,NULL,''),
  (491,19,'PROP_DALI_OUTPUT_DIMMER_OBJECT_NAME',1491,1,NULL,''),(492,19,'PROP_DALI_OUTPUT_DIMMER_OBJECT_TYPE',1492,1,NULL,''),
  (493,19,'PROP_DALI_OUTPUT_DIMMER_CDE_TO_VAL',7104,1,NULL,'0'),(494,19,'PROP_DALI_OUTPUT_DIMMER_ON_OFF_CDE',7105,1,NULL,'0'),
@@ -506,7 +506,7 @@ INSERT INTO ergonomie_has_propriete VALUES
  (72,168,600,10,0),(72,21,208,NULL,0),(72,3,212,NULL,0),(72,5,212,NULL,0),
  (71,168,23,10,0),(71,168,24,10,0),(71,5,212,NULL,0),(71,5,213,NULL,0),
  (20,8,602,NULL,0),(21,8,603,NULL,0),(22,8,604,NULL,0),(23,10,20,NULL,0),(24,10,21,NULL,0),(25,9,22,NULL,0);
--- The virtual keycard and PMS triggers offer these events (WD_AddScenario.2 GetErgonomie, by reference_Ref).
+-- The virtual keycard and PMS triggers offer these events (WD_AddScenario.CommandSelection GetErgonomie, by reference_Ref).
 INSERT INTO reference_has_ergonomie VALUES (42,8,20),(43,8,21),(44,8,22),(45,10,23),(46,10,24);
 
 

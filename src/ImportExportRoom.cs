@@ -2302,15 +2302,15 @@ namespace Product_Configuration_Tool
 
         public Scenario ImportScenario(XmlNode scenario, List<Peripheral> peripherals)
         {
-            #region taon
-            Scenario taon = new Scenario();
+            #region importedScenario
+            Scenario importedScenario = new Scenario();
 
             try
             {
-                // All parsing of the scenario happens inside this try block; a throw returns taon
+                // All parsing of the scenario happens inside this try block; a throw returns importedScenario
                 // partly filled.
-                taon.name = scenario.Attributes.GetNamedItem("Name").Value;
-                taon.indexPeripheral = Convert.ToInt32(scenario.Attributes.GetNamedItem("IndexPeripheral").Value);
+                importedScenario.name = scenario.Attributes.GetNamedItem("Name").Value;
+                importedScenario.indexPeripheral = Convert.ToInt32(scenario.Attributes.GetNamedItem("IndexPeripheral").Value);
 
                 // The ergonomics comes from the key pair only when both attributes exist and are
                 // non-empty; otherwise the plain Ergonomics text is used.
@@ -2322,25 +2322,25 @@ namespace Product_Configuration_Tool
                         string nameIds = scenario.Attributes.GetNamedItem("NameIdsErgonomics").Value;
                         string module = scenario.Attributes.GetNamedItem("NameModuleErgonomics").Value;
 
-                        MainWindow.translatorManager.ConvertionTraductionStructureVariableToReference(nameIds, module, out taon.ergonomics);
+                        MainWindow.translatorManager.ConvertionTraductionStructureVariableToReference(nameIds, module, out importedScenario.ergonomics);
                     }
                     else
                     {
                         //'normalized' ergo name is given "Ergonomics1" "Ergonomics2"...
-                        taon.ergonomics = scenario.Attributes.GetNamedItem("Ergonomics").Value;                      
+                        importedScenario.ergonomics = scenario.Attributes.GetNamedItem("Ergonomics").Value;                      
                     }
                 }
                 else
                 {
                     //'normalized' ergo name is given "Ergonomics1" "Ergonomics2"...
-                    taon.ergonomics = scenario.Attributes.GetNamedItem("Ergonomics").Value;
+                    importedScenario.ergonomics = scenario.Attributes.GetNamedItem("Ergonomics").Value;
                 }
                
 
-                taon.selectedPosition = scenario.Attributes.GetNamedItem("SelectedPosition").Value;
-                taon.scenarioOutputs = new List<ScenarioOutput>();
-                taon.scenarioScenes = new List<ScenarioScene>();
-                taon.selectedInputInstance = new List<InputInstanceSelected>();
+                importedScenario.selectedPosition = scenario.Attributes.GetNamedItem("SelectedPosition").Value;
+                importedScenario.scenarioOutputs = new List<ScenarioOutput>();
+                importedScenario.scenarioScenes = new List<ScenarioScene>();
+                importedScenario.selectedInputInstance = new List<InputInstanceSelected>();
 
                 foreach (XmlNode titleChildNode in scenario.ChildNodes)
                 {
@@ -2356,26 +2356,26 @@ namespace Product_Configuration_Tool
                                 // -1 to -4 mean no peripheral, and their selected inputs are all
                                 // kept. Any other value indexes peripherals directly and must be
                                 // in range.
-                                if (taon.indexPeripheral != -1
-                                    && taon.indexPeripheral != -2
-                                    && taon.indexPeripheral != -3
-                                    && taon.indexPeripheral != -4)
+                                if (importedScenario.indexPeripheral != -1
+                                    && importedScenario.indexPeripheral != -2
+                                    && importedScenario.indexPeripheral != -3
+                                    && importedScenario.indexPeripheral != -4)
                                 {
-                                    if (peripherals[taon.indexPeripheral].type != PeripheralType.Interrupteur)
+                                    if (peripherals[importedScenario.indexPeripheral].type != PeripheralType.Interrupteur)
                                     {
-                                        taon.selectedInputInstance.Add(instanceSelecte);
+                                        importedScenario.selectedInputInstance.Add(instanceSelecte);
                                     }
                                     else
                                     {
                                         if (instanceSelecte.inputInstanceName != "1A" && instanceSelecte.inputInstanceName != "2A")
                                         {
-                                            taon.selectedInputInstance.Add(instanceSelecte);
+                                            importedScenario.selectedInputInstance.Add(instanceSelecte);
                                         }
                                     }
                                 }
                                 else
                                 {
-                                    taon.selectedInputInstance.Add(instanceSelecte);
+                                    importedScenario.selectedInputInstance.Add(instanceSelecte);
                                 }
                             }
                         }
@@ -2440,7 +2440,7 @@ namespace Product_Configuration_Tool
                                         scenarioScene.setting.trocValueDim = settingChildNode.Attributes.GetNamedItem("trocValueDim").Value;
                                     }
                                 }
-                                taon.scenarioScenes.Add(scenarioScene);
+                                importedScenario.scenarioScenes.Add(scenarioScene);
                             }
                         }
                     }
@@ -2477,7 +2477,7 @@ namespace Product_Configuration_Tool
                                     }
                                 }
                                 scenarioOutput.output = output;
-                                taon.scenarioOutputs.Add(scenarioOutput);
+                                importedScenario.scenarioOutputs.Add(scenarioOutput);
                             }
                         }
                     }
@@ -2490,9 +2490,9 @@ namespace Product_Configuration_Tool
                     ManagedError.Code_error.CodeErreurGenerale,
                     ex, null);
             }
-            #endregion taon
+            #endregion importedScenario
 
-            return taon;
+            return importedScenario;
         }
 
         public MAP_DATA_LINE ImportLineConfAvanced(XmlNode mapDataAvanced)

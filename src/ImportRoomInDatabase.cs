@@ -359,9 +359,9 @@ namespace Product_Configuration_Tool
                         List<Output> newList = new List<Output>();
                         for (int j = 0; j < peripheral.listOutput.Count; j++)
                         {
-                            var toto = peripheral.listOutput[j];
-                            toto.indexPeripheral = peripheral.peripheralId;
-                            newList.Add(toto);
+                            var output = peripheral.listOutput[j];
+                            output.indexPeripheral = peripheral.peripheralId;
+                            newList.Add(output);
                         }
                         peripheral.listOutput = newList;
                     }
@@ -509,16 +509,16 @@ namespace Product_Configuration_Tool
                 {
                     Scenario scenario = listScenario[i];
                     var recupInstance =Product_Configuration_Tool.DataAccess.DataAccessTool.GetScenarioInstances(scenario.scenarioId);
-                    List<InputInstanceSelected> listToto = new List<InputInstanceSelected>();
+                    List<InputInstanceSelected> selectedInputs = new List<InputInstanceSelected>();
                     for (int j = 0; j < recupInstance.Count(); j++)
                     {
                         var elem = recupInstance[j];
-                        InputInstanceSelected toto = new InputInstanceSelected();
-                        toto.inputInstanceSelectedId = elem.inputInstanceSelectedId;
-                        toto.inputInstanceName = elem.inputInstanceName;
-                        listToto.Add(toto);
+                        InputInstanceSelected inputSelected = new InputInstanceSelected();
+                        inputSelected.inputInstanceSelectedId = elem.inputInstanceSelectedId;
+                        inputSelected.inputInstanceName = elem.inputInstanceName;
+                        selectedInputs.Add(inputSelected);
                     }
-                    scenario.selectedInputInstance = listToto;
+                    scenario.selectedInputInstance = selectedInputs;
                     var recupcenarioScene= Product_Configuration_Tool.DataAccess.DataAccessTool.GetScenarioScenes(scenario.scenarioId);
                     scenario.scenarioScenes = recupcenarioScene;
 

@@ -935,13 +935,13 @@ namespace Product_Configuration_Tool
                         foreach (RoomController roomcontroller in flowController.RoomControllers)
                         {
                                 
-                            var rootist = from rc in roomControllerList
+                            var detectedMatches = from rc in roomControllerList
                                           where rc.Identifier == roomcontroller.Identifier
                                           select rc;
                             // IsOnline is written once per room controller, so if a flow
                             // controller has several room controllers, the last one checked
                             // decides the final value.
-                            flowController.IsOnline = rootist.Count() > 0;
+                            flowController.IsOnline = detectedMatches.Count() > 0;
 
                             if (flowController.IsOnline == true)
                             {
@@ -965,10 +965,10 @@ namespace Product_Configuration_Tool
                             //pour chaque room controller du Flow controller
                             foreach (RoomController roomcontroller in flowController.RoomControllers)
                             {
-                                var rootist = from rc in roomControllerList
+                                var detectedMatches = from rc in roomControllerList
                                               where rc.Identifier == roomcontroller.Identifier
                                               select rc;
-                                flowController.IsOnline = rootist.Count() > 0;
+                                flowController.IsOnline = detectedMatches.Count() > 0;
 
                                 if (flowController.IsOnline == true)
                                 {

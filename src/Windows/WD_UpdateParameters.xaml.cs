@@ -140,31 +140,31 @@ namespace Product_Configuration_Tool.Windows
                 // Changes take effect only when SaveSettings is called at the end.
                 ConfigIniParser iniSettings = new ConfigIniParser(ApplicationSettings.ConfigIniFilePath);
                 // Default value, used when the selection matches none of the four names.
-                string kLanguagini = "english";
+                string languageName = "english";
 
                 // If nothing is selected, SelectedItem is null and this throws; the error is
                 // logged and nothing is saved.
                 if (CB_refLangue.SelectedItem.ToString() == MainWindow.translatorManager.translatorManagerVariables.french)
                 {
-                    kLanguagini = "french";
+                    languageName = "french";
                     Translator.applicationLanguage = "fr";
                 }
                 if (CB_refLangue.SelectedItem.ToString() == MainWindow.translatorManager.translatorManagerVariables.english)
                 {
-                    kLanguagini = "english";
+                    languageName = "english";
                     Translator.applicationLanguage = "en";
                 }
 				if (CB_refLangue.SelectedItem.ToString() == MainWindow.translatorManager.translatorManagerVariables.italian)
 				{
-					kLanguagini = "italian";
+					languageName = "italian";
 					Translator.applicationLanguage = "it";
 				}
 				if (CB_refLangue.SelectedItem.ToString() == MainWindow.translatorManager.translatorManagerVariables.chinese)
 				{
-					kLanguagini = "chinese";
+					languageName = "chinese";
 					Translator.applicationLanguage = "ch";
 				}
-				iniSettings.SetKey("Configuration", "Language", kLanguagini);
+				iniSettings.SetKey("Configuration", "Language", languageName);
                 // Text is the adapter description. If it matches no entry, the stored interface
                 // and IP address stay unchanged.
                 string interfaceSelected = CB_ChoiceReseaux.Text;

@@ -414,13 +414,13 @@ namespace Product_Configuration_Tool.UC.Tools.Diagnostic
                 DataGridRow dtRow = FindParent<System.Windows.Controls.DataGridRow>(cb);
 
                 int currentIndexTable = dtRow.GetIndex();
-                int numPropertiesAlocBisB2Wc = -2;
+                int rcObjectNumber = -2;
 
                 //Permet de récupérer la valeur de la combobox lors de sa fermeture
                 CBNewData = cb.Text;
                 // The grid row index is turned into the controller's property number. The input
                 // handler below passes its row index unchanged instead.
-                numPropertiesAlocBisB2Wc = DiagnosticTools.returnNumPropertyRC(currentIndexTable);
+                rcObjectNumber = DiagnosticTools.returnNumPropertyRC(currentIndexTable);
 
                 // Rows 0 and 1 are the two outputs built by the first loop of
                 // CreateOutputsCollection, and every later row is a relay. The two groups are
@@ -428,11 +428,11 @@ namespace Product_Configuration_Tool.UC.Tools.Diagnostic
                 // matching the build order of the collection.
                 if (currentIndexTable == 0 || currentIndexTable == 1)
                 {
-                    DiagnosticTools.WritePropBacnet(516, 9, 2110, numPropertiesAlocBisB2Wc, CBNewData, CBOldData);
+                    DiagnosticTools.WritePropBacnet(516, 9, 2110, rcObjectNumber, CBNewData, CBOldData);
                 }
                 else
                 {
-                    DiagnosticTools.WritePropBacnet(502, 1, 2004, numPropertiesAlocBisB2Wc, CBNewData, CBOldData);
+                    DiagnosticTools.WritePropBacnet(502, 1, 2004, rcObjectNumber, CBNewData, CBOldData);
                 }
                 
                 // The restart must come after the write. If anything above throws, the catch logs
@@ -532,19 +532,19 @@ namespace Product_Configuration_Tool.UC.Tools.Diagnostic
                 DataGridRow dtRow = FindParent<System.Windows.Controls.DataGridRow>(cb);
 
                 int currentIndexTable = dtRow.GetIndex();
-                int numPropertiesAlocBisB2Wc = -2;
+                int rcObjectNumber = -2;
 
                 //Permet de récupérer la valeur de la combobox lors de sa fermeture
                 CBNewData = cb.Text;
-                numPropertiesAlocBisB2Wc = DiagnosticTools.returnNumPropertyRC(currentIndexTable);
+                rcObjectNumber = DiagnosticTools.returnNumPropertyRC(currentIndexTable);
 
                 if (currentIndexTable == 0 || currentIndexTable == 1)
                 {
-                    DiagnosticTools.WritePropBacnet(516, 1, 2115, numPropertiesAlocBisB2Wc, CBNewData, CBOldData);
+                    DiagnosticTools.WritePropBacnet(516, 1, 2115, rcObjectNumber, CBNewData, CBOldData);
                 }
                 else
                 {
-                    DiagnosticTools.WritePropBacnet(502, 1, 2009, numPropertiesAlocBisB2Wc, CBNewData, CBOldData);
+                    DiagnosticTools.WritePropBacnet(502, 1, 2009, rcObjectNumber, CBNewData, CBOldData);
                 }
                 
                 DiagnosticTools.ReStartThreadDiagnostic();

@@ -843,8 +843,7 @@ namespace Product_Configuration_Tool
                                                                 // holds the entered address minus 30920. Example:
                                                                 // 30925 becomes 5. The address must be a number here
                                                                 // or Convert.ToInt32 throws.
-                                                                int a2 = Convert.ToInt32(unit.Adress) - 30920;
-                                                                param.value = a2.ToString(); // local_address, the button address
+                                                                param.value = (Convert.ToInt32(unit.Adress) - 30920).ToString(); // local_address, the button address
                                                             }
                                                             else
                                                             {

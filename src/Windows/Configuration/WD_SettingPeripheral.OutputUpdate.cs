@@ -127,9 +127,8 @@
                     nbWeekProfile1.number = inst.name;
 
                     // The database call returns the new row id, and that id becomes outputId.
-                    int depth = DataAccessTool.CreateOutputInstance(nbWeekProfile1.name, inst.name, nbWeekProfile1.choiceOfModeOfUse, peripheralId, nbWeekProfile1.name, false, inst.numInstance);
+                    nbWeekProfile1.outputId = DataAccessTool.CreateOutputInstance(nbWeekProfile1.name, inst.name, nbWeekProfile1.choiceOfModeOfUse, peripheralId, nbWeekProfile1.name, false, inst.numInstance);
 
-                    nbWeekProfile1.outputId = depth;
                     // Peripheral 0 is used as the room controller's own entry here and in
                     // UpdatePolarity. The room must hold at least one peripheral.
                     MainWindow.listRoomController.room.peripherals[0].listOutput.Add(nbWeekProfile1);
@@ -576,8 +575,7 @@
                                     // bulk update at the end.
                                     if (outputTemp.outputId == 0)
                                     {
-                                        int depth = DataAccessTool.CreateOutputInstance(outputTemp);
-                                        outputTemp.outputId = depth;
+                                        outputTemp.outputId = DataAccessTool.CreateOutputInstance(outputTemp);
 
                                     }
                                     else

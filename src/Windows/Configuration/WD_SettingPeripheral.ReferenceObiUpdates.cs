@@ -187,8 +187,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         // Properties without an id get a database record tied to the object id set
                         // above. The returned id is kept so that later saves update the record
                         // instead of inserting a duplicate.
-                        int name = DataAccessTool.CreateObjectObiProperty(tempProp.name, tempProp.value, this.objectTemp.objectSCSId, tempProp.isUpdate);
-                        tempProp.propertyId = name;
+                        tempProp.propertyId = DataAccessTool.CreateObjectObiProperty(tempProp.name, tempProp.value, this.objectTemp.objectSCSId, tempProp.isUpdate);
                     }
 
                     listTempProperties.Add(tempProp);
@@ -267,8 +266,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     // Mise a jour de l'identifiant de la propriété ...
                     if (tempProp.propertyId == 0)
                     {
-                        int name = DataAccessTool.CreateObjectObiProperty(tempProp.name, tempProp.value, this.objectTemp.objectSCSId, tempProp.isUpdate);
-                        tempProp.propertyId = name;
+                        tempProp.propertyId = DataAccessTool.CreateObjectObiProperty(tempProp.name, tempProp.value, this.objectTemp.objectSCSId, tempProp.isUpdate);
                     }
 
                     listTempProperties.Add(tempProp);

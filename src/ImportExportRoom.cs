@@ -328,7 +328,7 @@ namespace Product_Configuration_Tool
 
                 foreach (Peripheral bdd in peripherals)
                 {
-                    Peripheral p = (Peripheral)bdd;
+                    Peripheral p = bdd;
 
                     XmlElement el_Peripheral = (XmlElement)el_ListPeripheral.AppendChild(doc.CreateElement("Peripheral"));
 
@@ -383,7 +383,7 @@ namespace Product_Configuration_Tool
                     el_Peripheral.SetAttribute("Ref", pReference);
                     el_Peripheral.SetAttribute("IsInput", p.InputOrOutput.ToString());
                     el_Peripheral.SetAttribute("OffsetUnit", p.periphUnits.unitOffset.ToString());
-                    el_Peripheral.SetAttribute("NbUnit", ((PeripheralUnit)p.periphUnits).nbOfUnits.ToString());
+                    el_Peripheral.SetAttribute("NbUnit", p.periphUnits.nbOfUnits.ToString());
 
                     // Null IP address and version are written as empty attributes, so the
                     // attributes always exist; the import reads Version without checking for it.
@@ -453,7 +453,7 @@ namespace Product_Configuration_Tool
 
                         foreach (Output output in p.listOutput)
                         {
-                            Output o = (Output)output;
+                            Output o = output;
                             XmlElement el_Output = (XmlElement) el_ListOutput.AppendChild(doc.CreateElement("Output"));
                             el_Output.SetAttribute("Name", o.name);
                             el_Output.SetAttribute("Number", o.number);
@@ -489,7 +489,7 @@ namespace Product_Configuration_Tool
                                         // block, so a room controller with no outputs of its own
                                         // exports none of these. On import they are read back like
                                         // ordinary outputs.
-                                        Instance positionInRc = (Instance)peripherals[i].listPositionInRc[j];
+                                        Instance positionInRc = peripherals[i].listPositionInRc[j];
                                         XmlElement el_Output = (XmlElement)el_ListOutput.AppendChild(doc.CreateElement("Output"));
                                         el_Output.SetAttribute("Name", peripherals[i].info);
                                         el_Output.SetAttribute("Number", positionInRc.name);
@@ -744,7 +744,7 @@ namespace Product_Configuration_Tool
             {
                 foreach (Scheduler item in schedulers)
                 {
-                    Scheduler sc = (Scheduler)item;
+                    Scheduler sc = item;
                     XmlElement el_Scheduler = (XmlElement)el_Schedulers.AppendChild(doc.CreateElement("Scheduler"));  
                     
                     el_Scheduler.SetAttribute("Name", sc.sceneName);
@@ -832,7 +832,7 @@ namespace Product_Configuration_Tool
 
                         foreach (ScenarioScene scene in scenario.scenarioScenes)
                         {
-                            ScenarioScene s = (ScenarioScene)scene;                           
+                            ScenarioScene s = scene;                           
                             XmlElement el_Scene = (XmlElement)el_ListScene.AppendChild(doc.CreateElement("Scene"));
                             el_Scene.SetAttribute("State", s.state);
 
@@ -874,10 +874,10 @@ namespace Product_Configuration_Tool
 
                         foreach (ScenarioOutput so in scenario.scenarioOutputs)
                         {
-                            ScenarioOutput scenarioOutput = (ScenarioOutput)so;
+                            ScenarioOutput scenarioOutput = so;
                             XmlElement el_Output = (XmlElement)el_ListOutput.AppendChild(doc.CreateElement("Output"));
 
-                            Output output = (Output)scenarioOutput.output;
+                            Output output = scenarioOutput.output;
 
                             el_Output.SetAttribute("Name", output.name);
                             el_Output.SetAttribute("Number", output.number);
@@ -916,7 +916,7 @@ namespace Product_Configuration_Tool
                 //liste linkAdvanced
                 foreach (MAP_DATA_LINE linkDataAdvanced in listMapDataAvanced)
                 {
-                    MAP_DATA_LINE m = (MAP_DATA_LINE)linkDataAdvanced;
+                    MAP_DATA_LINE m = linkDataAdvanced;
                     XmlElement el_LinkAdvanced = (XmlElement)el_ListLinkAdvanced.AppendChild(doc.CreateElement("LinkAdvanced"));                    
                     XmlElement el_InputLinkAdvanced = (XmlElement)el_LinkAdvanced.AppendChild(doc.CreateElement("Input"));
                     // The instance and every ObjectValue are numbers that the import parses as
@@ -1012,7 +1012,7 @@ namespace Product_Configuration_Tool
 
                 foreach (ModuleValueSupervision item in listParmameterSupervison)
 	            {
-                    ModuleValueSupervision m = (ModuleValueSupervision)item;
+                    ModuleValueSupervision m = item;
                     XmlElement el_Supervision = (XmlElement)el_ListSupervision.AppendChild(doc.CreateElement("Supervision"));
 
 
@@ -1220,7 +1220,7 @@ namespace Product_Configuration_Tool
                             {
                                 // Instance is read out, changed and written back into the list, so
                                 // the change lands in the list itself.
-                                Instance tmpInstance = (Instance)currentRoomController.listinput[i];
+                                Instance tmpInstance = currentRoomController.listinput[i];
                                 tmpInstance.isOccupied = false;
                                 currentRoomController.listinput[i] = tmpInstance;
                             }

@@ -638,7 +638,7 @@ namespace Product_Configuration_Tool
                 HrcElement elementSelected = framework.DataContext as HrcElement;
                 // Tree elements report Move, so rooms receive room controllers and rooms and
                 // floors can be moved; flow controller nodes report None.
-                if (elementSelected != null && ((HrcElement)elementSelected).ElementType != ElementType.FlowController)
+                if (elementSelected != null && elementSelected.ElementType != ElementType.FlowController)
                     e.Effects = DragDropEffects.Move;
                 else
                     e.Effects = DragDropEffects.None;

@@ -1611,8 +1611,7 @@ namespace Product_Configuration_Tool
             // Refuses the file when IsMajorBuildGreaterThanCurrent reports its version as newer
             // than the application's.
             VersionApp objVer = new VersionApp();
-            bool result = objVer.IsMajorBuildGreaterThanCurrent(importProjectVersion);
-            return !result;
+            return !objVer.IsMajorBuildGreaterThanCurrent(importProjectVersion);
         }
 
         public void ImportExternalScenario(XmlNode title, out ExternalScenario externalScenario)

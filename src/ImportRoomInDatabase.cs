@@ -349,13 +349,11 @@ namespace Product_Configuration_Tool
                 for (int i = 0; i < peripherals.Count; i++)
                 {
                     var peripheral = peripherals[i];
-                    var recup = Product_Configuration_Tool.DataAccess.DataAccessTool.GetInputInstances(peripheral.peripheralId);
-                    peripheral.listinput = recup;
+                    peripheral.listinput = DataAccessTool.GetInputInstances(peripheral.peripheralId);
 
                     if (peripheral.InputOrOutput == TypeInOut.Out || peripheral.InputOrOutput == TypeInOut.InOut)
                     {
-                        var recupOutput = DataAccessTool.GetOutputInstances(peripheral.peripheralId);
-                        peripheral.listOutput = recupOutput;
+                        peripheral.listOutput = DataAccessTool.GetOutputInstances(peripheral.peripheralId);
                         List<Output> newList = new List<Output>();
                         for (int j = 0; j < peripheral.listOutput.Count; j++)
                         {
@@ -366,8 +364,7 @@ namespace Product_Configuration_Tool
                         peripheral.listOutput = newList;
                     }
 
-                    var pos = DataAccessTool.GetPositionInRCInstances(peripheral.peripheralId);
-                    peripheral.listPositionInRc = pos;
+                    peripheral.listPositionInRc = DataAccessTool.GetPositionInRCInstances(peripheral.peripheralId);
                     var objectObi = DataAccessTool.GetObjectObis(peripheral.peripheralId);
                     var listObjObi = new List<ObjectSCS>();
                     foreach (var item in objectObi)
@@ -519,8 +516,7 @@ namespace Product_Configuration_Tool
                         selectedInputs.Add(inputSelected);
                     }
                     scenario.selectedInputInstance = selectedInputs;
-                    var recupcenarioScene= Product_Configuration_Tool.DataAccess.DataAccessTool.GetScenarioScenes(scenario.scenarioId);
-                    scenario.scenarioScenes = recupcenarioScene;
+                    scenario.scenarioScenes = Product_Configuration_Tool.DataAccess.DataAccessTool.GetScenarioScenes(scenario.scenarioId);
 
                     var recupcenarioOutput = Product_Configuration_Tool.DataAccess.DataAccessTool.GetScenarioOutputInstances(scenario.scenarioId);
                     var listOutputTmp = new List<ScenarioOutput>();

@@ -241,8 +241,7 @@ namespace Product_Configuration_Tool
             // A space directly under a building, outside any storey, is marked pertinent; one
             // inside a storey is not.
             bool pertinentSpace = !insideStorey;                // Space is pertinentSpace if it is not inside a building storey 
-            Space space = _importSpaceMethod(spaceNode, pertinentSpace);
-            return space;
+            return _importSpaceMethod(spaceNode, pertinentSpace);
         }
 
 

@@ -165,8 +165,7 @@ namespace Product_Configuration_Tool.UC
 
                 // The project list is reloaded whatever the result, so a partial import also shows
                 // up.
-                ObservableCollection<Projet> obsC = DataAccessTool.GetProjectsList(null);
-                MainWindow.projectList.LoadList(obsC);
+                MainWindow.projectList.LoadList(DataAccessTool.GetProjectsList(null));
             }
             catch (Exception exp)
             {

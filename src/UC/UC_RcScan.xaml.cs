@@ -1237,8 +1237,7 @@ namespace Product_Configuration_Tool.UC
                         }
                         periph.listPositionInRc = new List<AProject.Instance>();
                         periph.listinput = listInstances;
-                        List<AProject.Output> listo = loadRoom.buildingListOutputRC(periph);
-                        periph.listOutput = listo;
+                        periph.listOutput = loadRoom.buildingListOutputRC(periph);
                         periph.listObjectObi = MainWindow.fileObiRC.BuildingFile(periph.reference, "", periph);
                     }
                 }

@@ -86,8 +86,8 @@ namespace Product_Configuration_Tool.DataAccess
                     {
                         // -5 is not a peripheral id. It is carried through unchanged in both
                         // passes.
-                        if (periphId == -5)
-                            doorContactList.Add(-5);
+                        if (periphId == (int)VKActivationMode.BacNet)
+                            doorContactList.Add((int)VKActivationMode.BacNet);
                         else
                         {
                             int periphFlowControllerIndex = flowControllerToDuplicate.peripherals.FindIndex(p => p.peripheralId == periphId);
@@ -134,8 +134,8 @@ namespace Product_Configuration_Tool.DataAccess
                     List<int> doorContactList = new List<int>();
                     foreach (int periphId in flowControllerToDuplicate.VirtualKeycard.listDoorContact)
                     {
-                        if (periphId == -5)
-                            doorContactList.Add(-5);
+                        if (periphId == (int)VKActivationMode.BacNet)
+                            doorContactList.Add((int)VKActivationMode.BacNet);
                         else if (periphId != -1)
                             doorContactList.Add(listNewPeripheral[periphId].peripheralId);
                     }

@@ -751,9 +751,9 @@ namespace Product_Configuration_Tool.DataAccess
                     {
                         // The value -5 is a marker rather than a list position, so it is copied
                         // through unchanged and never used to index lP.
-                        if (index == -5)
+                        if (index == (int)VKActivationMode.BacNet)
                         {
-                            cardRP.Add(-5);
+                            cardRP.Add((int)VKActivationMode.BacNet);
                         }
                         else
                         {

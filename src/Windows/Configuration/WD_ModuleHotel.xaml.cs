@@ -150,7 +150,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
 
                     // -5 is the marker stored for a door contact chosen as "Bacnet" (see
                     // SaveVirtualKeycard). Any other value is a peripheralId.
-                    if (virtualKey.listDoorContact[0] == -5)
+                    if (virtualKey.listDoorContact[0] == (int)VKActivationMode.BacNet)
                     {
                         virtualKeycard.data.TheDoorContact = "Bacnet";
                     }
@@ -717,7 +717,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         {
                             // "Bacnet" is stored as the marker -5 instead of a peripheral id.
                             // LoadInfoVirtualKeycard reads it back the same way.
-                            MainWindow.listRoomController.room.VirtualKeycard.listDoorContact.Add(-5);
+                            MainWindow.listRoomController.room.VirtualKeycard.listDoorContact.Add((int)VKActivationMode.BacNet);
                         }
                         else
                         {
@@ -733,7 +733,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     {
                         if (virtualKeycard.CB_DoorContact1.Text == "Bacnet")
                         {
-                            MainWindow.listRoomController.room.VirtualKeycard.listDoorContact.Add(-5);
+                            MainWindow.listRoomController.room.VirtualKeycard.listDoorContact.Add((int)VKActivationMode.BacNet);
                         }
                         else
                         {
@@ -746,7 +746,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     {
                         if (virtualKeycard.CB_DoorContact2.Text == "Bacnet")
                         {
-                            MainWindow.listRoomController.room.VirtualKeycard.listDoorContact.Add(-5);
+                            MainWindow.listRoomController.room.VirtualKeycard.listDoorContact.Add((int)VKActivationMode.BacNet);
                         }
                         else
                         {

@@ -2380,7 +2380,7 @@ namespace Product_Configuration_Tool
                 int results = 0;
                 // Starts at 8 and carries over between rows and scenes. When the scene's priority
                 // text matches no Priority name, the previous value is kept.
-                uint priorityForWriting = 8;
+                uint priorityForWriting = (uint)Priority.ManualOperator;
                 uint valD = 0;
                 foreach (AProject.ScenarioScene scene in link.scenarioScenes)
                 {

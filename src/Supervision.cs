@@ -1843,7 +1843,7 @@ namespace Product_Configuration_Tool
 
                 // Starts at 8. If a scene's priority name matches no Priority member, the value
                 // from the previous scene is kept.
-                uint priority = 8;
+                uint priority = (uint)Priority.ManualOperator;
 
                 uint trocValue = 0;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Data.SQLite;
+using System.IO.BACnet;
 using System.Linq;
 using System.Runtime.Remoting.Lifetime;
 using System.Text.RegularExpressions;
@@ -351,13 +352,13 @@ namespace Product_Configuration_Tool.UC
                     p.instanceBacnet = device.BacnetInstance;
                     // Property keys follow CreateBacNetDeviceStructFromBacNetDeviceInformation: 12
                     // is the software version, 77 the object name and 70 the model name.
-                    if (device.DicProperty.ContainsKey(12))
+                    if (device.DicProperty.ContainsKey((int)BacnetPropertyId.PROP_SOFTWARE_VERSION))
                     {
-                        p.version = device.DicProperty[12];
+                        p.version = device.DicProperty[(int)BacnetPropertyId.PROP_SOFTWARE_VERSION];
                     }
-                    if (device.DicProperty.ContainsKey(77))
+                    if (device.DicProperty.ContainsKey((int)BacnetPropertyId.PROP_OBJECT_NAME))
                     {
-                        p.info = device.DicProperty[77].ToString();
+                        p.info = device.DicProperty[(int)BacnetPropertyId.PROP_OBJECT_NAME].ToString();
                     }
                     else if (p.id != null && Regex.Match(p.id, "^([0-9a-fA-F][0-9a-fA-F]:){5}([0-9a-fA-F][0-9a-fA-F])$").Success)
                     {
@@ -372,11 +373,11 @@ namespace Product_Configuration_Tool.UC
                         p.info = MainWindow.translatorManager.translatorManagerVariables.defaultRoomControllerPrefix + MainWindow.listRc.Count.ToString();
                     }
                     p.reference = "";
-                    if (device.DicProperty.ContainsKey(70))
+                    if (device.DicProperty.ContainsKey((int)BacnetPropertyId.PROP_MODEL_NAME))
                     {
                         // correctif processor ARM
                         string refwithzeroleft, refwithoutzeroleft;
-                        refwithoutzeroleft = device.DicProperty[70];
+                        refwithoutzeroleft = device.DicProperty[(int)BacnetPropertyId.PROP_MODEL_NAME];
                         // Left-pads the reference to 6 characters, so "1234" becomes "001234".
                         // Longer values are kept as they are.
                         refwithzeroleft = refwithoutzeroleft.PadLeft(6, '0');
@@ -638,10 +639,10 @@ namespace Product_Configuration_Tool.UC
                 DicProperty = new Dictionary<int, string>()
                 {
                     //120 vendor name
-                    [120] = bacnetDevice.VendorIdentifier,
-                    [70] = bacnetDevice.ModelName,
-                    [77] = bacnetDevice.ObjectName,
-                    [12] = bacnetDevice.SoftwareVersion
+                    [(int)BacnetPropertyId.PROP_VENDOR_IDENTIFIER] = bacnetDevice.VendorIdentifier,
+                    [(int)BacnetPropertyId.PROP_MODEL_NAME] = bacnetDevice.ModelName,
+                    [(int)BacnetPropertyId.PROP_OBJECT_NAME] = bacnetDevice.ObjectName,
+                    [(int)BacnetPropertyId.PROP_SOFTWARE_VERSION] = bacnetDevice.SoftwareVersion
                 }
             };
         }

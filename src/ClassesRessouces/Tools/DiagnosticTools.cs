@@ -703,8 +703,8 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools
                     {
                         string response = "";
                         string instance = DeviceDetected[j].BacnetInstance;
-                        classbacnet.ExecuteReadProperty(out response, instance, 70);
-                        classbacnet.Decodage(response, "property", j, 70);
+                        classbacnet.ExecuteReadProperty(out response, instance, (int)ObjectProperty.Model_Name);
+                        classbacnet.Decodage(response, "property", j, (int)ObjectProperty.Model_Name);
                         if (classbacnet.isCompatibleProduct(j))
                             listDeviceCorrect.Add(DeviceDetected[j]);
                     }

@@ -176,7 +176,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                     break;
                                 }
 
-                            case 21:
+                            case (int)EnumSettingThermo.SETTING_THERMO.ThermoMaxCoolingSetpoint:
                                 {
                                     string value = UC_SliderMaxCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "");
                                     if (RB_Fahrenheit.IsChecked == true)
@@ -188,7 +188,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                     settingTemp.value = value;
                                     break;
                                 }
-                            case 22:
+                            case (int)EnumSettingThermo.SETTING_THERMO.ThermoMinCoolingSetpoint:
                                 {
                                     string value = UC_SliderMinCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "");
                                     if (RB_Fahrenheit.IsChecked == true)
@@ -200,7 +200,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                     settingTemp.value = value;
                                     break;
                                 }
-                            case 23:
+                            case (int)EnumSettingThermo.SETTING_THERMO.ThermoComfortCoolingSetpoint:
                                 {
                                     string value = UC_SliderConfortCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "");
                                     if (RB_Fahrenheit.IsChecked == true)
@@ -212,7 +212,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                     settingTemp.value = value;
                                     break;
                                 }
-                            case 24:
+                            case (int)EnumSettingThermo.SETTING_THERMO.ThermoEcoCoolingSetpoint:
                                 {
                                     string value = UC_SliderEcoCoolingSetpoint.TB_ValueSetting.Text.Replace("°", "");
                                     if (RB_Fahrenheit.IsChecked == true)
@@ -224,7 +224,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                     settingTemp.value = value;
                                     break;
                                 }
-                            case 25:
+                            case (int)EnumSettingThermo.SETTING_THERMO.ThermoOverheatValue:
                                 {
                                     string value = UC_SliderThermalProtectionSetpoint.TB_ValueSetting.Text.Replace("°", "");
                                     if (RB_Fahrenheit.IsChecked == true)

@@ -1204,7 +1204,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
         {
             try
             {
-                #region refactoring_tag
+                #region Call ActuToShutter by reflection
 
                 Type type = WD_SettingPeripheral.GetTypeWindow();
 

@@ -24,7 +24,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
 				{
 					UC.Tools.Configuration.UC_ListBoxLocationScenario itemList = new UC.Tools.Configuration.UC_ListBoxLocationScenario();
 
-					#region Symétrie issue 621 - Ergo Gauche sans les Hospi
+					#region Symétrie - Ergo Gauche sans les Hospi
 
 					// An instance only counts when its name, its long-press occupancy and the
 					// dialog's selectedPosition all agree, so at most the instance whose name

@@ -370,12 +370,12 @@ namespace Product_Configuration_Tool
                     foreach (var item in objectObi)
                     {
                         // The rebuilt object keeps only its id, active flag, name and properties.
-                        ObjectSCS toto = new ObjectSCS();
-                        toto.objectSCSId = item.objectSCSId;
-                        toto.isActif = item.isActif;
-                        toto.objectName = item.objectName;
-                        toto.listeProperties = item.listeProperties;
-                        listObjObi.Add(toto);
+                        ObjectSCS objectCopy = new ObjectSCS();
+                        objectCopy.objectSCSId = item.objectSCSId;
+                        objectCopy.isActif = item.isActif;
+                        objectCopy.objectName = item.objectName;
+                        objectCopy.listeProperties = item.listeProperties;
+                        listObjObi.Add(objectCopy);
                     }
                     peripheral.listObjectObi = listObjObi;
                     peripherals[i] = peripheral;

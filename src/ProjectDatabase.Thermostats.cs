@@ -198,8 +198,6 @@ namespace Product_Configuration_Tool
                 mycommand.CommandText = query;
 
                 
-                try
-                {
                 for (int u = 0; u < listActuatorPumpSetting.Count(); u++)
                 {
                     mycommand.Parameters.AddWithValue("@Thermo_Id", thermoId);
@@ -219,19 +217,13 @@ namespace Product_Configuration_Tool
 
                     mycommand.ExecuteNonQuery();
                 }
-                }
-                catch
-                {
-                    ReleaseFailedWriteAccordingToPolicy(mycommand);
-                    throw;
-                }
 
                 // The commit happens only when the bulk policy opened the transaction above. Under
                 // the other policy, whoever owns cmdOnce decides when its work ends.
                 if (TransactionPolicy == DatabaseTransactionPolicy.OneTransactionForEachWrite)
                 {
-                    // If an insert throws, this line is never reached. The catch above then
-                    // disposes the command and the connection, which rolls the inserts back.
+                    // If an insert throws, this line is never reached. The using block then
+                    // disposes the connection with the transaction still open.
                     mycommand.CommandText = "end";
                     mycommand.ExecuteNonQuery();
                 }

@@ -203,10 +203,7 @@ namespace Product_Configuration_Tool
                                                         else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                         {
                                                             // For instance 2, 3B is preferred over 3A.
-                                                            if (element3B != -1)
-                                                                property.value = p.listinput[element3B].numInstance;
-                                                            else
-                                                                property.value = p.listinput[element3A].numInstance;
+                                                            property.value = p.listinput[element3B != -1 ? element3B : element3A].numInstance;
                                                         }
                                                         else
                                                         {
@@ -368,10 +365,7 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        if (element3B != -1)
-                                                            property.value = p.listinput[element3B].numInstance;
-                                                        else
-                                                            property.value = p.listinput[element3A].numInstance;
+                                                        property.value = p.listinput[element3B != -1 ? element3B : element3A].numInstance;
                                                     }
                                                     else
                                                     {
@@ -548,10 +542,7 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        if (element3B != -1)
-                                                            property.value = p.listinput[element3B].numInstance;
-                                                        else
-                                                            property.value = p.listinput[element3A].numInstance;
+                                                        property.value = p.listinput[element3B != -1 ? element3B : element3A].numInstance;
                                                     }
                                                     else
                                                     {
@@ -698,10 +689,7 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        if (element3B != -1)
-                                                            property.value = p.listinput[element3B].numInstance;
-                                                        else
-                                                            property.value = p.listinput[element3A].numInstance;
+                                                        property.value = p.listinput[element3B != -1 ? element3B : element3A].numInstance;
                                                     }
                                                     else
                                                     {
@@ -882,10 +870,7 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        if (element3B != -1)
-                                                            property.value = p.listinput[element3B].numInstance;
-                                                        else
-                                                            property.value = p.listinput[element3A].numInstance;
+                                                        property.value = p.listinput[element3B != -1 ? element3B : element3A].numInstance;
                                                     }
                                                     else
                                                     {
@@ -1035,10 +1020,7 @@ namespace Product_Configuration_Tool
                                                     }
                                                     else if ((element3A != -1 || element3B != -1) && nbInstance == 2)
                                                     {
-                                                        if (element3B != -1)
-                                                            property.value = p.listinput[element3B].numInstance;
-                                                        else
-                                                            property.value = p.listinput[element3A].numInstance;
+                                                        property.value = p.listinput[element3B != -1 ? element3B : element3A].numInstance;
                                                     }
                                                     else
                                                     {

@@ -1107,16 +1107,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                 // modeName. Replacing at the same index keeps at most one pending entry per mode,
                 // whichever edit came last.
                 tempModuleValueSupervision.supervisionId = 0;
-                int index = listtempModuleValueSupervision.FindIndex(mod => mod.modeName == tempModuleValueSupervision.modeName);
-                if (index == -1)
-                {
-                    listtempModuleValueSupervision.Add(tempModuleValueSupervision);
-                }
-                else
-                {
-                    listtempModuleValueSupervision.RemoveAt(index);
-                    listtempModuleValueSupervision.Insert(index, tempModuleValueSupervision);
-                }
+                AddOrReplaceTempModuleValueSupervision();
 
                 wdSupervisionEventTriggerRelease.CloseWindow();
             }

@@ -1426,6 +1426,7 @@ namespace Product_Configuration_Tool
                         if (soSList.Count == 0 && soList.Count == 0)
                         {
                             MainWindow.listRoomController.menu.stepsForARoom.scenarios.ChangeToNotOccupiedInstanceIfDeleteLink(nbScenario);
+                            deletedScenSceId.Add(scen.scenarioId);
                         }
                     }
                     nbScenario++;

@@ -912,6 +912,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                     DataAccessTool.UpdateOutputInstanceAUXINPUT(peripheralBus2.listOutput[indexOutput].indexPeripheral, peripheralBus2.listOutput[indexOutput].number, newListPositionInRcToPct[indexInput].name);
                                     MainWindow.listRoomController.room.peripherals[0].listOutput.RemoveAt(indexOutput);
                                     MainWindow.listRoomController.room.peripherals[0].listOutput.Insert(indexOutput, outputCopy);
+                                    break;
                                 }
                             }
                         }

@@ -38,8 +38,7 @@
                     foreach (Scenario scenario1 in MainWindow.listRoomController.room.scenarios)
                     {
                         // Scenes are filtered only when the peripheral at index i is an input. For
-                        // any other peripheral, every scenario fails this test and none is copied,
-                        // so the list written back below is empty.
+                        // any other peripheral, every scenario is kept unchanged.
                         if ((int)p.InputOrOutput == (int)TypeInOut.In)
                         {
                             List<ScenarioScene> listScenarioScenes = new List<ScenarioScene>();
@@ -93,14 +92,19 @@
                             }
 
                         }
+                        else
+                        {
+                            scenarios.Add(scenario1);
+                        }
                     }
 
                     // Scene rows are deleted before scenario rows, so a scenario emptied by this
                     // pass loses its scenes first and then its own row.
                     DataAccessTool.DeleteBulkScenarioScene(listScenarioSceneToDelete);
                     DataAccessTool.DeleteBulkScenario(listScenarioToDelete);
-                    // The room's scenario list is replaced by the rebuilt copies. Scenario outputs
-                    // are shared by reference with the old objects, but scene lists are new.
+                    // The room's scenario list is replaced by the rebuilt copies (the originals for
+                    // a non-input). Scenario outputs are shared by reference with the old objects,
+                    // but scene lists are new.
                     MainWindow.listRoomController.room.scenarios = scenarios;
                 }
                 catch (Exception ex)

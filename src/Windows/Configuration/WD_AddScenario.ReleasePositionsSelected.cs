@@ -256,8 +256,6 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         itemSelected = itemSelectedTemp;
                     }
 
-                    // For a custom bedside panel with six instances, position 3 selects
-                    // BtnFlexBSP5x3, not a 6x name, unlike positions 1, 2, 4, 5 and 6.
                     if (i.name == "3" && i.isOccupiedRelease && selectedPosition == CommonHelpers.MapFlexTouch2StdDevice(input, "3"))
                     {
                         if (listinput.Count == 5 && CommonHelpers.IsAFlexBedsidePanelStd(input))
@@ -274,7 +272,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         }
                         else if (listinput.Count == 6 && CommonHelpers.IsAFlexBedsidePanelCust(input))
                         {
-                            GetUserControlListBoxLocationScenario("BtnFlexBSP5x3", out itemSelectedTemp);
+                            GetUserControlListBoxLocationScenario("BtnFlexBSP6x3", out itemSelectedTemp);
                         }
                         else if (listinput.Count == 4)
                         {

@@ -12,9 +12,11 @@ namespace Product_Configuration_Tool.UC.Tools.Settings
     /// </summary>
     public partial class UC_MacSCAN : UserControl
     {
-        public int creat1 = 0;
-        public int creat2 = 0;
-        public int creat3 = 0;
+        // The counters start at 3, so every change of a box, the first and third included,
+        // recomputes the address and the BACnet number.
+        public int creat1 = 3;
+        public int creat2 = 3;
+        public int creat3 = 3;
         /// <summary>
         /// These static members are shared by all instances and are read through the Return
         /// methods.
@@ -84,9 +86,7 @@ namespace Product_Configuration_Tool.UC.Tools.Settings
                 // automatic switch to next textbox
                 Keyboard.Focus(TB_ScanMAC2);
             }
-            // The counter stops at 3. The first call only counts, and the second call also
-            // recomputes because of the check below. The third call does nothing more, and every
-            // later call recomputes through the else branch.
+            // The counter starts at 3, so every call recomputes through the else branch.
             if (this.creat1 < 3)
             {
                 this.creat1++;
@@ -96,7 +96,7 @@ namespace Product_Configuration_Tool.UC.Tools.Settings
                 BacNet_Calcul();
                 AdresseMAC_Maked();
             }
-            // Reached on the second call, when the counter has just become 2.
+            // Not reached while the counter starts at 3.
             if(this.creat1 == 2)
             {
                 BacNet_Calcul();

@@ -261,15 +261,15 @@ namespace Product_Configuration_Tool.UC.Configuration
                     MainWindow.listRoomController.room.peripherals = new List<AProject.Peripheral>();
                 }
 
-                // This reads peripherals[0] right after the list may have been created empty, so
-                // it assumes at least one peripheral already exists; an empty list throws and the
-                // save ends in the catch block.
+                // An empty list gives default values here, so the name, note and time zone are
+                // still saved below.
                 AProject.Peripheral peripheral = new AProject.Peripheral()
                 {
-                    version = MainWindow.listRoomController.room.peripherals[0].version,
-                    peripheralId = MainWindow.listRoomController.room.peripherals[0].peripheralId,
-                    media = MainWindow.listRoomController.room.peripherals[0].media,
-                    type = MainWindow.listRoomController.room.peripherals[0].type,
+                    info = TB_NameRoom.Text.TrimEnd(),
+                    version = MainWindow.listRoomController.room.peripherals.FirstOrDefault().version,
+                    peripheralId = MainWindow.listRoomController.room.peripherals.FirstOrDefault().peripheralId,
+                    media = MainWindow.listRoomController.room.peripherals.FirstOrDefault().media,
+                    type = MainWindow.listRoomController.room.peripherals.FirstOrDefault().type,
                     flowControllerId = MainWindow.listRoomController.room.ElementId
                 };
 
@@ -316,7 +316,7 @@ namespace Product_Configuration_Tool.UC.Configuration
 
                 #region replace the peripheral by the new updated for the menus
                 // old info to update the TreeView
-                string oldInfo = MainWindow.listRoomController.room.peripherals[0].info;
+                string oldInfo = MainWindow.listRoomController.room.peripherals.FirstOrDefault().info;
 
                 // Pour la save on creer de nouveau items que l'on met à jour
                 string newInfo        = RT_Note.Text;
@@ -343,7 +343,7 @@ namespace Product_Configuration_Tool.UC.Configuration
                 // match, so the collection initialisation further down runs only when the
                 // controller is not found.
                 var localStructure = (MainWindow.treeProject.DataContext as ObservableCollection<DataModel.Building>);
-                AProject.Peripheral tmpRc   = MainWindow.listRoomController.room.peripherals[0];
+                AProject.Peripheral tmpRc   = MainWindow.listRoomController.room.peripherals.FirstOrDefault();
 
                 foreach (DataModel.Building building in localStructure)
                 {

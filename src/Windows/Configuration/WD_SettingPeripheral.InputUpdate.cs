@@ -85,9 +85,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         for (int cpt = 0; cpt < listItem.Count; cpt++)
                         {
                             numberOuput = listItem[cpt].CB_Type.Text;
-                            // The selection is resolved by name in the bus input table. If the
-                            // name is not in the table, Find returns null and the next line
-                            // throws, which ends up in the catch.
+                            // The selection is resolved by name in the bus input table. Instance is
+                            // a struct, so a name not in the table gives a default value, not null.
                             AProject.Instance theInstanceSelect = listInRc.Find(ins => ins.name == numberOuput); // recuperer une instance dans le tableau de tout les input
                             // isExist.name == null is treated as "not among this input's current
                             // positions". The check relies on Find returning a default value with

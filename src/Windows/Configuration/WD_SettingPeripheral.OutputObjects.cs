@@ -542,8 +542,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
 
             DataAccessTool.UpdateOutputInstance(TempOut);
 
-            // Groups 1 to 15 are built from the same element at index 14, so the list holds one
-            // object 15 times and ends with the values for group 15.
+            // Groups 1 to 15 are built from the element at index 14. Output is a struct, so each
+            // pass changes its own copy and the list holds one output per group.
             List<AProject.Output> tempOuts = new List<AProject.Output>();
             // Pour tous outputs des groupes, changer le nom et les autres
             for (int i = 1; i < 16; i++)

@@ -338,7 +338,7 @@ namespace Product_Configuration_Tool
                                             {
                                                 property.value = readerActuator["objet_TypeId"].ToString();
                                             }
-                                            else if (readerProperty["propriete_Nom"].ToString().Contains("OBJECT_IDENTIFIER"))
+                                            else if (readerProperty["propriete_Nom"].ToString().Contains("OBJECT_IDENTIFIER") && property.name != "PROP_SCS_OUTPUT_ACTUATOR_OBJECT_IDENTIFIER")
                                             {
                                                 if ((int)p.InputOrOutput == 0)
                                                 {
@@ -662,7 +662,7 @@ namespace Product_Configuration_Tool
                                             {
                                                 property.value = readerActuator["objet_TypeId"].ToString();
                                             }
-                                            else if (readerProperty["propriete_Nom"].ToString().Contains("OBJECT_IDENTIFIER"))
+                                            else if (readerProperty["propriete_Nom"].ToString().Contains("OBJECT_IDENTIFIER") && property.name != "PROP_SCS_OUTPUT_ACTUATOR_OBJECT_IDENTIFIER")
                                             {
                                                 if ((int)p.InputOrOutput == 0)
                                                 {
@@ -935,10 +935,8 @@ namespace Product_Configuration_Tool
                                 string objet_Nom = readerActuator["objet_Nom"].ToString();
 
                                 type = Convert.ToInt32(readerActuator["objet_TypeId"].ToString());
-                                // Starting at 3 takes this Actuator's name suffix and identifier
-                                // from position 3. For an input peripheral, listinput must then
-                                // hold at least four entries, and for an output peripheral
-                                // listOutput must.
+                                // Starting at 3 takes this Actuator's name suffix from position 3.
+                                // The SCS actuator identifier is left empty below.
                                 nbInstance = 3;
                                 if (readerActuator["objet_Nom"].ToString().Contains("SCS"))
                                 {
@@ -993,7 +991,7 @@ namespace Product_Configuration_Tool
                                             {
                                                 property.value = readerActuator["objet_TypeId"].ToString();
                                             }
-                                            else if (readerProperty["propriete_Nom"].ToString().Contains("OBJECT_IDENTIFIER"))
+                                            else if (readerProperty["propriete_Nom"].ToString().Contains("OBJECT_IDENTIFIER") && property.name != "PROP_SCS_OUTPUT_ACTUATOR_OBJECT_IDENTIFIER")
                                             {
                                                 if ((int)p.InputOrOutput == 0)
                                                 {

@@ -1020,11 +1020,11 @@ namespace Product_Configuration_Tool
                                         }
                                     }
 
-                                    // If no database row filled this unit, it is stored in slot 0
-                                    // so the product still carries a unit.
+                                    // If no database row filled this unit, it is stored in its own
+                                    // slot all the same, leaving the units before it unchanged.
                                     if (unit.Params == null)
                                     {
-                                        units[0] = unit; // If the product is not in the database
+                                        units[i] = unit; // If the product is not in the database
                                     }
                                 }
 

@@ -169,9 +169,9 @@ namespace Product_Configuration_Tool
         {
             try
             {
-                // UpgradeDatabaseStructure rolls back and absorbs failures inside its own
-                // transaction. This catch therefore mainly sees failures to open the connection or
-                // to begin the transaction.
+                // UpgradeDatabaseStructure rolls back its own transaction on a failed step and
+                // rethrows, so this catch logs that failure as well as one to open the connection
+                // or to begin the transaction.
                 UpgradeDatabaseStructure();
             }
             catch (Exception ex)
@@ -745,9 +745,10 @@ namespace Product_Configuration_Tool
             }
             catch (Exception)
             {
-                // The exception is not rethrown or logged, so a failed upgrade looks the same to
-                // callers as one that had nothing to do.
+                // Rethrown after the rollback, so the caller reports the failed upgrade instead of
+                // taking it for one that had nothing to do.
                 transaction.Rollback();
+                throw;
             }
             finally
             {

@@ -650,10 +650,10 @@ namespace Product_Configuration_Tool
                         {
                             
                             // An aux input whose property count differs from that position plus
-                            // one is given a PROP_AUX_POLARITY of "0". This also applies when it
-                            // has more properties than expected.
+                            // one, and that has no PROP_AUX_POLARITY yet, is given one of "0".
                             if ((MainWindow.listRoomController.room.peripherals[0].listObjectObi[i].objectName =="OBJECT_AUX_INPUT") &&
-                                (MainWindow.listRoomController.room.peripherals[0].listObjectObi[i].listeProperties.Count() != (temp1 + 1)))
+                                (MainWindow.listRoomController.room.peripherals[0].listObjectObi[i].listeProperties.Count() != (temp1 + 1)) &&
+                                (MainWindow.listRoomController.room.peripherals[0].listObjectObi[i].listeProperties.FindIndex(p => p.name == "PROP_AUX_POLARITY") == -1))
                             {
                                 int objectSCSId = MainWindow.listRoomController.room.peripherals[0].listObjectObi[i].objectSCSId;
                                 Property prop = new Property()

@@ -189,8 +189,9 @@ namespace Product_Configuration_Tool
                         bytes = main_sock.Receive(buffer, 512, SocketFlags.None);
                         bucket += Encoding.ASCII.GetString(buffer, 0, (int)bytes);
                         telnetBucket = GetLineFromBucket(bucket);
-                        bucket = "";
-                        for (int i = 0; i < telnetBucket.Length; i++)
+                        // Text after the last "\r\n" is an unfinished line, kept for the next receive.
+                        bucket = telnetBucket[telnetBucket.Length - 1];
+                        for (int i = 0; i < telnetBucket.Length - 1; i++)
                         {
                             if (TelnetBuffer != null) TelnetBuffer(telnetBucket[i]);
 
@@ -267,6 +268,7 @@ namespace Product_Configuration_Tool
             DriverTelnet.user = user;
             DriverTelnet.pass = pass;
             DriverTelnet.port = 23;                // default for telnet
+            bucket = "";
             main_sock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             main_ipEndPoint = new IPEndPoint(IPAddress.Parse(server), port);
 

@@ -557,7 +557,7 @@ namespace Product_Configuration_Tool.Classes
                     terminal = MainWindow.translatorManager.translatorManagerVariables.sensor;
                     name = MainWindow.translatorManager.translatorManagerVariables.sensor;
                     name = ReturNameOBJET_SCS(message, PeripheralType.Sensor);
-                    value = MainWindow.translatorManager.translatorManagerVariables.actionStartEvent.name;
+                    value = MainWindow.translatorManager.translatorManagerVariables.actionEndEvent.name;
                     CreationLigne(date, terminal, name, value);
                     Console.WriteLine("TELNET ==> Création PROP_SCS_DETECTION_END_EVENT");
                 }

@@ -606,7 +606,7 @@ namespace Product_Configuration_Tool.Windows.Firmware
                 Console.WriteLine("progress :" + e.ProgressPercentage.ToString());
                 // The bar starts at 10 and the upload's own percentage is added, so an upload at
                 // 45% shows 55.
-                double readyProgress = PB_UpdaterFirmware.Value + e.ProgressPercentage;
+                double readyProgress = 10 + e.ProgressPercentage;
 
                 // A sum between 60 and 70 is held at 60, and one between 80 and 90 at 80; for
                 // example, 10 plus 55 shows 60, not 65.

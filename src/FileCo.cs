@@ -47,14 +47,14 @@ namespace Product_Configuration_Tool
                 streamWriter.WriteLine("PROP_CONFIG_IP_SNTP=OFF");
                 streamWriter.WriteLine("PROP_CONFIG_IP_SNTP_ADDRESS=");
                 streamWriter.WriteLine("PROP_CONFIG_IP_WEB=ON");
-                streamWriter.WriteLine("PROP_CONFIG_IP_WEB_LOGIN=admin");
-                streamWriter.WriteLine("PROP_CONFIG_IP_WEB_PASSWORD=password");
+                streamWriter.WriteLine("PROP_CONFIG_IP_WEB_LOGIN=" + MainWindow.user);
+                streamWriter.WriteLine("PROP_CONFIG_IP_WEB_PASSWORD=" + MainWindow.password);
                 streamWriter.WriteLine("PROP_CONFIG_IP_FTP=ON");
-                streamWriter.WriteLine("PROP_CONFIG_IP_FTP_LOGIN=admin");
-                streamWriter.WriteLine("PROP_CONFIG_IP_FTP_PASSWORD=password");
+                streamWriter.WriteLine("PROP_CONFIG_IP_FTP_LOGIN=" + MainWindow.user);
+                streamWriter.WriteLine("PROP_CONFIG_IP_FTP_PASSWORD=" + MainWindow.password);
                 streamWriter.WriteLine("PROP_CONFIG_IP_TELNET=ON");
-                streamWriter.WriteLine("PROP_CONFIG_IP_TELNET_LOGIN=admin");
-                streamWriter.WriteLine("PROP_CONFIG_IP_TELNET_PASSWORD=password");
+                streamWriter.WriteLine("PROP_CONFIG_IP_TELNET_LOGIN=" + MainWindow.user);
+                streamWriter.WriteLine("PROP_CONFIG_IP_TELNET_PASSWORD=" + MainWindow.password);
                 streamWriter.WriteLine("</OBJECT>");
                 streamWriter.Dispose();
             }

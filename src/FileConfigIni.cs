@@ -43,6 +43,9 @@ namespace Product_Configuration_Tool
                     sw.WriteLine("MaxHeatingEco=20");
                     sw.WriteLine("MinHeatingComfort=11");
                     sw.WriteLine("MaxHeatingComfort=40");
+                    sw.WriteLine("[Device]");
+                    sw.WriteLine("Login=admin");
+                    sw.WriteLine("Password=password");
                     sw.Dispose();
                 }
                 else
@@ -66,6 +69,8 @@ namespace Product_Configuration_Tool
                     SetIniKey(configIniParser, "Thermo", "MinHeatingComfort", "11");
                     SetIniKey(configIniParser, "Thermo", "MaxHeatingEco", "20");
                     SetIniKey(configIniParser, "Thermo", "MaxHeatingComfort", "40");
+                    SetIniKey(configIniParser, "Device", "Login", "admin");
+                    SetIniKey(configIniParser, "Device", "Password", "password");
                 }
             }
             catch (Exception ex)

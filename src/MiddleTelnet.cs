@@ -28,8 +28,8 @@ namespace Product_Configuration_Tool
             public static string IPAdresse;
             public static bool status = false; //indique l'état de la connexion
             public static int port = 23;
-            public static string user = "admin";
-            public static string pass = "password";
+            public static string user = MainWindow.user;
+            public static string pass = MainWindow.password;
         }
 
         public struct Device

@@ -823,7 +823,7 @@ namespace Product_Configuration_Tool.Classes
         {
             try
             {
-                middleTelnet.Event(MainWindow.listRoomController.menu.diagnostic.IP_RC, "admin", "password");
+                middleTelnet.Event(MainWindow.listRoomController.menu.diagnostic.IP_RC, MainWindow.user, MainWindow.password);
                 // Set only when Event returns without throwing; StopThreadEVENT and CLOSE_EVENT
                 // rely on this flag to decide whether to suspend.
                 TelnetConnexion = true;

@@ -204,7 +204,7 @@ namespace Product_Configuration_Tool.Windows.Firmware
                             // A new WebClient per attempt, since a successful upload disposes and
                             // nulls the previous one.
                             wc = new WebClient();
-                            wc.Credentials = new NetworkCredential("admin", "password");
+                            wc.Credentials = new NetworkCredential(MainWindow.user, MainWindow.password);
                             wc.UploadProgressChanged += new UploadProgressChangedEventHandler(wc_UploadProgressChanged);
                             wc.OpenReadCompleted += new OpenReadCompletedEventHandler(wc_OpenReadCompleted);
                             // The first GET only checks that the loader page answers; the upload

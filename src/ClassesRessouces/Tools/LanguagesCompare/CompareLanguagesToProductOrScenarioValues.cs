@@ -44,8 +44,8 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools.LanguagesCompare
         }
 
         /// <summary>
-        /// Each flow controller that has peripherals overwrites the result. The last such
-        /// controller wins, even when its guess is empty.
+        /// Flow controllers are tried in turn; the first one whose peripherals give a language
+        /// wins.
         /// </summary>
         private string GetLanguageWithReferences(ICollection<FlowController> flowControllers)
         {
@@ -55,13 +55,15 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools.LanguagesCompare
                 List<Peripheral> peripherals = DataAccessTool.GetSimplePeripherals(flowController.ElementId);
                 if (peripherals.Any())
                     language = DetermineLanguage(peripherals.Select(p => p.reference));
+                if (!string.IsNullOrEmpty(language))
+                    break;
             }
 
             return language;
         }
 
         /// <summary>
-        /// Same last-wins rule as for references, applied to scene state labels.
+        /// Same first-found rule as for references, applied to scene state labels.
         /// </summary>
         private string GetLanguageWithSceneValues(ICollection<FlowController> flowControllers)
         {
@@ -71,13 +73,15 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools.LanguagesCompare
                 List<ScenarioScene> scenarios = GetScenarioScenes(flowController);
                 if (scenarios.Any())
                     language = DetermineLanguage(scenarios.Select(p => p.state));
+                if (!string.IsNullOrEmpty(language))
+                    break;
             }
 
             return language;
         }
 
         /// <summary>
-        /// Same last-wins rule, applied to each scenario's ergonomics text.
+        /// Same first-found rule, applied to each scenario's ergonomics text.
         /// </summary>
         private string GetLanguageWithScenarioEvent(ICollection<FlowController> flowControllers)
         {
@@ -87,6 +91,8 @@ namespace Product_Configuration_Tool.ClassesRessouces.Tools.LanguagesCompare
                 List<Scenario> scenarios = DataAccessTool.GetSimpleScenarios(flowController.ElementId);
                 if (scenarios.Any())
                     language = DetermineLanguage(scenarios.Select(s => s.ergonomics));
+                if (!string.IsNullOrEmpty(language))
+                    break;
             }
 
             return language;

@@ -13,7 +13,7 @@ namespace Product_Configuration_Tool
         /// any subfolder.
         /// </summary>
         private const string url = "/Product_Configuration_Tool;component/Images/";
-        public void BuildingImages(string nameImage, ImageSource imageSource)
+        public void BuildingImages(string nameImage, ref ImageSource imageSource)
         {
             try
             {

@@ -195,6 +195,9 @@ namespace Product_Configuration_Tool
                 // create a copy of the original scenario
                 // remove Ids so that it resets as 0, otherwise it overwrites the original
                 originalScenario.scenarioId = 0;
+                originalScenario.scenarioOutputs = new List<ScenarioOutput>(originalScenario.scenarioOutputs);
+                originalScenario.scenarioScenes = new List<ScenarioScene>(originalScenario.scenarioScenes);
+                originalScenario.selectedInputInstance = new List<InputInstanceSelected>(originalScenario.selectedInputInstance);
                 for (int i=0; i< originalScenario.scenarioOutputs.Count; i++)
                 {
                     ScenarioOutput tmpOp = new ScenarioOutput();

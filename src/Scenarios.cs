@@ -1113,7 +1113,7 @@ namespace Product_Configuration_Tool
                     windowAddScenario.LB_ListCommand.Items.Add(newItem);
                 }
                 // The lookup is by label. For the special sources no peripheral is expected to
-                // match, so periphSelect may be null.
+                // match, so periphSelect is then a default Peripheral (a struct, never null).
                 Peripheral periphSelect = MainWindow.listRoomController.room.peripherals.Find(p => p.info == selectedItems);
                 // Scenarios triggered by these sources cannot use basic outputs, so the basic tab
                 // is disabled for them.

@@ -42,8 +42,8 @@ namespace Product_Configuration_Tool.DataAccess
                     if (flowControllerToDuplicate.peripherals[index].type.IsThermostatSlaveOrMaster())
                     {
                         Peripheral peripheral = new Peripheral();
-                        // This is the source peripheral object, not a new one. The lists assigned
-                        // below replace its own actuator and pump lists.
+                        // Peripheral is a struct, so this is a copy of the source peripheral. The
+                        // lists assigned below replace the copy's actuator and pump lists.
                         peripheral = flowControllerToDuplicate.peripherals[index];
                         //Actuators
                         List<ActuatorPumpSetting> tempListActuator = new List<ActuatorPumpSetting>();

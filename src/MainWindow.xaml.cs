@@ -48,8 +48,9 @@ namespace Product_Configuration_Tool
         public static Rectangle RE_GridPatch;
         public static Border BO_GridPatch;
         public static string AddressIp = "";
-        public static string user = new ConfigIniParser(ApplicationSettings.ConfigIniFilePath).GetKey("Device", "Login") ?? "admin";
-        public static string password = new ConfigIniParser(ApplicationSettings.ConfigIniFilePath).GetKey("Device", "Password") ?? "password";
+        private static ConfigIniParser deviceSettings = new ConfigIniParser(ApplicationSettings.ConfigIniFilePath);
+        public static string user = deviceSettings.GetKey("Device", "Login") ?? "admin";
+        public static string password = deviceSettings.GetKey("Device", "Password") ?? "password";
         private AProject aProject = new AProject();
         public static BacnetDevice deviceBacnet = new BacnetDevice();
         public static FilesObiRc fileObiRC = new FilesObiRc();

@@ -18,8 +18,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
         /// detector, key-card, luminosity or temperature-probe object and its properties. The
         /// return value is true only when no conflict or validation failure was found.
         /// listTempObjectSCS carries back the object list that now stands for the peripheral. Any
-        /// exception is logged with low priority and the method returns the isOk value reached so
-        /// far, so database writes made before the throw are not rolled back.
+        /// exception is logged with low priority and the method returns false, but database writes
+        /// made before the throw are not rolled back.
         /// </summary>
         public bool updateInput(AProject.Peripheral input, int i, List<UC_TabItemSettingPeripheral> listItem
             , out List<AProject.ObjectSCS> listTempObjectSCS)
@@ -82,6 +82,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                     #region verification array position
                     if (isOkToSave)
                     {
+                        // A slot is written only when no slot's selection is refused, so a
+                        // refused second position leaves the accepted first one unwritten too.
+                        bool isOneRefused = listItem.Exists(item => listInRc.Find(ins => ins.name == item.CB_Type.Text).isOccupied && input.listPositionInRc.Find(positionInRc => positionInRc.name == item.CB_Type.Text).name == null);
                         for (int cpt = 0; cpt < listItem.Count; cpt++)
                         {
                             numberOuput = listItem[cpt].CB_Type.Text;
@@ -138,7 +141,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                 }
                                 break;
                             }
-                            else
+                            else if (!isOneRefused)
                             {
                                 #region Modification of object in input of the peripheral sub and the peripheral bus
                                 AProject.Instance instanceToStock = new AProject.Instance(); ;
@@ -149,9 +152,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                 // many entries as listItem.
                                 AProject.Instance instanceToEdit = peripheralObjectToEdit.listinput[cpt];
 
-                                // instanceToStock points at the same object as theInstanceSelect.
-                                // Setting name and isOccupied here also changes the entry in the
-                                // bus input table.
+                                // instanceToStock is a copy of theInstanceSelect (Instance is a
+                                // struct). The bus input table takes it only in the update loop
+                                // at the end.
                                 instanceToStock = theInstanceSelect;
                                 instanceToStock.name = numberOuput;
                                 instanceToStock.isOccupied = true;
@@ -185,7 +188,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                     // When scenario use is turned off, the existing AUXINPUT
                                     // output is deleted from the database. The matching output is
                                     // also removed from the bus output list, where it is found by
-                                    // mode and by the peripheral's info text.
+                                    // mode and by the slot's position name, as in the database.
                                     if (res == 1)
                                     {
                                         // delete output
@@ -195,7 +198,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
                                         // delte from list Output
                                         foreach (AProject.Output output in MainWindow.listRoomController.room.peripherals[0].listOutput)
                                         {
-                                            if (output.choiceOfModeOfUse == "AUXINPUT" && output.name == peripheralObjectToEdit.info)
+                                            if (output.choiceOfModeOfUse == "AUXINPUT" && output.number == peripheralObjectToEdit.listPositionInRc[cpt].name)
                                             {
                                                 peripheralBus.listOutput.RemoveAt(Index);
                                                 break;
@@ -608,9 +611,9 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         else
                         {
                             // On failure, objectTemp and listTempProperties are whatever earlier
-                            // assignments left there, and they are appended to the peripheral's
-                            // own object list, which is the same list and not a copy.
-                            listTempObjectSCS = peripheral.listObjectObi;
+                            // assignments left there. They are appended to a copy of the
+                            // peripheral's object list, so the stored list is not changed.
+                            listTempObjectSCS = new List<AProject.ObjectSCS>(peripheral.listObjectObi);
                             isOk = false;
                             objectTemp.listeProperties = listTempProperties;
                             listTempObjectSCS.Add(objectTemp);
@@ -720,8 +723,8 @@ namespace Product_Configuration_Tool.Windows.Configuration
                             else
                             {
                                 // The object is still appended after this branch ends. On a
-                                // refused range, it is appended to the original object list.
-                                listTempObjectSCS = peripheral.listObjectObi;
+                                // refused range, it is appended to a copy of the object list.
+                                listTempObjectSCS = new List<AProject.ObjectSCS>(peripheral.listObjectObi);
                                 isOk = false;
                             }
 
@@ -729,12 +732,12 @@ namespace Product_Configuration_Tool.Windows.Configuration
                         }
                         else
                         {
-                            listTempObjectSCS = peripheral.listObjectObi;
+                            listTempObjectSCS = new List<AProject.ObjectSCS>(peripheral.listObjectObi);
                             isOk = false;
 
                         }
                         // This step runs on every path of the luminosity branch. On success, the
-                        // new object is added to a fresh list.
+                        // new object is added to a fresh list; on failure, to a copy.
                         objectTemp.listeProperties = listTempProperties;
                         listTempObjectSCS.Add(objectTemp);
 
@@ -948,6 +951,7 @@ namespace Product_Configuration_Tool.Windows.Configuration
             catch (Exception ex)
             {
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, ex);
+                isOk = false;
             }
             return isOk;
         }

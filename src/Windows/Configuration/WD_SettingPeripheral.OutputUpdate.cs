@@ -59,13 +59,6 @@
                                     if (p.indexPeripheral == scenarioScene.indexPeripheral)
                                     {
                                         listScenarioSceneToDelete.Add(scenarioScene.sceneId);
-                                        // A scenario whose only scene is the removed one is queued
-                                        // for deletion as a whole. The check uses the original
-                                        // scene count, not the filtered list.
-                                        if (scenario1.scenarioScenes.Count == 1)
-                                        {
-                                            listScenarioToDelete.Add(scenario1.scenarioId);
-                                        }
                                         continue;
                                     }
                                     listScenarioScenes.Add(scenarioScene);
@@ -73,8 +66,8 @@
                             }
 
                             // A scenario survives only if it still has at least one scene or one
-                            // output. A scenario left empty is dropped from the in-memory list,
-                            // even if it was never queued for database deletion.
+                            // output. A scenario left empty is dropped from the in-memory list and
+                            // queued for database deletion.
                             if (((listScenarioScenes.Count != 0) || (scenario1.scenarioOutputs.Count != 0)))
                             {
 
@@ -89,6 +82,10 @@
 
                                 scenario.indexPeripheral = scenario1.indexPeripheral;
                                 scenarios.Add(scenario);
+                            }
+                            else
+                            {
+                                listScenarioToDelete.Add(scenario1.scenarioId);
                             }
 
                         }

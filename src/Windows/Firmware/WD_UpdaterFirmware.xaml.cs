@@ -455,6 +455,8 @@ namespace Product_Configuration_Tool.Windows.Firmware
                 // Cancels the finished read so the same client can start the upload.
                 wc.CancelAsync();
                 wc.UploadFileAsync(url, "POST", file);
+                // A new timer each time, since a cancel or a finished update disposes the last one.
+                timerDownloadTimeout = new System.Timers.Timer();
                 timerDownloadTimeout.Start();//Start detection timeout
 
                 // The handler is attached after the upload starts; a retry removes it first so it
@@ -531,8 +533,8 @@ namespace Product_Configuration_Tool.Windows.Firmware
                         }
                     }
 
-                    // The timer is disposed here, so a later update in the same window must not
-                    // reuse it.
+                    // The timer is disposed here; a later update in the same window starts a new
+                    // one in wc_OpenReadCompleted.
                     timerDownloadTimeout.Stop();
                     timerDownloadTimeout.Dispose();
                     GC.SuppressFinalize(timerDownloadTimeout);

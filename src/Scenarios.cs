@@ -776,7 +776,7 @@ namespace Product_Configuration_Tool
                     // are removed.
                     for (int i = indexRemove.Count - 1 ; i >= 0 ; i--)
                     {
-                        MainWindow.listRoomController.supervision.DeleteSupervisionIfDeletePeriphOrScenario(MainWindow.listRoomController.room.scenarios[i].ergonomics);
+                        MainWindow.listRoomController.supervision.DeleteSupervisionIfDeletePeriphOrScenario(MainWindow.listRoomController.room.scenarios[i].name);
                         MainWindow.listRoomController.room.scenarios.RemoveAt(indexRemove[i]);
 
                     }
@@ -795,7 +795,7 @@ namespace Product_Configuration_Tool
                     ChangeToNotOccupiedInstanceIfDeleteLink(i);
                     //supervision
                    
-                    MainWindow.listRoomController.supervision.DeleteSupervisionIfDeletePeriphOrScenario(MainWindow.listRoomController.room.scenarios[i].ergonomics);
+                    MainWindow.listRoomController.supervision.DeleteSupervisionIfDeletePeriphOrScenario(MainWindow.listRoomController.room.scenarios[i].name);
                     MainWindow.listRoomController.room.scenarios.RemoveAt(i);
 
                 }
@@ -808,8 +808,8 @@ namespace Product_Configuration_Tool
                 App.managedError.Erreur(ManagedError.Priority_error.Priority_Low, ManagedError.Code_error.CodeErreurGenerale, ex);
             }
 
-            // This is read by bwDelete_RunWorkerCompleted. If it is false, the wait window is left
-            // open and the list is not reloaded.
+            // False when an exception was caught. bwDelete_RunWorkerCompleted closes the wait
+            // window and reloads the list either way.
             e.Result = correctExecution;
         }
 
@@ -823,8 +823,8 @@ namespace Product_Configuration_Tool
             {
                 try
                 {
-                    // On a failed run, none of the UI refresh steps below happen.
-                    if ((Boolean)e.Result)
+                    // A failed run is refreshed too, so the wait window closes and the list shows
+                    // what the deletion did before it threw.
                     {
                         // The completed handler runs on the thread that started the worker, so
                         // touching windows here is allowed.

@@ -691,15 +691,13 @@ namespace Product_Configuration_Tool
                         var objtemp = obj;
                         if (obj.objectName == "OBJECT_ANALOG_INPUT" || obj.objectName == "OBJECT_BINARY_VALUE")
                         {
-                            // Only the first property whose value contains "_F" or "_D" is renamed
-                            // in each analog input or binary value.
-                            int index = obj.listeProperties.FindIndex(prop => prop.value.Contains("_F") || prop.value.Contains("_D"));
+                            // Only the first property whose value is listed in BuildName is renamed
+                            // in each analog input or binary value. Other values are kept.
+                            int index = obj.listeProperties.FindIndex(prop => BuildName(prop.value) != "");
                             if (index != -1)
                             {
                                 Property temp = obj.listeProperties[index];
 
-                                // A value not listed in BuildName becomes an empty string, and
-                                // that empty value is saved too.
                                 temp.value = BuildName(obj.listeProperties[index].value);
                                 temp.objectObiId = obj.objectSCSId;
 

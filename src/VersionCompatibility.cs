@@ -201,7 +201,8 @@ namespace Product_Configuration_Tool
 
         /// <summary>
         /// Adds to each thermostat every parameter flagged IsModified in the product database that
-        /// its settings lack. Each missing setting takes the parameter's default value.
+        /// its settings lack. Each missing setting takes the parameter's default value, halved for
+        /// the setpoints at indexes 1–5 and 21–25 as for a new thermostat (the export doubles them).
         /// </summary>
         void CopyMissingSettingThermo()
         {
@@ -231,7 +232,7 @@ namespace Product_Configuration_Tool
                                     var thermoSetting = new ThermoSetting()
                                     {
                                         index = temp,
-                                        value = item1.ToString()
+                                        value = (temp >= 1 && temp <= 5) || (temp >= 21 && temp <= 25) ? (Convert.ToInt32(item1) / 2).ToString() : item1.ToString()
                                     };
                                     periph.infoThermo.settingThermo.Add(thermoSetting);
                                     thermoSettingListCreated.Add(thermoSetting);
